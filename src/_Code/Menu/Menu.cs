@@ -1,0 +1,9 @@
+#pragma warning disable 0108
+using UnityEngine;
+
+
+public class Menu : MonoBehaviour {
+
+	
+	
+}

@@ -1,0 +1,8 @@
+#pragma warning disable 0108
+using UnityEngine;
+
+public class Saver : MonoBehaviour {
+
+	
+	
+}
