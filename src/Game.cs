@@ -44,6 +44,8 @@ public partial class Game : UnityEngine.MonoBehaviour
         }
     }
     
+    public virtual System.Collections.IEnumerator RaiseMole(int ChosenMole, float RaiseTime) => new RaiseMoleGenerator(ChosenMole, RaiseTime, this).GetEnumerator();
+    
     public virtual System.Collections.IEnumerator HitTire(int Index, float Amount, bool WasYou)
     {
         Amount *= 0.6f;
@@ -376,6 +378,21 @@ public partial class Game : UnityEngine.MonoBehaviour
         if (Index == 0) StartCoroutine(DropGoldBars(1));
         else if (Index == 1) StartCoroutine(DropGoldBars(2));
         else if (Index == 2) StartCoroutine(DropGoldBars(3));
+    }
+    
+    public virtual System.Collections.IEnumerator DropGoldBars(int Count)
+    {
+        for (int i = 0; i < Count; i++) {
+            UnityEngine.Transform Bar = GoldBars[GoldBarsIndex];
+            Bar.gameObject.layer = 29;
+            Bar.gameObject.SetActive(true);
+            Bar.gameObject.collider.enabled = true;
+            Bar.position = SlotMachine.transform.position + new UnityEngine.Vector3(UnityEngine.Random.Range(-1f, 1f), 1, -1);
+            Bar.rigidbody.velocity = new UnityEngine.Vector3(UnityEngine.Random.Range(-2f, 2f), UnityEngine.Random.Range(4f, 7f), -3);
+            StartCoroutine(GoldBarShadow(GoldBarShadows[GoldBarsIndex]));
+            GoldBarsIndex = (GoldBarsIndex + 1) % GoldBars.Length;
+            yield return new UnityEngine.WaitForSeconds(0.3f);
+        }
     }
     
     public virtual System.Collections.IEnumerator GoldBarShadow(UnityEngine.Transform Shadow)

@@ -14,7 +14,7 @@ public partial class Game : MonoBehaviour {
 		if (Menu.Begins("Popup")) {
 			if (Name == "PopupTwo1") {
 				if (Menus.PopupInstance == "Paused") StartCoroutine_Auto(Menu.LoadGame(0));
-				else if (Menus.PopupInstance == "ChanceNotEnough") ShowStore();
+				else if (Menus.PopupInstance == "UnlockNotEnough") ShowStore();
 			}
 			else if (Name == "PopupTwo2") {
 			}
@@ -146,7 +146,7 @@ public partial class Game : MonoBehaviour {
 		else if (Menu.Begins("Store")) {
 			if (Name == "StoreBack") Menu.Hid("Store");
 			else if (Name == "StorePrize") {
-				if(!(Menu.TimeBetweenPrizes - Menus.TimeSinceLastPrize > 0)) StartCoroutine_Auto(Menu.ClaimPrizeHit(true));
+				if(!(Menu.TimeBetweenPrizes - Menus.TimeSinceLastPrize > 0)) StartCoroutine_Auto(new Menus.ge(Menu).GetEnumerator());
 			}
 			else if (Name == "StoreGold0") if (Menus.AndroidStorefront() == AndroidStorefronts.Google) Menu.Purchase("gold0managed");
 				else Menu.Purchase("gold0");
@@ -228,6 +228,18 @@ public partial class Game : MonoBehaviour {
 				MainMenu.SetActive(true);
 			}
 		}
+	}
+	public virtual IEnumerator ShowFeature() {
+		MainMenu.SetActive(false);
+		FeatureMenu.SetActive(true);
+		FeatureBannerTitle.text = App.Name.ToUpper();
+		FeatureBannerDate.text = Menu.ServerTime().ToString("MMMM d, yyyy").ToUpper();
+		FeatureName.text = Menus.PlayerName.ToUpper();
+		FeatureRank.text = GetRankName(Menu.Level()) + " (" + Menu.Level() + ")";
+		FeatureBadge.texture = GetRankBadge(Menu.Level());
+		FeatureStatTitles.text = (Loc.L("Victories") + "\n" + Loc.L("Defeats") + "\n" + Loc.L("Accuracy") + "\n" + Loc.L("Weapons")).ToUpper();
+		FeatureStatValues.text = Saver.GetInt("totalWins") + "\n" + Saver.GetInt("totalLosses") + "\n" + Mathf.Round(Saver.GetInt("Makes") * 1f / Mathf.Clamp(Saver.GetInt("ShotsFired"), 1, 99999999) * 100) + "%\n" + NumberOfWeaponsUnlocked() + "/" + Guns.AllGuns.Length;
+		yield break;
 	}
 	[Serializable]
 	internal sealed class d : GenericGenerator<WaitForSeconds> {
@@ -431,6 +443,8 @@ public partial class Game : MonoBehaviour {
 				lf = Mode;
 				lg = self_;
 			}
+			internal IEnumerator body;
+			public override bool MoveNext() => (body ??= lg.RunMatch(lf)).MoveNext() && Yield(2, body.Current);
 		}
 	}
 }

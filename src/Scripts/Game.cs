@@ -5,6 +5,11 @@ using System.Collections;
 
 public partial class Game : MonoBehaviour
 {
+	GameObject FXHolder;
+	AudioSource ExtraSource;
+	public virtual void RedoAmmo(bool Full) { }
+	public virtual void UpdateWheel() { }
+	
 	public virtual void GunsHit( BulletInfo Bullet )
 	{
 		//rigid
@@ -365,7 +370,7 @@ public partial class Game : MonoBehaviour
 					FX.PlayOneShot(FireworkFuse, 10/Vector3.Distance(transform.position,HitObject.transform.position)); 
 					
 					//begin upwards movement
-					StartCoroutine(MoveFirework(HitObject.transform));
+					StartCoroutine(new FireworkRoutine(HitObject.transform, this).GetEnumerator());
 				}
 				
 			}//end fireworks

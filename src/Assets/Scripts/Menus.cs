@@ -278,6 +278,8 @@ public partial class Menus : MonoBehaviour
          {
             this.self_ = self_;
          }
+
+         public override bool MoveNext() => false;
       }
    }
 

@@ -5,6 +5,16 @@ using UnityScript.Lang;
 using System.Collections;
 
 public partial class Game : MonoBehaviour {
+	GameObject moveBlockTarget;
+	GameObject CarObj;
+	float CarProgress;
+	float CarRadius;
+	int FlipCar = 1;
+	float SimCounterYou;
+
+	public virtual Vector3 GetFireDir() {
+		return transform.forward;
+	}
 
 	public virtual IEnumerator Tutorial() {
 		Menus.IsTutorial                               = true;
@@ -175,6 +185,10 @@ public partial class Game : MonoBehaviour {
 	}
 
 	public virtual IEnumerator SimMatch() {
+		return new SimMatchRoutine(this).GetEnumerator();
+	}
+
+	public virtual IEnumerator SimMatchYou() {
 		while (true) {
 			if (ScoreYou < Opponent.OpponentScore) {
 				AutoPlayer.SimulateShot(GetFireDir() * 2f, Guns.InstantiatedBullet.transform.position, false);
@@ -231,7 +245,7 @@ public partial class Game : MonoBehaviour {
 		GameOverMenu.SetActive(true);
 		TickerMenu.SetActive(true);
 		Menus.GameEnded                                = true;
-		StartCoroutine(Menu.ReportYourSimData()); // coroutine
+		StartCoroutine(new Menus.gm(Menu).GetEnumerator()); // coroutine
 
 
 		GameOverRematch.color                          = new Color(0.5f,0.5f,0.5f,0.5f);

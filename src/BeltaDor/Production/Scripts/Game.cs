@@ -305,7 +305,7 @@ public partial class Game : MonoBehaviour
             else if(targetMode == 3) // Falling Blocks
             {
                 BlockSpouts.SetActive(true);
-                coroutineString = "MoveBlockTarget";
+                coroutineString = "DropBlockTargets";
             }
             else if(targetMode == 4) // Shadow People
             {
@@ -511,7 +511,7 @@ public partial class Game : MonoBehaviour
                 }
                 
                 CarProgresses = new float[2];
-                StartCoroutine("MoveCar");
+                StartCoroutine(new CarsGenerator(this).GetEnumerator());
             }
             else if(targetMode == 11) // UFOs
             {
@@ -685,6 +685,20 @@ public partial class Game : MonoBehaviour
                 StartCoroutine( coroutineString );
             
             StartCoroutine("RunGame");
+        }
+    }
+
+    public virtual IEnumerator DropBlockTargets() => new GuncrafterRoutine(this).GetEnumerator();
+    public virtual IEnumerator MoveRobots() => new RobotsGenerator(this).GetEnumerator();
+    public virtual IEnumerator MoveTires() => new TiresGenerator(this).GetEnumerator();
+
+    public virtual IEnumerator ActivateBulbs()
+    {
+        for(int i = 0; i < BulbFlares.Length; i++)
+        {
+            BulbFlares[i].SetActive(true);
+            FX.PlayOneShot(ZapReverse, 0.2f);
+            yield return new WaitForSeconds(0.1f);
         }
     }
 }

@@ -6,6 +6,9 @@ public partial class Game : MonoBehaviour
 {
     internal sealed partial class UFOsGenerator : Boo.Lang.GenericGenerator<object>
     {
+        internal Game game;
+        public UFOsGenerator( Game self_ ) => game = self_ ;
+        public override System.Collections.Generic.IEnumerator<object> GetEnumerator() => new Game.UFOsGenerator.UFOsEnumerator(game);
         [System.Serializable]
         internal sealed class UFOsEnumerator : Boo.Lang.GenericGeneratorEnumerator<object>, System.Collections.IEnumerator
         {
@@ -601,6 +604,8 @@ public partial class Game : MonoBehaviour
                 seed = Seed;
                 game = self_;
             }
+            internal IEnumerator body;
+            public override bool MoveNext() => (body ??= game.SlideRobot(target, index, state, seed)).MoveNext() && Yield(2, body.Current);
         }
     }
 }

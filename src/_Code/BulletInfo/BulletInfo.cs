@@ -1,0 +1,10 @@
+using UnityEngine;
+
+// What a shot hit: Guns fills it, Game.GunsHit reads it.
+public class BulletInfo {
+
+	public RaycastHit RayHit;
+	public Vector3 Origin;
+	public bool WasYou;
+	
+}

@@ -1,0 +1,6 @@
+// The simulated opponent's score.
+public class Opponent {
+
+	public static int OpponentScore;
+	
+}

@@ -1,0 +1,46 @@
+// Stands in for Game Center / Google Play Games (leaderboards, achievements, realtime multiplayer) that
+// Menus calls: it keeps what it is sent in memory for the process; realtime multiplayer is not available.
+using System.Collections.Generic;
+using System.Linq;
+
+namespace GameCenter
+{
+	public static class Service
+	{
+		static readonly Dictionary<string, Dictionary<string, long>> boards = new Dictionary<string, Dictionary<string, long>>();
+
+		public static readonly Dictionary<string, float> Achievements = new Dictionary<string, float>();
+		public static readonly List<(string Target, string Method, string Message)> Sent = new List<(string Target, string Method, string Message)>();
+		public static readonly List<int> Invites = new List<int>();
+		public static bool RealtimeAvailable
+		{
+			get { return false; }
+		}
+
+		public static void ReportScore(string boardId, long score, string player)
+		{
+			Dictionary<string, long> board;
+			if (!boards.TryGetValue(boardId, out board)) boards[boardId] = board = new Dictionary<string, long>();
+			long best;
+			if (!board.TryGetValue(player, out best) || score > best) board[player] = score;
+		}
+
+		public static List<KeyValuePair<string, long>> Scores(string boardId)
+		{
+			Dictionary<string, long> board;
+			if (!boards.TryGetValue(boardId, out board)) return new List<KeyValuePair<string, long>>();
+			return board.OrderByDescending(s => s.Value).ToList();
+		}
+
+		public static void ReportAchievement(string id, float percent)
+		{
+			float known;
+			if (!Achievements.TryGetValue(id, out known) || percent > known) Achievements[id] = percent;
+		}
+
+		public static void Invite(int mode)
+		{
+			Invites.Add(mode);
+		}
+	}
+}

@@ -1,0 +1,66 @@
+// Stand-in for the Unity player: loading the game's scene (no scene file can be loaded here). It builds
+// the GUI root "GUI" with the game's menus and the "Camera" object with the game's components; every
+// other object is a blank placeholder that the engine stand-in makes as the scripts name it.
+using UnityEngine;
+
+public static class Scene
+{
+	// The menus directly under GUI: the Game fields XMenu (Feature, GameOver, Login, Main, Modes, Play, Popup,
+	// Profile, RankedUp, Score, StatHelp, Suite, Ticker, Versus, VideoGold, Weapons), Menus.BoardsMenu (Boards),
+	// and the names that Menu.Sho / Menu.Hid are given (BonusMaps, Countdown, Guns, Loading, More, Pause,
+	// Settings, Store).
+	static readonly string[] MenuNames = {
+		"Main", "Ticker", "Suite", "Play", "Modes", "Weapons", "StatHelp", "Profile", "Store", "Feature", "More",
+		"Settings", "BonusMaps", "GameOver", "VideoGold", "RankedUp", "Versus", "Score", "Countdown", "Guns",
+		"Pause", "Popup", "Loading", "Login", "Boards"
+	};
+
+	// Scene content the scripts index by name and no field makes: the buttons that Game.ButtonWasPressed and
+	// Menus.FriendsWasPressed handle (each lands under its menu by the longest-prefix rule; VideoGoldButtonNo
+	// stands for "any other VideoGold button"; "Pause" is a menu that is its own button), and the texts that
+	// Menus.Get reads and no field makes (StoreAds, Friend*). Menus.Start makes the Popup, Loading and Login
+	// elements itself.
+	static readonly string[] ButtonNames = {
+		"MainGuns", "MainProfile", "MainFeature", "MainMore", "MainSettings",
+		"TickerPlayer", "TickerCurrencyImage",
+		"SuiteBack", "SuiteOutdoor", "SuiteSpace",
+		"PlayCompete", "PlayBack",
+		"ModesBack",
+		"WeaponsBack", "WeaponsHelp0", "WeaponsHelp1", "WeaponsHelp2", "WeaponsUnlock",
+		"ProfileLeaderboards", "ProfileBack",
+		"FriendCodeBox", "FriendAdd", "FriendEmailCode",
+		"StoreGold0", "StoreGold1", "StoreGold2", "StoreGold3", "StoreGold4",
+		"FeatureSubmit", "FeatureBack",
+		"MoreBack",
+		"GameOverShare",
+		"VideoGoldButtonYes", "VideoGoldButtonNo",
+		"BonusMapsBack",
+		"SettingsPrivacy", "SettingsChangeName", "SettingsRestore", "SettingsBack",
+		"Pause"
+	};
+	static readonly string[] TextNames = { "StoreAds", "FriendMyBoxCode", "FriendCodeText", "FriendEnterBoxBody" };
+
+	public static GameObject Load()
+	{
+		GameObject gui = new GameObject("GUI");
+		foreach (string name in MenuNames) gui.transform.Find(name); // Transform.Find makes a blank child for a missing name
+		// the friend code box is a panel of the Profile screen: ShowProfile fills FriendMyBoxCode
+		GameObject.Find("Profile").transform.Find("Friend");
+
+		GameObject camera = new GameObject("Camera");
+		camera.tag = "MainCamera";
+		camera.AddComponent<Camera>();
+		camera.AddComponent<Menus>();
+		Game game = camera.AddComponent<Game>();
+		camera.AddComponent<Guns>();
+		camera.AddComponent<Gyro>();
+		game.SlotMachine.AddComponent<SlotMachine>();
+
+		foreach (string name in ButtonNames) GameObject.Find(name).GetComponent<GUITexture>();
+		foreach (string name in TextNames) GameObject.Find(name).GetComponent<GUIText>();
+		// ShowModes hides ModesPlayButtons on a locked mode: the practice and invite buttons are in it
+		foreach (string name in new[] { "ModesPractice", "ModesPracticeText", "ModesInvite", "ModesInviteText" })
+			GameObject.Find(name).transform.parent = game.ModesPlayButtons.transform;
+		return camera;
+	}
+}

@@ -1,0 +1,117 @@
+// Stand-in for Unity's static services (the engine can't run here): Time (fixed 1/30 s frames),
+// Screen (960x640, 326 dpi), SystemInfo (device id from env SS2_DEVICE_ID), Application (OpenURL
+// is logged), Debug (lines go to EngineHost.Log), Handheld, Resources (blank placeholder assets).
+using System;
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+	public static class Time
+	{
+		public const float FixedStep = 1f / 30f;
+		internal static float now;
+		internal static int frame;
+		public static float time { get { return now; } }
+		public static float timeSinceLevelLoad { get { return now; } }
+		public static float realtimeSinceStartup { get { return now; } }
+		public static float unscaledTime { get { return now; } }
+		public static float deltaTime { get { return FixedStep; } }
+		public static float smoothDeltaTime { get { return FixedStep; } }
+		public static float unscaledDeltaTime { get { return FixedStep; } }
+		public static float fixedDeltaTime { get { return FixedStep; } set { } }
+		public static float timeScale = 1f;
+		public static int frameCount { get { return frame; } }
+	}
+
+	public static class Screen
+	{
+		public static int width { get { return 960; } }
+		public static int height { get { return 640; } }
+		public static float dpi { get { return 326f; } }
+		public static bool lockCursor { get; set; }
+		public static bool showCursor { get; set; } = true;
+		public static int sleepTimeout { get; set; }
+		public static bool autorotateToPortrait { get; set; }
+		public static bool autorotateToPortraitUpsideDown { get; set; }
+		public static bool autorotateToLandscapeLeft { get; set; } = true;
+		public static bool autorotateToLandscapeRight { get; set; } = true;
+	}
+
+	public static class SystemInfo
+	{
+		public static string deviceUniqueIdentifier
+		{
+			get { string id = Environment.GetEnvironmentVariable("SS2_DEVICE_ID"); return string.IsNullOrEmpty(id) ? "device-1" : id; }
+		}
+		public static bool supportsGyroscope { get { return false; } }
+		public static bool supportsVibration { get { return true; } }
+		public static bool supportsAccelerometer { get { return false; } }
+		public static string deviceModel { get { return "Stand-in"; } }
+		public static string deviceName { get { return "Stand-in"; } }
+		public static string operatingSystem { get { return "Stand-in"; } }
+		public static int systemMemorySize { get { return 1024; } }
+	}
+
+	public enum RuntimePlatform { OSXEditor = 0, OSXPlayer = 1, WindowsPlayer = 2, WindowsEditor = 7, IPhonePlayer = 8, Android = 11 }
+
+	public static class Application
+	{
+		public static void OpenURL(string url)
+		{
+			Debug.Log("Open URL: " + url);
+			EngineHost.OpenedUrls.Add(url);
+		}
+		public static RuntimePlatform platform { get { return RuntimePlatform.IPhonePlayer; } }
+		public static bool isEditor { get { return false; } }
+		public static bool isPlaying { get { return true; } }
+		public static bool isMobilePlatform { get { return true; } }
+		public static int targetFrameRate { get; set; } = 30;
+		public static bool runInBackground { get; set; }
+		public static string persistentDataPath { get { return System.IO.Directory.GetCurrentDirectory(); } }
+		public static void Quit() { Debug.Log("Application.Quit"); }
+	}
+
+	public static class Debug
+	{
+		public static void Log(object message) { EngineHost.Log.Add(Text(message)); }
+		public static void Log(object message, Object context) { Log(message); }
+		public static void LogWarning(object message) { EngineHost.Log.Add("Warning: " + Text(message)); }
+		public static void LogWarning(object message, Object context) { LogWarning(message); }
+		public static void LogError(object message) { EngineHost.Log.Add("Error: " + Text(message)); }
+		public static void LogError(object message, Object context) { LogError(message); }
+		public static void LogException(Exception exception)
+		{
+			LogError(exception.GetType().FullName + ": " + exception.Message + "\n" + exception.StackTrace);
+		}
+		static string Text(object message) { return message == null ? "Null" : message.ToString(); }
+	}
+
+	public static class Handheld
+	{
+		public static void Vibrate() { }
+	}
+
+	// Blank placeholder assets, one per path and type (a GameObject is a prefab outside the scene).
+	public static class Resources
+	{
+		internal static Dictionary<string, Object> loaded = new Dictionary<string, Object>();
+
+		public static Object Load(string path) { return Load(path, typeof(Texture2D)); }
+		public static T Load<T>(string path) where T : Object { return (T)Load(path, typeof(T)); }
+		public static Object Load(string path, Type systemTypeInstance)
+		{
+			string key = systemTypeInstance.FullName + ":" + path;
+			Object found;
+			if (loaded.TryGetValue(key, out found)) return found;
+			string name = path.Substring(path.LastIndexOf('/') + 1);
+			if (systemTypeInstance == typeof(GameObject) || systemTypeInstance == typeof(Object))
+				found = SceneStandIn.Prefab(name);
+			else if (typeof(Component).IsAssignableFrom(systemTypeInstance))
+				found = SceneStandIn.Prefab(name).GetComponent(systemTypeInstance);
+			else
+				found = SceneStandIn.Asset(systemTypeInstance == typeof(Texture) ? typeof(Texture2D) : systemTypeInstance, name);
+			loaded[key] = found;
+			return found;
+		}
+	}
+}
