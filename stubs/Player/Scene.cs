@@ -61,6 +61,33 @@ public static class Scene
 		// ShowModes hides ModesPlayButtons on a locked mode: the practice and invite buttons are in it
 		foreach (string name in new[] { "ModesPractice", "ModesPracticeText", "ModesInvite", "ModesInviteText" })
 			GameObject.Find(name).transform.parent = game.ModesPlayButtons.transform;
+		// what the scene's prefabs and objects hold that the scripts look up by name or count: the stoplight's
+		// lights (mode 8), the race car's body, wheels and indicator (mode 10), the seven mole mounds (mode 14),
+		// a gold bar's shadow (mode 15)
+		Children(game.ReflexTarget, "Green", "Yellow", "Red", "GreenWalk");
+		Children(game.Car, "Body", "Wheel", "Wheel", "Wheel", "Wheel", "CarIndicator");
+		Children(game.MoleMounds, "0", "1", "2", "3", "4", "5", "6");
+		Children(game.GoldBar, "Shadow");
+		// the weapons screen has three stat rows and the store five prize icons (placeholder arrays have six)
+		game.WeaponsUpgradeStats = Rows(game.WeaponsUpgradeStats, 3);
+		game.WeaponsUpgradeFills = Rows(game.WeaponsUpgradeFills, 3);
+		game.WeaponsUpgradeButtons = Rows(game.WeaponsUpgradeButtons, 3);
+		game.WeaponsUpgradeFillsMini = Rows(game.WeaponsUpgradeFillsMini, 3);
+		game.WeaponsUpgradeCosts = Rows(game.WeaponsUpgradeCosts, 3);
+		game.WeaponsUpgradeValues = Rows(game.WeaponsUpgradeValues, 3);
+		game.StorePrizeIcons = Rows(game.StorePrizeIcons, 5);
 		return camera;
+	}
+
+	static void Children(GameObject parent, params string[] names)
+	{
+		for (int i = 0; i < names.Length; i++) parent.transform.Find(names[i] + "#" + i).name = names[i];
+	}
+
+	static T[] Rows<T>(T[] all, int count) where T : Component
+	{
+		for (int i = count; i < all.Length; i++) Object.Destroy(all[i].gameObject);
+		System.Array.Resize(ref all, count);
+		return all;
 	}
 }

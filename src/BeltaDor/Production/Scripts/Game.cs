@@ -214,8 +214,8 @@ public partial class Game : MonoBehaviour
             ScoreTimer.text = "40:00";
             
             Guns.AllGuns[SelectedGun].Accuracy = GetGunStat(SelectedGun, 0);
-            Guns.AllGuns[SelectedGun].ReloadSpeed = GetGunStat(SelectedGun, 1);
-            Guns.AllGuns[SelectedGun].Recoil = GetGunStat(SelectedGun, 2);
+            Guns.AllGuns[SelectedGun].ReloadSpeed = GetGunStat(SelectedGun, 2);
+            Guns.AllGuns[SelectedGun].Recoil = GetGunStat(SelectedGun, 1);
             
             Guns.Unequip();
             Guns.Equip(SelectedGun);
