@@ -110,10 +110,6 @@ namespace UnityEngine
 		{
 			foreach (Coroutine c in all.ToArray()) if (c.owner == owner && c.methodName == methodName) c.Finish();
 		}
-		internal static void Stop(MonoBehaviour owner, IEnumerator routine)
-		{
-			foreach (Coroutine c in all.ToArray()) if (c.owner == owner && c.routine == routine) c.Finish();
-		}
 		internal static void StopAll(MonoBehaviour owner)
 		{
 			foreach (Coroutine c in all.ToArray()) if (ReferenceEquals(c.owner, owner)) c.Finish();

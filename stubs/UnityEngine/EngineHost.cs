@@ -65,22 +65,22 @@ namespace UnityEngine
 		// a touch: Began this frame, Ended the next
 		public static void Tap(Vector2 screenPoint)
 		{
-			Input.queued.Enqueue(new[] { new Touch { position = screenPoint, phase = TouchPhase.Began, tapCount = 1, deltaTime = Time.FixedStep } });
-			Input.queued.Enqueue(new[] { new Touch { position = screenPoint, phase = TouchPhase.Ended, tapCount = 1, deltaTime = Time.FixedStep } });
+			Input.queued.Enqueue(new[] { new Touch { position = screenPoint, phase = TouchPhase.Began, tapCount = 1 } });
+			Input.queued.Enqueue(new[] { new Touch { position = screenPoint, phase = TouchPhase.Ended, tapCount = 1 } });
 		}
 
 		// Began at from, Moved by delta over three frames, Ended
 		public static void Swipe(Vector2 from, Vector2 delta)
 		{
 			const int steps = 3;
-			Input.queued.Enqueue(new[] { new Touch { position = from, phase = TouchPhase.Began, tapCount = 1, deltaTime = Time.FixedStep } });
+			Input.queued.Enqueue(new[] { new Touch { position = from, phase = TouchPhase.Began, tapCount = 1 } });
 			Vector2 step = delta / steps, at = from;
 			for (int i = 0; i < steps; i++)
 			{
 				at += step;
-				Input.queued.Enqueue(new[] { new Touch { position = at, deltaPosition = step, phase = TouchPhase.Moved, tapCount = 1, deltaTime = Time.FixedStep } });
+				Input.queued.Enqueue(new[] { new Touch { position = at, deltaPosition = step, phase = TouchPhase.Moved, tapCount = 1 } });
 			}
-			Input.queued.Enqueue(new[] { new Touch { position = at, phase = TouchPhase.Ended, tapCount = 1, deltaTime = Time.FixedStep } });
+			Input.queued.Enqueue(new[] { new Touch { position = at, phase = TouchPhase.Ended, tapCount = 1 } });
 		}
 
 		// the open on-screen keyboard gets this text and is done

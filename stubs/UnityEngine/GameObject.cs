@@ -23,13 +23,11 @@ namespace UnityEngine
 		public string tag = "Untagged";
 
 		public GameObject() : this("New Game Object") { }
-		public GameObject(string name) : this(name, new Type[0]) { }
-		public GameObject(string name, params Type[] components)
+		public GameObject(string name)
 		{
 			this.name = name;
 			EngineHost.objects.Add(this);
 			transformComponent = (Transform)AddComponent(typeof(Transform));
-			foreach (Type t in components) AddComponent(t);
 		}
 
 		public GameObject gameObject { get { return this; } }
@@ -45,7 +43,6 @@ namespace UnityEngine
 				return ReferenceEquals(parent, null) || parent.gameObject.activeInHierarchy;
 			}
 		}
-		public bool active { get { return activeInHierarchy; } set { SetActive(value); } }
 		public void SetActive(bool value)
 		{
 			if (activeSelfFlag == value) return;
@@ -54,7 +51,6 @@ namespace UnityEngine
 			else EngineHost.Deactivated(this);
 		}
 		internal void SetActiveQuietly(bool value) { activeSelfFlag = value; }
-		public bool CompareTag(string t) { return tag == t; }
 
 		// components
 		public Component AddComponent(Type type) { return EngineHost.AddComponent(this, type, true); }
@@ -85,13 +81,6 @@ namespace UnityEngine
 			foreach (Component c in components) if (!c.destroyed && type.IsInstanceOfType(c)) found.Add(c);
 			return found.ToArray();
 		}
-		public T[] GetComponents<T>() where T : class { return Array.ConvertAll(GetComponents(typeof(T)), c => c as T); }
-		public Component GetComponentInChildren(Type type)
-		{
-			foreach (Component c in GetComponentsInChildren(type)) return c;
-			return null;
-		}
-		public T GetComponentInChildren<T>() where T : class { return GetComponentInChildren(typeof(T)) as T; }
 		// as Unity: components of inactive objects only when includeInactive
 		public Component[] GetComponentsInChildren(Type type) { return GetComponentsInChildren(type, false); }
 		public Component[] GetComponentsInChildren(Type type, bool includeInactive)
@@ -99,11 +88,6 @@ namespace UnityEngine
 			List<Component> found = new List<Component>();
 			Collect(transformComponent, type, includeInactive, found);
 			return found.ToArray();
-		}
-		public T[] GetComponentsInChildren<T>() where T : class { return GetComponentsInChildren<T>(false); }
-		public T[] GetComponentsInChildren<T>(bool includeInactive) where T : class
-		{
-			return Array.ConvertAll(GetComponentsInChildren(typeof(T), includeInactive), c => c as T);
 		}
 		static void Collect(Transform t, Type type, bool includeInactive, List<Component> found)
 		{
@@ -120,36 +104,19 @@ namespace UnityEngine
 		public Camera camera { get { return GetComponent<Camera>(); } }
 		public GUIText guiText { get { return GetComponent<GUIText>(); } }
 		public GUITexture guiTexture { get { return GetComponent<GUITexture>(); } }
-		public Light light { get { return GetComponent<Light>(); } }
-		public Animation animation { get { return GetComponent<Animation>(); } }
 
 		// messages
 		public void SendMessage(string methodName) { Messages.Send(this, methodName, null, false, SendMessageOptions.RequireReceiver); }
 		public void SendMessage(string methodName, object value) { Messages.Send(this, methodName, value, true, SendMessageOptions.RequireReceiver); }
 		public void SendMessage(string methodName, object value, SendMessageOptions options) { Messages.Send(this, methodName, value, true, options); }
 		public void SendMessage(string methodName, SendMessageOptions options) { Messages.Send(this, methodName, null, false, options); }
-		public void BroadcastMessage(string methodName) { BroadcastMessage(methodName, null, SendMessageOptions.RequireReceiver); }
-		public void BroadcastMessage(string methodName, object value) { BroadcastMessage(methodName, value, SendMessageOptions.RequireReceiver); }
-		public void BroadcastMessage(string methodName, object value, SendMessageOptions options)
-		{
-			Messages.Send(this, methodName, value, value != null, SendMessageOptions.DontRequireReceiver);
-			foreach (Transform child in transformComponent.children.ToArray())
-				child.gameObject.BroadcastMessage(methodName, value, options);
-		}
 
 		// scene queries
 		public static GameObject Find(string name) { return SceneStandIn.Find(name); }
-		public static GameObject FindWithTag(string tag)
-		{
-			foreach (GameObject go in EngineHost.objects) if (!go.destroyed && go.activeInHierarchy && go.tag == tag) return go;
-			return null;
-		}
-		public static GameObject FindGameObjectWithTag(string tag) { return FindWithTag(tag); }
 
 		public static GameObject CreatePrimitive(PrimitiveType type)
 		{
 			GameObject go = new GameObject(type.ToString());
-			go.AddComponent<MeshFilter>();
 			go.AddComponent<MeshRenderer>();
 			go.AddComponent<BoxCollider>();
 			return go;

@@ -15,7 +15,6 @@ namespace UnityEngine
 
 		public virtual string name { get { return objectName; } set { objectName = value ?? ""; } }
 
-		public int GetInstanceID() { return id; }
 		public override int GetHashCode() { return id; }
 		public override bool Equals(object other) { return ReferenceEquals(this, other); }
 		public override string ToString() { return name + " (" + GetType().Name + ")"; }
@@ -36,15 +35,12 @@ namespace UnityEngine
 			if (IsDead(obj)) return;
 			EngineHost.ScheduleDestroy(obj, Time.time + t);
 		}
-		public static void DestroyImmediate(Object obj) { if (!IsDead(obj)) EngineHost.DestroyNow(obj); }
-		public static void DontDestroyOnLoad(Object target) { }
 
 		public static Object Instantiate(Object original) { return Clone.Of(original, null, null); }
 		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
 		{
 			return Clone.Of(original, position, rotation);
 		}
-		public static T Instantiate<T>(T original) where T : Object { return (T)Clone.Of(original, null, null); }
 
 		public static Object[] FindObjectsOfType(Type type)
 		{
@@ -57,11 +53,6 @@ namespace UnityEngine
 					if (!c.destroyed && type.IsInstanceOfType(c)) found.Add(c);
 			}
 			return found.ToArray();
-		}
-		public static Object FindObjectOfType(Type type)
-		{
-			Object[] all = FindObjectsOfType(type);
-			return all.Length > 0 ? all[0] : null;
 		}
 	}
 }

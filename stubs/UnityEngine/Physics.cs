@@ -9,30 +9,24 @@ namespace UnityEngine
 		public Ray(Vector3 origin, Vector3 direction) { originValue = origin; directionValue = direction.normalized; }
 		public Vector3 origin { get { return originValue; } set { originValue = value; } }
 		public Vector3 direction { get { return directionValue; } set { directionValue = value.normalized; } }
-		public Vector3 GetPoint(float distance) { return originValue + directionValue * distance; }
 		public override string ToString() { return "Origin: " + originValue + ", Dir: " + directionValue; }
 	}
 
 	public struct RaycastHit
 	{
 		public Vector3 point { get; set; }
-		public Vector3 normal { get; set; }
 		public float distance { get; set; }
 		public Collider collider { get; set; }
 		public Transform transform { get { return collider == null ? null : collider.transform; } }
-		public Rigidbody rigidbody { get { return collider == null ? null : collider.attachedRigidbody; } }
 	}
 
 	public static class Physics
 	{
 		public const int DefaultRaycastLayers = -5;
-		public static Vector3 gravity = new Vector3(0f, -9.81f, 0f);
 
 		public static bool Raycast(Ray ray, out RaycastHit hitInfo) { return Raycast(ray.origin, ray.direction, out hitInfo, Mathf.Infinity, DefaultRaycastLayers); }
 		public static bool Raycast(Ray ray, out RaycastHit hitInfo, float distance) { return Raycast(ray.origin, ray.direction, out hitInfo, distance, DefaultRaycastLayers); }
 		public static bool Raycast(Ray ray, out RaycastHit hitInfo, float distance, int layerMask) { return Raycast(ray.origin, ray.direction, out hitInfo, distance, layerMask); }
-		public static bool Raycast(Ray ray) { RaycastHit h; return Raycast(ray, out h); }
-		public static bool Raycast(Ray ray, float distance) { RaycastHit h; return Raycast(ray, out h, distance); }
 		public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo) { return Raycast(origin, direction, out hitInfo, Mathf.Infinity, DefaultRaycastLayers); }
 		public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float distance) { return Raycast(origin, direction, out hitInfo, distance, DefaultRaycastLayers); }
 		public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float distance, int layerMask)
@@ -49,11 +43,11 @@ namespace UnityEngine
 					Collider col = c as Collider;
 					if (col == null || !col.enabled) continue;
 					Vector3 centre = go.transform.position, half = go.transform.lossyScale * 0.5f;
-					float t; Vector3 normal;
-					if (HitBox(origin, dir, centre, half, out t, out normal) && t <= best)
+					float t;
+					if (HitBox(origin, dir, centre, half, out t) && t <= best)
 					{
 						best = t; found = true;
-						hitInfo = new RaycastHit { point = origin + dir * t, normal = normal, distance = t, collider = col };
+						hitInfo = new RaycastHit { point = origin + dir * t, distance = t, collider = col };
 					}
 				}
 			}
@@ -61,10 +55,9 @@ namespace UnityEngine
 		}
 
 		// slab test against an axis-aligned box; t is the entry distance (0 when starting inside)
-		static bool HitBox(Vector3 o, Vector3 d, Vector3 centre, Vector3 half, out float t, out Vector3 normal)
+		static bool HitBox(Vector3 o, Vector3 d, Vector3 centre, Vector3 half, out float t)
 		{
 			float tMin = 0f, tMax = float.MaxValue;
-			normal = Vector3.zero;
 			t = 0f;
 			for (int axis = 0; axis < 3; axis++)
 			{
@@ -76,13 +69,8 @@ namespace UnityEngine
 					continue;
 				}
 				float t1 = (lo - o[axis]) / d[axis], t2 = (hi - o[axis]) / d[axis];
-				float sign = -1f;
-				if (t1 > t2) { float s = t1; t1 = t2; t2 = s; sign = 1f; }
-				if (t1 > tMin)
-				{
-					tMin = t1;
-					normal = Vector3.zero; normal[axis] = sign;
-				}
+				if (t1 > t2) { float s = t1; t1 = t2; t2 = s; }
+				if (t1 > tMin) tMin = t1;
 				if (t2 < tMax) tMax = t2;
 				if (tMin > tMax) return false;
 			}

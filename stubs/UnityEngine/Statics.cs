@@ -8,19 +8,12 @@ namespace UnityEngine
 {
 	public static class Time
 	{
-		public const float FixedStep = 1f / 30f;
+		internal const float FixedStep = 1f / 30f;
 		internal static float now;
 		internal static int frame;
 		public static float time { get { return now; } }
-		public static float timeSinceLevelLoad { get { return now; } }
-		public static float realtimeSinceStartup { get { return now; } }
-		public static float unscaledTime { get { return now; } }
 		public static float deltaTime { get { return FixedStep; } }
-		public static float smoothDeltaTime { get { return FixedStep; } }
 		public static float unscaledDeltaTime { get { return FixedStep; } }
-		public static float fixedDeltaTime { get { return FixedStep; } set { } }
-		public static float timeScale = 1f;
-		public static int frameCount { get { return frame; } }
 	}
 
 	public static class Screen
@@ -29,12 +22,6 @@ namespace UnityEngine
 		public static int height { get { return 640; } }
 		public static float dpi { get { return 326f; } }
 		public static bool lockCursor { get; set; }
-		public static bool showCursor { get; set; } = true;
-		public static int sleepTimeout { get; set; }
-		public static bool autorotateToPortrait { get; set; }
-		public static bool autorotateToPortraitUpsideDown { get; set; }
-		public static bool autorotateToLandscapeLeft { get; set; } = true;
-		public static bool autorotateToLandscapeRight { get; set; } = true;
 	}
 
 	public static class SystemInfo
@@ -45,14 +32,7 @@ namespace UnityEngine
 		}
 		public static bool supportsGyroscope { get { return false; } }
 		public static bool supportsVibration { get { return true; } }
-		public static bool supportsAccelerometer { get { return false; } }
-		public static string deviceModel { get { return "Stand-in"; } }
-		public static string deviceName { get { return "Stand-in"; } }
-		public static string operatingSystem { get { return "Stand-in"; } }
-		public static int systemMemorySize { get { return 1024; } }
 	}
-
-	public enum RuntimePlatform { OSXEditor = 0, OSXPlayer = 1, WindowsPlayer = 2, WindowsEditor = 7, IPhonePlayer = 8, Android = 11 }
 
 	public static class Application
 	{
@@ -61,24 +41,13 @@ namespace UnityEngine
 			Debug.Log("Open URL: " + url);
 			EngineHost.OpenedUrls.Add(url);
 		}
-		public static RuntimePlatform platform { get { return RuntimePlatform.IPhonePlayer; } }
-		public static bool isEditor { get { return false; } }
-		public static bool isPlaying { get { return true; } }
-		public static bool isMobilePlatform { get { return true; } }
-		public static int targetFrameRate { get; set; } = 30;
-		public static bool runInBackground { get; set; }
-		public static string persistentDataPath { get { return System.IO.Directory.GetCurrentDirectory(); } }
-		public static void Quit() { Debug.Log("Application.Quit"); }
 	}
 
 	public static class Debug
 	{
 		public static void Log(object message) { EngineHost.Log.Add(Text(message)); }
-		public static void Log(object message, Object context) { Log(message); }
 		public static void LogWarning(object message) { EngineHost.Log.Add("Warning: " + Text(message)); }
-		public static void LogWarning(object message, Object context) { LogWarning(message); }
 		public static void LogError(object message) { EngineHost.Log.Add("Error: " + Text(message)); }
-		public static void LogError(object message, Object context) { LogError(message); }
 		public static void LogException(Exception exception)
 		{
 			LogError(exception.GetType().FullName + ": " + exception.Message + "\n" + exception.StackTrace);
@@ -97,7 +66,6 @@ namespace UnityEngine
 		internal static Dictionary<string, Object> loaded = new Dictionary<string, Object>();
 
 		public static Object Load(string path) { return Load(path, typeof(Texture2D)); }
-		public static T Load<T>(string path) where T : Object { return (T)Load(path, typeof(T)); }
 		public static Object Load(string path, Type systemTypeInstance)
 		{
 			string key = systemTypeInstance.FullName + ":" + path;

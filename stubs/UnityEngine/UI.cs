@@ -2,23 +2,14 @@
 // run here): they only keep the values that the scripts set.
 namespace UnityEngine.UI
 {
-	public class Graphic : Behaviour
-	{
-		public Color color = Color.white;
-	}
-
-	public class Text : Graphic
+	public class Text : Behaviour
 	{
 		string textValue = "";
-		public virtual string text { get { return textValue; } set { textValue = value ?? ""; } }
-		public Font font;
-		public int fontSize = 14;
+		public string text { get { return textValue; } set { textValue = value ?? ""; } }
 	}
 
-	public class Selectable : Behaviour
+	public class Button : Behaviour
 	{
 		public bool interactable = true;
 	}
-
-	public class Button : Selectable { }
 }

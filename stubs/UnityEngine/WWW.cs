@@ -3,7 +3,6 @@
 // the form's fields plus the query string's.
 using System;
 using System.Collections.Generic;
-using System.Text;
 
 namespace UnityEngine
 {
@@ -12,21 +11,13 @@ namespace UnityEngine
 		internal readonly Dictionary<string, string> fields = new Dictionary<string, string>();
 		public void AddField(string fieldName, string value) { fields[fieldName] = value ?? ""; }
 		public void AddField(string fieldName, int i) { fields[fieldName] = i.ToString(System.Globalization.CultureInfo.InvariantCulture); }
-		public byte[] data
-		{
-			get
-			{
-				List<string> pairs = new List<string>();
-				foreach (KeyValuePair<string, string> kv in fields) pairs.Add(WWW.EscapeURL(kv.Key) + "=" + WWW.EscapeURL(kv.Value));
-				return Encoding.UTF8.GetBytes(string.Join("&", pairs));
-			}
-		}
 	}
 
 	public sealed class WWW : IDisposable
 	{
 		internal static readonly List<WWW> pending = new List<WWW>();
 		readonly Dictionary<string, string> fields = new Dictionary<string, string>();
+		readonly string url;
 		readonly int askedInFrame;
 		bool done;
 		string answer = "";
@@ -49,12 +40,9 @@ namespace UnityEngine
 			pending.Add(this);
 		}
 
-		public string url { get; private set; }
 		public bool isDone { get { return done; } }
-		public float progress { get { return done ? 1f : 0f; } }
 		public string error { get { return null; } }
 		public string text { get { return done ? answer : ""; } }
-		public byte[] bytes { get { return Encoding.UTF8.GetBytes(text); } }
 		public void Dispose() { pending.Remove(this); }
 
 		// called at the start of every frame: requests asked in an earlier frame get their answer
@@ -81,6 +69,4 @@ namespace UnityEngine
 		internal readonly float seconds;
 		public WaitForSeconds(float seconds) { this.seconds = seconds; }
 	}
-	public sealed class WaitForEndOfFrame : YieldInstruction { }
-	public sealed class WaitForFixedUpdate : YieldInstruction { }
 }
