@@ -518,24 +518,20 @@ public partial class Menus : MonoBehaviour {
 	public int                       SupplementalServerSeconds;
 	public System.DateTime           LastPauseTime;
 
-	public virtual IEnumerator CallScript(string Path, System.Action<string[]> OnData, System.Action OnFail)
-	{
+	public virtual IEnumerator CallScript(string Path, System.Action<string[]> OnData, System.Action OnFail) {
 		WWW Call = new WWW("http://gameserver.example/System/" + Path);
 		yield return Call;
-		if (string.IsNullOrEmpty(Call.error) && Call.text != "")
-		{
+		if (string.IsNullOrEmpty(Call.error) && Call.text != "") {
 			if (OnData != null) OnData(Call.text.Split(':'));
 		}
-		else
-		{
+		else {
 			if (!string.IsNullOrEmpty(Call.error)) Debug.Log(Call.error);
 			if (OnFail != null) OnFail();
 		}
 		Call.Dispose();
 	}
 
-	public virtual IEnumerator GetWWWDbetween(string Path, WWWForm Form, float Delay)
-	{
+	public virtual IEnumerator GetWWWDbetween(string Path, WWWForm Form, float Delay) {
 		yield return new WaitForSeconds(Delay);
 		WWW Call = new WWW("http://gameserver.example/System/" + Path, Form);
 		yield return Call;
@@ -585,72 +581,58 @@ public partial class Menus : MonoBehaviour {
 	public GUIText                   BoardsRightName;
 	public GUIText                   BoardsRightScore;
 
-	public static void Score(string Name)
-	{
+	public static void Score(string Name) {
 		Score(Name, 1);
 	}
 
-	public static void Score(string Name, int Amount)
-	{
+	public static void Score(string Name, int Amount) {
 		Saver.Set(Name, Saver.GetInt(Name) + Amount);
 		GameCenter.Service.ReportScore(Name, Saver.GetInt(Name), PlayerName ?? "");
 	}
 
-	public static void HighScore(string Board, int Value)
-	{
-		if (Value > Saver.GetInt(Board))
-		{
+	public static void HighScore(string Board, int Value) {
+		if (Value > Saver.GetInt(Board)) {
 			Saver.Set(Board, Value);
 			Saver.Save();
 		}
 		GameCenter.Service.ReportScore(Board, Value, PlayerName ?? "");
 	}
 
-	public virtual void Achievement(string ID, float Percent)
-	{
+	public virtual void Achievement(string ID, float Percent) {
 		GameCenter.Service.ReportAchievement(ID, Mathf.Clamp(Percent, 0f, 100f));
 	}
 
-	public virtual void ShowLeaderboards()
-	{
+	public virtual void ShowLeaderboards() {
 		Hid("Profile");
 		Sho("Boards");
 		StartCoroutine_Auto(new gc(this).GetEnumerator());
 	}
 
-	public virtual void ButtonWasPressed(string Name)
-	{
-		if (Name == "BoardsBack")
-		{
+	public virtual void ButtonWasPressed(string Name) {
+		if (Name == "BoardsBack") {
 			Hid("Boards");
 			Sho("Profile");
 		}
-		else if (Name == "BoardsLeft" || Name == "BoardsRight")
-		{
+		else if (Name == "BoardsLeft" || Name == "BoardsRight") {
 			CurrentBoard = (CurrentBoard + (Name == "BoardsLeft" ? App.Leaderboards.Length - 1 : 1)) % App.Leaderboards.Length;
 			StartCoroutine_Auto(new gc(this).GetEnumerator());
 		}
 	}
 
 	// Board counts from 1: gc asks for CurrentBoard + 1.
-	public virtual void GetScores(int Board, System.Action<System.Collections.Generic.List<System.Collections.Generic.KeyValuePair<string, long>>> OnScores, System.Action OnFail)
-	{
-		if (Board < 1 || Board > App.Leaderboards.Length)
-		{
+	public virtual void GetScores(int Board, System.Action<System.Collections.Generic.List<System.Collections.Generic.KeyValuePair<string, long>>> OnScores, System.Action OnFail) {
+		if (Board < 1 || Board > App.Leaderboards.Length) {
 			OnFail();
 			return;
 		}
 		OnScores(GameCenter.Service.Scores(App.Leaderboards[Board - 1].ID));
 	}
 
-	public virtual void LeaderboardsGotScores(System.Collections.Generic.List<System.Collections.Generic.KeyValuePair<string, long>> Scores)
-	{
+	public virtual void LeaderboardsGotScores(System.Collections.Generic.List<System.Collections.Generic.KeyValuePair<string, long>> Scores) {
 		Hid("Loading");
-		for (int i = 0; i < Scores.Count && i < 10; i++)
-		{
+		for (int i = 0; i < Scores.Count && i < 10; i++) {
 			GUIText Num = BoardsLeftNum, Name = BoardsLeftName, Value = BoardsLeftScore;
-			if (i >= 5)
-			{
+			if (i >= 5) {
 				Num = BoardsRightNum;
 				Name = BoardsRightName;
 				Value = BoardsRightScore;
@@ -662,8 +644,7 @@ public partial class Menus : MonoBehaviour {
 		}
 	}
 
-	public virtual void LeaderboardsScoresFailed()
-	{
+	public virtual void LeaderboardsScoresFailed() {
 		Hid("Loading");
 		BoardsError.text = Loc.L("TryLater");
 		BoardsError.gameObject.SetActive(true);
@@ -672,74 +653,61 @@ public partial class Menus : MonoBehaviour {
 	// Game Center: realtime matches are not available; what is sent is handed to the service
 	public static bool               GameCenterFoundMatchRecently;
 
-	public static bool RealtimeMultiplayer()
-	{
+	public static bool RealtimeMultiplayer() {
 		return GameCenter.Service.RealtimeAvailable;
 	}
 
-	public static void GameCenterSend(string Target, string Method, string Message, bool Reliable)
-	{
+	public static void GameCenterSend(string Target, string Method, string Message, bool Reliable) {
 		GameCenter.Service.Sent.Add((Target, Method, Message));
 	}
 
-	public virtual void GameCenterInviteFriend(int Mode)
-	{
+	public virtual void GameCenterInviteFriend(int Mode) {
 		GameCenter.Service.Invite(Mode);
 	}
 
-	public virtual void GameCenterYouDisconnected()
-	{
+	public virtual void GameCenterYouDisconnected() {
 		FoundOpponent = false;
 	}
 
-	public virtual IEnumerator GameCenterMatchmakerFoundMatch(string Message)
-	{
+	public virtual IEnumerator GameCenterMatchmakerFoundMatch(string Message) {
 		return new gy(this).GetEnumerator();
 	}
 
 	// The message StartMatch reads: "mode,id,name,seed,,,,MatchPrefix".
-	public virtual string GameCenterGenerateSyncData()
-	{
+	public virtual string GameCenterGenerateSyncData() {
 		SendMessage("MatchPrefixGenerate", null, SendMessageOptions.DontRequireReceiver);
 		return NextMode + ",0," + WWW.EscapeURL(PlayerName ?? "") + "," + (int)RandomSeed + ",,,," + MatchPrefix;
 	}
 
 	// store
-	public virtual void Purchase(string ID)
-	{
+	public virtual void Purchase(string ID) {
 		LoadingDark(Loc.L("Connecting to store"));
 		Store().Purchase(ID, PurchaseAnswered);
 	}
 
-	public virtual void PurchaseAnswered(string ID, bool Paid)
-	{
+	public virtual void PurchaseAnswered(string ID, bool Paid) {
 		Hid("Loading");
 		if (Paid) SendMessage("CompletePurchase", ID);
 		else Popup(Loc.L("PurchaseFailed"), Loc.L("TryLater"));
 	}
 
-	public virtual string PurchasableItemCost(string ID)
-	{
+	public virtual string PurchasableItemCost(string ID) {
 		return Store().Price(ID);
 	}
 
-	public virtual void Restore()
-	{
+	public virtual void Restore() {
 		Store().Restore(PurchaseRestored);
 	}
 
-	public virtual void PurchaseRestored(string ID)
-	{
+	public virtual void PurchaseRestored(string ID) {
 		SendMessage("CompletePurchase", ID);
 	}
 
-	public static AndroidStorefronts AndroidStorefront()
-	{
+	public static AndroidStorefronts AndroidStorefront() {
 		return AndroidStorefronts.Google;
 	}
 
-	private static IAP Store()
-	{
+	private static IAP Store() {
 		if (iap == null) iap = new IAP();
 		return iap;
 	}
@@ -751,46 +719,38 @@ public partial class Menus : MonoBehaviour {
 	private bool                     VideoShowing;
 	private bool                     VideoCompleted;
 
-	public virtual void FirstAd()
-	{
+	public virtual void FirstAd() {
 		if (AdsStarted) return;
 		AdsStarted = true;
 		StartCoroutine_Auto(new fu(this).GetEnumerator());
 	}
 
-	public virtual void MenuReturnAd()
-	{
+	public virtual void MenuReturnAd() {
 		ResumeAd();
 	}
 
-	public virtual void ResumeAd()
-	{
+	public virtual void ResumeAd() {
 		if (HasRewardedVideos && !Heyzap.HZIncentivizedAd.IsAvailable()) Heyzap.HZIncentivizedAd.Fetch();
 	}
 
-	public virtual IEnumerator InitializeMenuAds()
-	{
+	public virtual IEnumerator InitializeMenuAds() {
 		Heyzap.HZIncentivizedAd.SetDisplayListener(VideoListener);
 		HasRewardedVideos = true;
 		yield break;
 	}
 
-	public virtual void VideoListener(string AdState, string AdTag)
-	{
+	public virtual void VideoListener(string AdState, string AdTag) {
 		if (AdState == "incentivized_result_complete") VideoCompleted = true;
 		else if (AdState == "hide") VideoShowing = false;
 	}
 
-	public virtual bool CachedVideo()
-	{
+	public virtual bool CachedVideo() {
 		return HasRewardedVideos && Heyzap.HZIncentivizedAd.IsAvailable();
 	}
 
-	public virtual IEnumerator RunVideo()
-	{
+	public virtual IEnumerator RunVideo() {
 		VideoCompleted = false;
-		if (CachedVideo())
-		{
+		if (CachedVideo()) {
 			VideoShowing = true;
 			Heyzap.HZIncentivizedAd.Show();
 			while (VideoShowing) yield return null;
@@ -800,18 +760,15 @@ public partial class Menus : MonoBehaviour {
 	}
 
 	// sharing
-	public virtual void RateApp()
-	{
+	public virtual void RateApp() {
 		Application.OpenURL("http://studio.example/shooting-showdown-2/");
 	}
 
-	public virtual void ShareTwitter(string Text)
-	{
+	public virtual void ShareTwitter(string Text) {
 		Application.OpenURL("http://twitter.com/intent/tweet?text=" + System.Uri.EscapeDataString(Text));
 	}
 
-	public virtual void SendEmail(string Subject, string Body, bool Html)
-	{
+	public virtual void SendEmail(string Subject, string Body, bool Html) {
 		Application.OpenURL("mailto:?subject=" + System.Uri.EscapeDataString(Subject) + "&body=" + System.Uri.EscapeDataString(Body));
 	}
 
@@ -827,13 +784,11 @@ public partial class Menus : MonoBehaviour {
 	public bool                      TriggerLeftReleased;
 	public bool                      TriggerRightReleased;
 
-	public static float ControllerAxis(int Axis)
-	{
+	public static float ControllerAxis(int Axis) {
 		return Input.GetAxis("Joystick Axis " + (Axis + 1));
 	}
 
-	public virtual void HighlightButton(GameObject Button)
-	{
+	public virtual void HighlightButton(GameObject Button) {
 		if (Button == null) return;
 		if (ChosenButton != null) ChosenButton.guiTexture.color = ChosenButtonColor;
 		ChosenButton = Button;
@@ -844,36 +799,30 @@ public partial class Menus : MonoBehaviour {
 	}
 
 	// The chosen button while it is shown, else the top one shown.
-	public virtual GameObject ControllerHighestButton()
-	{
+	public virtual GameObject ControllerHighestButton() {
 		if (ChosenButton != null && ChosenButton.activeInHierarchy && ChosenButton.guiTexture.enabled) return ChosenButton;
 		GameObject Highest = null;
-		for (int i = 0; i < Buttons.Length; i++)
-		{
+		for (int i = 0; i < Buttons.Length; i++) {
 			if (Buttons[i].activeInHierarchy && Buttons[i].guiTexture.enabled && (Highest == null || Buttons[i].guiTexture.pixelInset.y > Highest.guiTexture.pixelInset.y)) Highest = Buttons[i];
 		}
 		return Highest;
 	}
 
-	internal sealed partial class em : Boo.Lang.GenericGenerator<object>
-	{
+	internal sealed partial class em : Boo.Lang.GenericGenerator<object> {
 		internal Menus self_;
 
 		// The buttons to move over: the GUI's textures, which the menus' start has gathered.
-		public em(Menus self_)
-		{
+		public em(Menus self_) {
 			this.self_ = self_;
 			self_.Buttons = new GameObject[self_.GUITextures.Length];
 			for (int i = 0; i < self_.Buttons.Length; i++) self_.Buttons[i] = self_.GUITextures[i].gameObject;
 		}
 
-		public override System.Collections.Generic.IEnumerator<object> GetEnumerator()
-		{
+		public override System.Collections.Generic.IEnumerator<object> GetEnumerator() {
 			return new Menus.em.en(this.self_);
 		}
 
-		internal sealed partial class en
-		{
+		internal sealed partial class en {
 			internal int afl;
 			internal int afm;
 			internal System.Collections.Generic.List<GameObject> afn;
@@ -883,8 +832,7 @@ public partial class Menus : MonoBehaviour {
 			internal float afr;
 			internal Menus afs;
 
-			public en(Menus self_)
-			{
+			public en(Menus self_) {
 				this.afs = self_;
 			}
 		}
