@@ -115,14 +115,7 @@ public partial class Menus : MonoBehaviour {
 
 	// Start runs before Game.Start (Game is added after Menus), which loads the main menu.
 	public virtual void Start() {
-		Menu = this;
 		Game_ = (Game)GetComponent(typeof(Game));
-		Startup = true;			// a fresh start, as a new process would have it (a test may load the scene again)
-		GameMode = 0;
-		LastMode = 0;
-		SelectedButton = string.Empty;
-		IsTutorial = false;
-		TutorialState = 0;
 		GUI = GameObject.Find("GUI");
 		Parents = new GameObject[GUI.transform.childCount];
 		int i = 0;
