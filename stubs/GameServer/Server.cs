@@ -26,8 +26,8 @@ namespace GameServer
 				case "GameRetrieve.php": return Retrieve(fields);
 				case "claiming.php":
 				case "prize.php": return "1";
-				case "checkUnlocks.php": return "1:" + CodeOf(Device(fields, "tag")) + ":" + Secret(Device(fields, "tag"));
-				case "friends.php": return AddFriend(Device(fields, "tag"), Field(fields, "code").ToUpperInvariant());
+				case "checkUnlocks.php": return "1:" + CodeOf(Field(fields, "tag")) + ":" + Secret(Field(fields, "tag"));
+				case "friends.php": return AddFriend(Field(fields, "tag"), Field(fields, "code").ToUpperInvariant());
 				case "gametime.php": return Now();
 				case "firstScript.php": return "1:" + Now();
 			}
@@ -43,11 +43,6 @@ namespace GameServer
 		{
 			string value;
 			return fields != null && fields.TryGetValue(name, out value) && value != null ? value : "";
-		}
-
-		static string Device(IDictionary<string, string> fields, string name)
-		{
-			return Uri.UnescapeDataString(Field(fields, name));
 		}
 
 		// The store: one record a line, values separated by tabs.
