@@ -519,6 +519,13 @@ public partial class Game : UnityEngine.MonoBehaviour
         StartCoroutine(Menu.LoadGame(0));
     }
     
+    // The friend bonus that the profile shows, doubled with the Doubler.
+    public virtual void AddFriends(int Friends)
+    {
+        if (Saver.GetBoolean("Doubler")) AddCurrency(40);
+        else AddCurrency(20);
+    }
+    
     public virtual void CompletePurchase(string message)
     {
         if (message == "gold0" || message == "gold0managed") {

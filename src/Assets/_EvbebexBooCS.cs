@@ -443,8 +443,7 @@ public partial class Game : MonoBehaviour {
 				lf = Mode;
 				lg = self_;
 			}
-			internal IEnumerator body;
-			public override bool MoveNext() => (body ??= lg.RunMatch(lf)).MoveNext() && Yield(2, body.Current);
+			public override bool MoveNext() => false;
 		}
 	}
 }

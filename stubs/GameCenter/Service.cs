@@ -1,5 +1,6 @@
 // Stands in for Game Center / Google Play Games (leaderboards, achievements, realtime multiplayer) that
-// Menus calls: it keeps what it is sent in memory for the process; realtime multiplayer is not available.
+// Menus calls: it keeps the scores it is sent in memory for the process; achievements are accepted and not
+// kept; realtime multiplayer is not available, so invites and messages go nowhere.
 using System.Collections.Generic;
 using System.Linq;
 
@@ -9,9 +10,6 @@ namespace GameCenter
 	{
 		static readonly Dictionary<string, Dictionary<string, long>> boards = new Dictionary<string, Dictionary<string, long>>();
 
-		public static readonly Dictionary<string, float> Achievements = new Dictionary<string, float>();
-		public static readonly List<(string Target, string Method, string Message)> Sent = new List<(string Target, string Method, string Message)>();
-		public static readonly List<int> Invites = new List<int>();
 		public static bool RealtimeAvailable
 		{
 			get { return false; }
@@ -34,13 +32,14 @@ namespace GameCenter
 
 		public static void ReportAchievement(string id, float percent)
 		{
-			float known;
-			if (!Achievements.TryGetValue(id, out known) || percent > known) Achievements[id] = percent;
 		}
 
 		public static void Invite(int mode)
 		{
-			Invites.Add(mode);
+		}
+
+		public static void Send(string target, string method, string message)
+		{
 		}
 	}
 }

@@ -1,5 +1,6 @@
 // Stand-in for the Unity player: the phone's screen, printed. Every active GUIText under "GUI" with its
-// text, then the names of the active, enabled GUITextures (the buttons a tap can reach).
+// text, then the names of the active, enabled GUITextures (the buttons a tap can reach), then the button
+// that the gamepad highlights, when there is one.
 using System.Collections.Generic;
 using System.Text;
 using UnityEngine;
@@ -21,6 +22,7 @@ public static class Printer
 				if (((GUITexture)c).enabled) buttons.Add(go.name);
 		}
 		text.Append("buttons: " + string.Join(" ", buttons));
+		if (Menus.Menu != null && Menus.Menu.ChosenButton != null) text.Append("\ngamepad: " + Menus.Menu.ChosenButton.name);
 		return text.ToString();
 	}
 

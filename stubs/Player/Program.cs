@@ -1,6 +1,6 @@
 // Stand-in for the Unity player: the start. It loads the scene, runs frames and reads typed commands
-// (tap NAME, touch X Y, swipe DX DY, type TEXT, wait SECONDS, show, quit); after each it prints the
-// screen and the lines the log gained.
+// (tap NAME, touch X Y, swipe DX DY, tilt DX DY, stick X Y, type TEXT, wait SECONDS, show, quit); after
+// each it prints the screen and the lines the log gained.
 using System;
 using System.Globalization;
 using UnityEngine;
@@ -60,6 +60,18 @@ public static class Program
 				EngineHost.Swipe(new Vector2(Screen.width / 2, Screen.height / 2), new Vector2(Number(numbers[0]), Number(numbers[1])));
 				EngineHost.RunSeconds(0.5f);
 				return null;
+			case "tilt":
+				if (numbers.Length != 2) return "tilt DX DY";
+				if (!SystemInfo.supportsGyroscope) return "no gyroscope (start with SS2_GYROSCOPE=1)";
+				EngineHost.Tilt(new Vector2(Number(numbers[0]), Number(numbers[1])));
+				EngineHost.RunSeconds(0.5f);
+				return null;
+			case "stick":
+				if (numbers.Length != 2) return "stick X Y";
+				if (Input.GetJoystickNames().Length == 0) return "no gamepad (start with SS2_GAMEPAD=1)";
+				EngineHost.Stick(new Vector2(Mathf.Clamp(Number(numbers[0]), -1f, 1f), Mathf.Clamp(Number(numbers[1]), -1f, 1f)), 0.5f);
+				EngineHost.RunSeconds(1f);
+				return null;
 			case "type":
 				EngineHost.Type(arg);
 				EngineHost.RunSeconds(0.5f);
@@ -71,7 +83,7 @@ public static class Program
 			case "show":
 				return null;
 			default:
-				return "commands: tap NAME, touch X Y, swipe DX DY, type TEXT, wait SECONDS, show, quit";
+				return "commands: tap NAME, touch X Y, swipe DX DY, tilt DX DY, stick X Y, type TEXT, wait SECONDS, show, quit";
 		}
 	}
 

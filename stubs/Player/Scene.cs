@@ -6,20 +6,19 @@ using UnityEngine;
 public static class Scene
 {
 	// The menus directly under GUI: the Game fields XMenu (Feature, GameOver, Login, Main, Modes, Play, Popup,
-	// Profile, RankedUp, Score, StatHelp, Suite, Ticker, Versus, VideoGold, Weapons), Menus.BoardsMenu (Boards),
-	// and the names that Menu.Sho / Menu.Hid are given (BonusMaps, Countdown, Guns, Loading, More, Pause,
-	// Settings, Store).
+	// Profile, RankedUp, Score, StatHelp, Suite, Ticker, Versus, VideoGold, Weapons) and the names that
+	// Menu.Sho / Menu.Hid are given (Boards, BonusMaps, Countdown, Guns, Loading, More, Pause, Settings, Store).
 	static readonly string[] MenuNames = {
 		"Main", "Ticker", "Suite", "Play", "Modes", "Weapons", "StatHelp", "Profile", "Store", "Feature", "More",
 		"Settings", "BonusMaps", "GameOver", "VideoGold", "RankedUp", "Versus", "Score", "Countdown", "Guns",
 		"Pause", "Popup", "Loading", "Login", "Boards"
 	};
 
-	// Scene content the scripts index by name and no field makes: the buttons that Game.ButtonWasPressed and
-	// Menus.FriendsWasPressed handle (each lands under its menu by the longest-prefix rule; VideoGoldButtonNo
-	// stands for "any other VideoGold button"; "Pause" is a menu that is its own button), and the texts that
-	// Menus.Get reads and no field makes (StoreAds, Friend*). Menus.Start makes the Popup, Loading and Login
-	// elements itself.
+	// Scene content the scripts index by name and no field makes: the buttons that Game.ButtonWasPressed,
+	// Menus.ButtonWasPressed and Menus.FriendsWasPressed handle (each lands under its menu by the longest-prefix
+	// rule; VideoGoldButtonNo stands for "any other VideoGold button"; "Pause" is a menu that is its own
+	// button), the popup's, the loading screen's and the name entry's elements, and the texts that Menus.Get
+	// reads and no field makes.
 	static readonly string[] ButtonNames = {
 		"MainGuns", "MainProfile", "MainFeature", "MainMore", "MainSettings",
 		"TickerPlayer", "TickerCurrencyImage",
@@ -36,9 +35,14 @@ public static class Scene
 		"VideoGoldButtonYes", "VideoGoldButtonNo",
 		"BonusMapsBack",
 		"SettingsPrivacy", "SettingsChangeName", "SettingsRestore", "SettingsBack",
-		"Pause"
+		"Pause",
+		"BoardsBack", "BoardsLeft", "BoardsRight",
+		"PopupOK", "PopupTwo1", "PopupTwo2", "LoadingDark", "LoginNameBox", "LoginSubmit"
 	};
-	static readonly string[] TextNames = { "StoreAds", "FriendMyBoxCode", "FriendCodeText", "FriendEnterBoxBody" };
+	static readonly string[] TextNames = {
+		"StoreAds", "FriendMyBoxCode", "FriendCodeText", "FriendEnterBoxBody",
+		"PopupTitle", "PopupBody", "PopupTwo1Text", "PopupTwo2Text", "LoadingText", "LoadingMatchText", "LoginName", "LoginError"
+	};
 
 	public static GameObject Load()
 	{
@@ -46,6 +50,11 @@ public static class Scene
 		foreach (string name in MenuNames) gui.transform.Find(name); // Transform.Find makes a blank child for a missing name
 		// the friend code box is a panel of the Profile screen: ShowProfile fills FriendMyBoxCode
 		GameObject.Find("Profile").transform.Find("Friend");
+
+		// the weapon in view (Guns.WeaponObject): the gun's model, which RunMatch colours, and its muzzle flash
+		GameObject weapon = GameObject.Find("WeaponObject");
+		Children(weapon, "MuzzleFlash", "Model");
+		weapon.transform.Find("Model").gameObject.AddComponent<MeshRenderer>().sharedMaterial = new Material(Shader.Find("Mobile/Diffuse"));
 
 		GameObject camera = new GameObject("Camera");
 		camera.tag = "MainCamera";
@@ -58,6 +67,9 @@ public static class Scene
 
 		foreach (string name in ButtonNames) GameObject.Find(name).GetComponent<GUITexture>();
 		foreach (string name in TextNames) GameObject.Find(name).GetComponent<GUIText>();
+		GameObject.Find("Loading").transform.Find("EXIT").GetComponent<GUITexture>();
+		// the countdown's numbers: RunMatch shows each in turn
+		for (int i = 1; i <= 3; i++) GameObject.Find("Countdown" + i).SetActive(false);
 		// ShowModes hides ModesPlayButtons on a locked mode: the practice and invite buttons are in it
 		foreach (string name in new[] { "ModesPractice", "ModesPracticeText", "ModesInvite", "ModesInviteText" })
 			GameObject.Find(name).transform.parent = game.ModesPlayButtons.transform;

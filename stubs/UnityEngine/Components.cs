@@ -38,14 +38,12 @@ namespace UnityEngine
 		public int fontSize;
 		public TextAnchor anchor;
 		public Vector2 pixelOffset;
-		public Color color = Color.white;
 
 		public string text { get { return textValue; } set { textValue = value ?? ""; } }
 		// never null: a blank material stands in for the font's
 		public Material material
 		{
 			get { if (materialValue == null) materialValue = new Material((Shader)null) { name = "Font Material" }; return materialValue; }
-			set { materialValue = value; }
 		}
 
 		// an estimate of the text's box: 0.6 em per character, one em per line, placed by the anchor
@@ -121,26 +119,6 @@ namespace UnityEngine
 		public CameraClearFlags clearFlags = CameraClearFlags.Skybox;
 		public RenderingPath renderingPath = RenderingPath.Forward;
 
-		// the Camera on an active object tagged MainCamera, else the first active enabled Camera
-		public static Camera main
-		{
-			get
-			{
-				Camera first = null;
-				foreach (GameObject go in EngineHost.objects)
-				{
-					if (go.destroyed || !go.activeInHierarchy) continue;
-					foreach (Component c in go.components)
-					{
-						Camera cam = c as Camera;
-						if (cam == null || !cam.enabled) continue;
-						if (go.tag == "MainCamera") return cam;
-						if (first == null) first = cam;
-					}
-				}
-				return first;
-			}
-		}
 
 		// a perspective ray from the near plane through the screen point
 		public Ray ScreenPointToRay(Vector3 position)

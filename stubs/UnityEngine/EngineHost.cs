@@ -14,7 +14,6 @@ namespace UnityEngine
 		static readonly List<KeyValuePair<Object, float>> toDestroy = new List<KeyValuePair<Object, float>>();
 
 		public static List<string> Log = new List<string>();
-		public static List<string> OpenedUrls = new List<string>();
 
 		// empty scene, time 0, no coroutines/touches/keyboard, empty log, prefs reloaded from the file
 		public static void Reset()
@@ -26,8 +25,7 @@ namespace UnityEngine
 			Coroutines.all.Clear();
 			WWW.pending.Clear();
 			Resources.loaded.Clear();
-			Input.queued.Clear();
-			Input.current = new Touch[0];
+			Input.Reset();
 			TouchScreenKeyboard.open = null;
 			PlayerPrefs.Unload();
 			SceneStandIn.Reset();
@@ -36,7 +34,6 @@ namespace UnityEngine
 			Random.seed = 0f;
 			Object.nextId = 1;
 			Log.Clear();
-			OpenedUrls.Clear();
 		}
 
 		public static void Frame()
@@ -65,22 +62,35 @@ namespace UnityEngine
 		// a touch: Began this frame, Ended the next
 		public static void Tap(Vector2 screenPoint)
 		{
-			Input.queued.Enqueue(new[] { new Touch { position = screenPoint, phase = TouchPhase.Began, tapCount = 1 } });
-			Input.queued.Enqueue(new[] { new Touch { position = screenPoint, phase = TouchPhase.Ended, tapCount = 1 } });
+			Input.queued.Enqueue(new[] { new Touch { position = screenPoint, phase = TouchPhase.Began } });
+			Input.queued.Enqueue(new[] { new Touch { position = screenPoint, phase = TouchPhase.Ended } });
 		}
 
 		// Began at from, Moved by delta over three frames, Ended
 		public static void Swipe(Vector2 from, Vector2 delta)
 		{
 			const int steps = 3;
-			Input.queued.Enqueue(new[] { new Touch { position = from, phase = TouchPhase.Began, tapCount = 1 } });
+			Input.queued.Enqueue(new[] { new Touch { position = from, phase = TouchPhase.Began } });
 			Vector2 step = delta / steps, at = from;
 			for (int i = 0; i < steps; i++)
 			{
 				at += step;
-				Input.queued.Enqueue(new[] { new Touch { position = at, deltaPosition = step, phase = TouchPhase.Moved, tapCount = 1 } });
+				Input.queued.Enqueue(new[] { new Touch { position = at, deltaPosition = step, phase = TouchPhase.Moved } });
 			}
-			Input.queued.Enqueue(new[] { new Touch { position = at, phase = TouchPhase.Ended, tapCount = 1 } });
+			Input.queued.Enqueue(new[] { new Touch { position = at, phase = TouchPhase.Ended } });
+		}
+
+		// the device turns by that many degrees, right and up, over three frames
+		public static void Tilt(Vector2 degrees)
+		{
+			for (int i = 0; i < 3; i++) Input.turns.Enqueue(degrees / 3);
+		}
+
+		// the gamepad's left stick is held at that point (x right, y up, each -1 to 1) for that long, then let go
+		public static void Stick(Vector2 at, float seconds)
+		{
+			for (int i = 0; i < (int)Math.Round(seconds / Time.FixedStep); i++) Input.sticks.Enqueue(at);
+			Input.sticks.Enqueue(Vector2.zero);
 		}
 
 		// the open on-screen keyboard gets this text and is done
@@ -90,7 +100,6 @@ namespace UnityEngine
 			if (k == null) return;
 			k.text = text ?? "";
 			k.done = true;
-			k.active = false;
 		}
 
 		public static GameObject[] AllObjects()

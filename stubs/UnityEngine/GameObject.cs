@@ -7,7 +7,7 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-	public enum PrimitiveType { Sphere, Capsule, Cylinder, Cube, Plane, Quad }
+	public enum PrimitiveType { Cube, Quad }
 	public enum SendMessageOptions { RequireReceiver, DontRequireReceiver }
 
 	public sealed class GameObject : Object
@@ -30,7 +30,6 @@ namespace UnityEngine
 			transformComponent = (Transform)AddComponent(typeof(Transform));
 		}
 
-		public GameObject gameObject { get { return this; } }
 		public Transform transform { get { return transformComponent; } }
 
 		public bool activeSelf { get { return activeSelfFlag; } }

@@ -43,5 +43,6 @@ namespace UnityEngine
 			return current + Sign(target - current) * maxDelta;
 		}
 		public static float Repeat(float t, float length) { return t - Floor(t / length) * length; }
+		public static float DeltaAngle(float current, float target) { float d = Repeat(target - current, 360f); return d > 180f ? d - 360f : d; }
 	}
 }

@@ -17,7 +17,6 @@ namespace UnityEngine
 
 		public override int GetHashCode() { return id; }
 		public override bool Equals(object other) { return ReferenceEquals(this, other); }
-		public override string ToString() { return name + " (" + GetType().Name + ")"; }
 
 		internal static bool IsDead(Object o) { return ReferenceEquals(o, null) || o.destroyed; }
 		public static bool operator ==(Object a, Object b)
@@ -27,7 +26,6 @@ namespace UnityEngine
 			return ReferenceEquals(a, b);
 		}
 		public static bool operator !=(Object a, Object b) { return !(a == b); }
-		public static implicit operator bool(Object o) { return !IsDead(o); }
 
 		public static void Destroy(Object obj) { Destroy(obj, 0f); }
 		public static void Destroy(Object obj, float t)

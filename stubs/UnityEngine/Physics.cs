@@ -7,28 +7,22 @@ namespace UnityEngine
 	{
 		Vector3 originValue, directionValue;
 		public Ray(Vector3 origin, Vector3 direction) { originValue = origin; directionValue = direction.normalized; }
-		public Vector3 origin { get { return originValue; } set { originValue = value; } }
-		public Vector3 direction { get { return directionValue; } set { directionValue = value.normalized; } }
-		public override string ToString() { return "Origin: " + originValue + ", Dir: " + directionValue; }
+		public Vector3 origin { get { return originValue; } }
+		public Vector3 direction { get { return directionValue; } }
 	}
 
 	public struct RaycastHit
 	{
 		public Vector3 point { get; set; }
-		public float distance { get; set; }
 		public Collider collider { get; set; }
-		public Transform transform { get { return collider == null ? null : collider.transform; } }
 	}
 
 	public static class Physics
 	{
 		public const int DefaultRaycastLayers = -5;
 
-		public static bool Raycast(Ray ray, out RaycastHit hitInfo) { return Raycast(ray.origin, ray.direction, out hitInfo, Mathf.Infinity, DefaultRaycastLayers); }
 		public static bool Raycast(Ray ray, out RaycastHit hitInfo, float distance) { return Raycast(ray.origin, ray.direction, out hitInfo, distance, DefaultRaycastLayers); }
-		public static bool Raycast(Ray ray, out RaycastHit hitInfo, float distance, int layerMask) { return Raycast(ray.origin, ray.direction, out hitInfo, distance, layerMask); }
 		public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo) { return Raycast(origin, direction, out hitInfo, Mathf.Infinity, DefaultRaycastLayers); }
-		public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float distance) { return Raycast(origin, direction, out hitInfo, distance, DefaultRaycastLayers); }
 		public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float distance, int layerMask)
 		{
 			hitInfo = new RaycastHit();
@@ -47,7 +41,7 @@ namespace UnityEngine
 					if (HitBox(origin, dir, centre, half, out t) && t <= best)
 					{
 						best = t; found = true;
-						hitInfo = new RaycastHit { point = origin + dir * t, distance = t, collider = col };
+						hitInfo = new RaycastHit { point = origin + dir * t, collider = col };
 					}
 				}
 			}

@@ -7,16 +7,13 @@ namespace UnityEngine
 	public static class Random
 	{
 		static uint s0, s1, s2, s3;
-		static float seedValue;
 
 		static Random() { seed = 0f; }
 
 		public static float seed
 		{
-			get { return seedValue; }
 			set
 			{
-				seedValue = value;
 				s0 = (uint)(int)value;
 				s1 = s0 * 1812433253u + 1u;
 				s2 = s1 * 1812433253u + 1u;

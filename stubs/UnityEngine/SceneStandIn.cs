@@ -4,7 +4,7 @@
 // named after the field; GUI elements hang under the root "GUI": a field XMenu is the menu "X"
 // directly under GUI, and other elements go under the GUI object whose name is the longest proper
 // prefix of theirs. GameObject.Find / Transform.Find make a placeholder for an unknown name.
-// Placeholder GUITextures/GUITexts get distinct screen spots.
+// Placeholder GUITextures/GUITexts get distinct screen spots (a texture's by its pixel inset).
 using System;
 using System.Collections.Generic;
 using System.Reflection;
@@ -44,7 +44,8 @@ namespace UnityEngine
 			return o;
 		}
 
-		// each placeholder GUI element gets its own spot: viewport (x, y) on a 40 x 26 grid, 16 px inset
+		// each placeholder GUI element gets its own spot on a 40 x 26 grid: a text at that viewport point; a
+		// texture (16 px) at the screen's centre, moved to its spot by its pixel inset
 		internal static void Place(GameObject go, Component c)
 		{
 			if (!go.gridPlaced)
@@ -54,7 +55,12 @@ namespace UnityEngine
 				int col = n % GridColumns, row = (n / GridColumns) % GridRows;
 				go.transform.position = new Vector3((col + 0.5f) / GridColumns, (row + 0.5f) / GridRows, 0f);
 			}
-			if (c is GUITexture t) t.pixelInset = new Rect(-8f, -8f, 16f, 16f);
+			if (c is GUITexture t)
+			{
+				Vector3 p = go.transform.position;
+				go.transform.position = new Vector3(0.5f, 0.5f, p.z);
+				t.pixelInset = new Rect((p.x - 0.5f) * Screen.width - 8f, (p.y - 0.5f) * Screen.height - 8f, 16f, 16f);
+			}
 		}
 
 		static GameObject Root(string name)

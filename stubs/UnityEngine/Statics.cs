@@ -1,6 +1,7 @@
 // Stand-in for Unity's static services (the engine can't run here): Time (fixed 1/30 s frames),
-// Screen (960x640, 326 dpi), SystemInfo (device id from env SS2_DEVICE_ID), Application (OpenURL
-// is logged), Debug (lines go to EngineHost.Log), Handheld, Resources (blank placeholder assets).
+// Screen (960x640, 326 dpi), SystemInfo (device id from env SS2_DEVICE_ID, a gyroscope with
+// SS2_GYROSCOPE=1), Application (OpenURL is logged), Debug (lines go to EngineHost.Log), Handheld,
+// Resources (blank placeholder assets).
 using System;
 using System.Collections.Generic;
 
@@ -21,7 +22,7 @@ namespace UnityEngine
 		public static int width { get { return 960; } }
 		public static int height { get { return 640; } }
 		public static float dpi { get { return 326f; } }
-		public static bool lockCursor { get; set; }
+		public static bool lockCursor { set { } }
 	}
 
 	public static class SystemInfo
@@ -30,7 +31,7 @@ namespace UnityEngine
 		{
 			get { string id = Environment.GetEnvironmentVariable("SS2_DEVICE_ID"); return string.IsNullOrEmpty(id) ? "device-1" : id; }
 		}
-		public static bool supportsGyroscope { get { return false; } }
+		public static bool supportsGyroscope { get { return Input.Setting("SS2_GYROSCOPE"); } }
 		public static bool supportsVibration { get { return true; } }
 	}
 
@@ -39,14 +40,12 @@ namespace UnityEngine
 		public static void OpenURL(string url)
 		{
 			Debug.Log("Open URL: " + url);
-			EngineHost.OpenedUrls.Add(url);
 		}
 	}
 
 	public static class Debug
 	{
 		public static void Log(object message) { EngineHost.Log.Add(Text(message)); }
-		public static void LogWarning(object message) { EngineHost.Log.Add("Warning: " + Text(message)); }
 		public static void LogError(object message) { EngineHost.Log.Add("Error: " + Text(message)); }
 		public static void LogException(Exception exception)
 		{

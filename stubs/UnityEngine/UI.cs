@@ -4,8 +4,7 @@ namespace UnityEngine.UI
 {
 	public class Text : Behaviour
 	{
-		string textValue = "";
-		public string text { get { return textValue; } set { textValue = value ?? ""; } }
+		public string text { set { } }
 	}
 
 	public class Button : Behaviour

@@ -19,6 +19,8 @@ public abstract class GameTest : IDisposable
 	protected GameTest()
 	{
 		Environment.SetEnvironmentVariable("SS2_SERVER_STORE", Path.Combine(dir, "server.store"));
+		Environment.SetEnvironmentVariable("SS2_GYROSCOPE", null);
+		Environment.SetEnvironmentVariable("SS2_GAMEPAD", null);
 		Device("device-1");
 	}
 
@@ -109,7 +111,7 @@ public abstract class GameTest : IDisposable
 	protected static string Shown(string name) =>
 		Screen.Split('\n').Where(l => l.StartsWith(name + ": ")).Select(l => l.Substring(name.Length + 2)).FirstOrDefault();
 
-	protected static bool IsButton(string name) => Screen.Split('\n').Last().Split(' ').Skip(1).Contains(name);
+	protected static bool IsButton(string name) => Screen.Split('\n').Single(l => l.StartsWith("buttons:")).Split(' ').Skip(1).Contains(name);
 
 	// runs frames until the condition holds (fails after that much game time)
 	protected static void Until(Func<bool> done, float seconds = 60)

@@ -254,6 +254,12 @@ public class JobTests : GameTest
 		Player("Currency=160");
 		Tap("MainGuns");
 		Assert.Equal("Pistol", Shown("WeaponsName"));
+		Tap("WeaponsHelp0");
+		Assert.Equal("ACCURACY", Shown("StatHelpHeaderText"));
+		Assert.True(IsButton("StatHelpAccuracy"));
+		Tap("WeaponsArrowRight");
+		Assert.Null(Shown("StatHelpHeaderText"));
+		Assert.Equal("Pistol", Shown("WeaponsName"));
 		Assert.Equal("80", Shown("WeaponsUpgradeStats0"));
 		Assert.Equal("2", Shown("WeaponsUpgradeCosts0"));
 		Tap("WeaponsUpgradeButtons0");
@@ -342,7 +348,7 @@ public class JobTests : GameTest
 	[Fact]
 	public void Job10_SettingsToggleVibrationAndKeepTheSensitivity()
 	{
-		Player();
+		Player(); // a device without a gyroscope: SS2_GYROSCOPE is not set
 		Tap("MainSettings");
 		Assert.Equal("NO GYROSCOPE", Shown("SettingsGyroscopeText"));
 		Assert.Equal("VIBRATION", Shown("SettingsVibrationText"));
@@ -412,19 +418,22 @@ public class JobTests : GameTest
 		Device("device-2", "LaunchedBefore=1", "PlayerName=Dana");
 		Launch();
 		string code = Saver.Get("code");
-		Player();
+		Player("Currency=5");
 		Tap("MainProfile");
-		foreach (var (typed, answer) in new[] { ("abc", "The code must be 6 characters long"), ("ZZZZZZ", "No player has this code"),
-			(code.ToLower(), "Friend added!"), (code, "You are already friends") })
+		Assert.Equal("+20", Shown("FriendBonusValue"));
+		foreach (var (typed, answer, gold) in new[] { ("abc", "The code must be 6 characters long", "5"), ("ZZZZZZ", "No player has this code", "5"),
+			(code.ToLower(), "Friend added!", "25"), (code, "You are already friends", "25") })
 		{
 			Tap("FriendCodeBox");
 			Do("type " + typed);
 			Tap("FriendAdd");
 			Wait(0.5f);
 			Assert.Equal(answer, Shown("FriendEnterBoxBody"));
+			Assert.Equal(gold, Shown("TickerCurrencyText"));
 		}
 		Assert.Equal(code, Shown("FriendCodeText"));
 		Assert.Equal(1, Saver.GetInt("friends"));
+		Assert.Equal(25, Saver.GetInt("Currency"));
 	}
 
 	[Fact]
@@ -497,5 +506,92 @@ public class JobTests : GameTest
 		Wait(1);
 		Tap("MainPlay");
 		Assert.Equal("2/7", Shown("SuiteProgressIndoor"));
+	}
+
+	[Fact]
+	public void Job16_TheFeatureScreenShowsThePlayerAndSharesTheScore()
+	{
+		Player("Experience=5", "totalWins=3", "totalLosses=1", "Makes=2", "ShotsFired=8");
+		Tap("MainFeature");
+		Assert.Equal("BOBBY", Shown("FeatureName"));
+		Assert.Equal("PVT FIRST CLASS (2)", Shown("FeatureRank"));
+		Assert.Equal("3 / 1 / 25% / 1/6", Shown("FeatureStatValues"));
+		Tap("FeatureSubmit");
+		Assert.Equal("Open URL: http://twitter.com/intent/tweet?text=%23SHOOTINGSHOWDOWN", EngineHost.Log.Last());
+		Tap("FeatureBack");
+		Tap("MainMore");
+		Assert.True(IsButton("MoreBack"));
+		Assert.False(IsButton("MainPlay"));
+		Tap("MoreBack");
+		Assert.True(IsButton("MainPlay"));
+
+		StartPractice();
+		Game.Score(true, 7);
+		UntilGameOver();
+		Tap("GameOverShare");
+		Assert.StartsWith("Open URL: http://twitter.com/intent/tweet?text=I%20scored%207%20on%20Ceramic%20", EngineHost.Log.Last());
+	}
+
+	// a target worth a point, that many degrees right of straight ahead
+	static void FishToTheRight(float degrees)
+	{
+		GameObject fish = GameObject.CreatePrimitive(PrimitiveType.Cube);
+		fish.layer = 25;
+		fish.transform.localScale = new Vector3(2, 2, 2);
+		fish.transform.position = Game.transform.position + Quaternion.Euler(0, degrees, 0) * Vector3.forward * 20;
+	}
+
+	[Fact]
+	public void Job17_ASwipeTurnsTheAimOntoATargetOffTheCentre()
+	{
+		Player();
+		StartPractice();
+		FishToTheRight(10);
+		Do("touch 480 320");
+		Assert.Equal("11", Shown("GunsAmmo"));
+		Assert.Equal("0", Shown("ScoreValueYou"));
+		Do("swipe 100 0");
+		Do("touch 480 320");
+		Assert.Equal("1", Shown("ScoreValueYou"));
+	}
+
+	[Fact]
+	public void Job18_WithAGyroscopeTheAimFollowsTheDevicesTurnFromTheMatchStart()
+	{
+		System.Environment.SetEnvironmentVariable("SS2_GYROSCOPE", "1");
+		Player();
+		Tap("MainSettings");
+		Assert.Equal("GYROSCOPE", Shown("SettingsGyroscopeText"));
+		Assert.False(IsButton("SettingsSensitivityButton"));
+		Tap("SettingsGyroscope");
+		Assert.Equal("NO GYROSCOPE", Shown("SettingsGyroscopeText"));
+		Assert.False(Gyro.UseGyro);
+		Tap("SettingsGyroscope");
+		Assert.True(Gyro.UseGyro);
+		Assert.Equal("1", Saver.Get("UseGyro"));
+		Tap("SettingsBack");
+
+		Do("tilt 30 0");
+		StartPractice();
+		FishToTheRight(10);
+		Do("touch 480 320");
+		Assert.Equal("0", Shown("ScoreValueYou"));
+		Do("tilt 10 0");
+		Do("touch 480 320");
+		Assert.Equal("1", Shown("ScoreValueYou"));
+	}
+
+	[Fact]
+	public void Job19_AGamepadsStickMovesTheHighlightOverTheMenu()
+	{
+		System.Environment.SetEnvironmentVariable("SS2_GAMEPAD", "1");
+		Player();
+		string Highlighted() => Screen.Split('\n').Single(l => l.StartsWith("gamepad: ")).Substring(9);
+		Do("stick 0 -1");
+		Assert.Equal("MainGuns", Highlighted());
+		Do("stick 1 0");
+		Assert.Equal("MainProfile", Highlighted());
+		Rect from = GameObject.Find("MainGuns").guiTexture.pixelInset, to = GameObject.Find("MainProfile").guiTexture.pixelInset;
+		Assert.True(to.x > from.x && to.y == from.y);
 	}
 }

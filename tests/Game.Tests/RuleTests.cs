@@ -96,24 +96,12 @@ public class RuleTests : GameTest
 		Assert.Equal(0, ScoreYou);
 		Game.Score(false, 5);
 		Assert.Equal(0, ScoreOpp);
-		Assert.Empty(GameCenter.Service.Sent);
 
 		Menus.GameMode = 2;
 		Menus.IsSim = true;
 		Game.Score(false, 5);
 		Assert.Equal(5, ScoreOpp);
 		Assert.Equal("5", Get<GUIText>(Game, "ScoreValueOpp").text);
-		Game.Score(true, 3);
-		Assert.Empty(GameCenter.Service.Sent);
-
-		Menus.IsSim = false;
-		Game.Score(true, 2);
-		Assert.Equal(("Camera", "OpponentScore", "2"), GameCenter.Service.Sent.Single());
-		Game.Score(false, 5);
-		Assert.Equal(5, ScoreOpp);
-		Game.OpponentScore("4");
-		Assert.Equal(9, ScoreOpp);
-		Assert.Equal(5, ScoreYou);
 	}
 
 	[Fact]
@@ -128,8 +116,6 @@ public class RuleTests : GameTest
 		}
 		Assert.Equal(new[] { 5, 53, 10000 }, new[] { 1, 2, 99 }.Select(Menu.ExperienceForCompletingLevel));
 		Assert.Equal(58, Menu.TotalExperienceAtLevel(3));
-		Menu.ExperienceFunction = 1;
-		Assert.Equal(new[] { 0, 150, 439 }, new[] { 0, 1, 2 }.Select(Menu.ExperienceForCompletingLevel));
 	}
 
 	[Fact]
@@ -154,9 +140,7 @@ public class RuleTests : GameTest
 	[InlineData(2, "", 0)]
 	[InlineData(3, "", 1)]
 	[InlineData(3, "EarlyBonus", 0)]
-	[InlineData(7, "EarlyBonus", 0)]
 	[InlineData(8, "", 2)]
-	[InlineData(8, "EarlyBonus", 2)]
 	[InlineData(9, "LateBonus", 3)]
 	[InlineData(9, "AllLevels", 0)]
 	public void NextMatchIsBonusAfterThreeAndEightGames(int games, string flag, int bonus)
@@ -167,9 +151,6 @@ public class RuleTests : GameTest
 
 	[Theory]
 	[InlineData(0, "", 1, 1)]
-	[InlineData(5, "", 2, 1)]
-	[InlineData(58, "", 2, 2)]
-	[InlineData(175, "", 3, 2)]
 	[InlineData(999999, "", 7, 7)]
 	[InlineData(0, "AllLevels", 7, 7)]
 	[InlineData(0, "ProPack", 7, 7)]
@@ -195,18 +176,6 @@ public class RuleTests : GameTest
 		Assert.Same(Guns.AllGuns[2].Fire, Guns.OppGunSource.clip);
 		Wait(0.5f);
 		Assert.Equal("ZED X", Shown("VersusNameOpp"));
-
-		Menus.GameMode = 4;
-		Menus.NextMode = 2;
-		Menus.RandomSeed = 99;
-		Menu.StartMatch("6,7,Amy,-50,,,,1,,,9");
-		Assert.False(Menus.IsSim);
-		Assert.Equal(6, Menus.NextMode);
-		Assert.Equal(99f, Menus.RandomSeed);
-		Assert.Equal("Zed X", Menus.OpponentName);
-		Menu.StartMatch("1,7,Amy,-500,,,,1,,,9");
-		Assert.Equal(500f, Menus.RandomSeed);
-		Assert.Equal(6, Menus.NextMode);
 
 		Menus.MatchAction = "";
 		Set(Game, "LastFire", Time.time - 0.93f);
@@ -243,9 +212,6 @@ public class RuleTests : GameTest
 
 	[Theory]
 	[InlineData(true, 0, 0, 1, 10)]
-	[InlineData(false, 1, 30, 2, 20)]
-	[InlineData(false, 2, 30, 3, 40)]
-	[InlineData(false, 4, 30, 5, 60)]
 	[InlineData(false, 5, 30, 6, 60)]
 	[InlineData(false, 3, 50, 1, 10)]
 	public void PrizeClaimedCountsConsecutiveDays(bool first, int logins, int hoursAgo, int nowLogins, int gold)

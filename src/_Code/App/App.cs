@@ -43,7 +43,7 @@ public class App {
 		new Leaderboard("oyster", "Oyster")
 	};
 
-	// Read by Menus.ReportYourSimData (a report of another game's pieces: nothing runs it here).
+	// Read by Menus.ReportYourSimData, the report of a falling-pieces game's match (this game reports through Menus.gm).
 	public static string IawAction = "0";
 	public static string IawActionPerPiece = "0";
 	public static bool IsSurvival = false;
@@ -56,8 +56,7 @@ public class App {
 	{
 	}
 
-	// Menus.SyncTime divides Time.time by AppFPS * AdnannFactor: not zero, and large enough that the
-	// correction it makes to the server time stays within a second or so.
+	// Menus.SyncTime takes Time.time / (AppFPS * AdnannFactor) seconds off the server's time.
 	public static float AppFPS = 30;
 	public static float AdnannFactor = 1000;
 	

@@ -27,13 +27,10 @@ public class Guns : MonoBehaviour
 			Recoil = MyRecoil;
 		}
 
-		//an extra audio player with the gun's fire sound
+		//read only by Game.SetupGame (the previous game's setup, never run)
 		public virtual GameObject SoundSystem()
 		{
-			GameObject MySystem = new GameObject(Name + " Sound");
-			AudioSource MySource = (AudioSource)MySystem.AddComponent("AudioSource");
-			MySource.clip = Fire;
-			return MySystem;
+			return null;
 		}
 	}
 
@@ -67,6 +64,13 @@ public class Guns : MonoBehaviour
 	public static GUITexture OppCrosshairSource;
 	public static GameObject UIFrame;
 
+	//the scene's weapon, bullet, fire sounds and gun audio, for the statics above
+	public GameObject WeaponObject;
+	public GameObject BulletObject;
+	public AudioClip[] FireSounds;
+	public AudioSource YouFireSource;
+	public AudioSource OppFireSource;
+
 	public AudioClip[] SmallMetalSounds;
 
 	static int PointText = 0;
@@ -81,6 +85,12 @@ public class Guns : MonoBehaviour
 
 	public virtual void Awake()
 	{
+		Weapon = WeaponObject;
+		InstantiatedBullet = BulletObject;
+		GunSources = FireSounds;
+		YouGunSource = YouFireSource;
+		OppGunSource = OppFireSource;
+
 		UseVibration = Saver.Get("UseVibration") != "0";
 		AllowFireReload = false;
 		AllowOpponentFire = false;
@@ -96,19 +106,8 @@ public class Guns : MonoBehaviour
 		//the weapon in view: the gun's model and its muzzle flash
 		Weapon.transform.parent = transform;
 		Weapon.transform.localPosition = new Vector3(0.35f, -0.3f, 0.8f);
-		if (Weapon.transform.Find("MuzzleFlash") == null) MakeChild("MuzzleFlash");
-		if (Weapon.transform.childCount < 2) MakeChild("Model");
 		Weapon.transform.Find("MuzzleFlash").gameObject.SetActive(false);
 		Weapon.SetActive(false);
-	}
-
-	public virtual void MakeChild(string ChildName)
-	{
-		GameObject Child = new GameObject(ChildName);
-		Child.AddComponent("MeshRenderer");
-		Child.renderer.sharedMaterial = new Material(Shader.Find("Mobile/Diffuse"));
-		Child.transform.parent = Weapon.transform;
-		Child.transform.localPosition = Vector3.zero;
 	}
 
 	public static void Equip(int Index)

@@ -1,8 +1,9 @@
 using UnityEngine;
 using System.Collections;
 
-// Aiming: the gyroscope setting (only on devices that have one) and swipe aiming with its sensitivity.
-// A component of the Camera object; Guns turns the aim with Swipe and points the camera with ApplyAim.
+// Aiming: by the gyroscope (only on devices that have one, when the setting is on), else by swipes with
+// their sensitivity. A component of the Camera object; Guns turns the aim with Swipe and points the camera
+// with ApplyAim.
 public class Gyro : MonoBehaviour
 {
 	public static bool UseGyro;
@@ -13,6 +14,9 @@ public class Gyro : MonoBehaviour
 
 	//the aim: x = pitch (down), y = yaw (right), in degrees from straight ahead
 	Vector2 Aim = Vector2.zero;
+
+	//the device's attitude taken as straight ahead
+	Quaternion Straight = Quaternion.identity;
 
 	public virtual void Awake()
 	{
@@ -34,11 +38,20 @@ public class Gyro : MonoBehaviour
 		Saver.Save();
 	}
 
-	//centres the aim when a match starts
+	//centres the aim when a match starts: with the gyroscope, the device's present attitude is straight ahead
 	public virtual IEnumerator ReorientGyro()
 	{
 		Aim = Vector2.zero;
+		Input.gyro.enabled = UseGyro;
 		yield return null;
+		Straight = DeviceAttitude();
+	}
+
+	//the gyroscope's attitude (right-handed, z up) in the game's axes, upright when the device is
+	public virtual Quaternion DeviceAttitude()
+	{
+		Quaternion Attitude = Input.gyro.attitude;
+		return Quaternion.Euler(90, 0, 0) * new Quaternion(Attitude.x, Attitude.y, -Attitude.z, -Attitude.w);
 	}
 
 	//a moving touch turns the aim by its delta times the sensitivity
@@ -48,9 +61,15 @@ public class Gyro : MonoBehaviour
 		Aim.x = Mathf.Clamp(Aim.x - Delta.y * SwipeSensitivity * SwipeDegrees, -45, 45);
 	}
 
-	//points the camera along the aim, raised by the gun's recoil
+	//points the camera along the aim, raised by the gun's recoil; with the gyroscope the aim is the device's
+	//turn from straight ahead
 	public virtual void ApplyAim(float Recoil)
 	{
+		if (UseGyro)
+		{
+			Vector3 Turn = (DeviceAttitude() * Quaternion.Inverse(Straight)).eulerAngles;
+			Aim = new Vector2(Mathf.DeltaAngle(0, Turn.x), Mathf.DeltaAngle(0, Turn.y));
+		}
 		transform.eulerAngles = new Vector3(Aim.x - Recoil, Aim.y, 0);
 	}
 }

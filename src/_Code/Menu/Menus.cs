@@ -47,8 +47,6 @@ public partial class Menus : MonoBehaviour {
 	private static float             TouchVelocity;
 	public static Game               Game_;
 
-	// ---- menu system (issue 4) ----
-
 	// A colour that a GUIText name can ask for ("Title 0,1,Gold"), and that the scripts read by index.
 	[System.Serializable]
 	public class NamedColor {
@@ -70,7 +68,7 @@ public partial class Menus : MonoBehaviour {
 	public static string             PopupInstance   = "";
 	public static string             SelectedButton  = "";
 	public static Touch[]            Touches         = new Touch[0];
-	internal static GameObject       NewUI;          // stays null: the game uses the old GUI (not public, so no scene placeholder fills it)
+	internal static GameObject       NewUI;          // stays null: the game uses the old GUI
 
 	internal GameObject              GUI;            // the GUI root; its direct children are the menus
 	public GameObject[]              Parents         = new GameObject[0];
@@ -124,26 +122,6 @@ public partial class Menus : MonoBehaviour {
 			i++;
 		}
 
-		// the elements that no field names
-		GameObject Parent = MenuObject("Popup");
-		Element("PopupTitle", Parent).guiText.text = string.Empty;
-		Element("PopupBody", Parent).guiText.text = string.Empty;
-		Element("PopupOK", Parent).guiTexture.enabled = true;
-		Element("PopupTwo1Text", Element("PopupTwo1", Parent).guiTexture.gameObject).guiText.text = string.Empty;
-		Element("PopupTwo2Text", Element("PopupTwo2", Parent).guiTexture.gameObject).guiText.text = string.Empty;
-		Parent = MenuObject("Loading");
-		Element("LoadingDark", Parent).guiTexture.color = new Color(0f, 0f, 0f, 0.4f);
-		Element("LoadingText", Parent).guiText.text = string.Empty;
-		Element("LoadingMatchText", Parent).guiText.text = string.Empty;
-		Element("EXIT", Parent).guiTexture.enabled = true;
-		Parent = MenuObject("Login");
-		Element("LoginNameBox", Parent).guiTexture.enabled = true;
-		Element("LoginName", Parent).guiText.text = string.Empty;
-		Element("LoginError", Parent).guiText.text = string.Empty;
-		Element("LoginSubmit", Parent).guiTexture.enabled = true;
-		Parent = MenuObject("Countdown");
-		for (i = 1; i <= 3; i++) Element("Countdown" + i, Parent).guiTexture.gameObject.SetActive(false);	// RunMatch shows each in turn
-
 		SetupVR();
 		GUITexturesArray = new UnityScript.Lang.Array();
 		foreach (GUITexture Texture in GUI.GetComponentsInChildren(typeof(GUITexture))) {
@@ -183,23 +161,13 @@ public partial class Menus : MonoBehaviour {
 		return false;
 	}
 
-	// The GUI object of that name (its name, or its name before the anchor), made under GUI when the scene has none.
+	// The GUI object of that name (its name, or its name before the anchor).
 	public virtual GameObject MenuObject(string Name) {
 		for (int i = 0; i < Parents.Length; i++) {
 			if (Parents[i] != null && NameIs(Parents[i].name, Name)) return Parents[i];
 		}
 		GameObject Target = FindUnderGUI(Name);
-		if (Target == null) {
-			Target = GameObject.Find(Name);
-			if (Target.transform.parent == null) Target.transform.parent = GUI.transform;
-		}
-		return Target;
-	}
-
-	// The element of that name under GUI, or a new one under Parent.
-	public virtual GameObject Element(string Name, GameObject Parent) {
-		GameObject Target = FindUnderGUI(Name);
-		if (Target == null) Target = Parent.transform.Find(Name).gameObject;
+		if (Target == null) Target = GameObject.Find(Name);
 		return Target;
 	}
 
@@ -274,11 +242,16 @@ public partial class Menus : MonoBehaviour {
 		return Target.phase == TouchPhase.Moved;
 	}
 
-	// Called by Game.Update every frame: a touch that begins on a button presses it.
+	// Called by Game.Update every frame: a touch that begins on a button presses it; one while the stat help
+	// is shown only closes the help.
 	public virtual void CheckButtons() {
 		Touches = Input.touches;
 		for (int i = 0; i < Touches.Length; i++) {
 			if (!Began(Touches[i])) continue;
+			if (MenuObject("StatHelp").activeInHierarchy) {
+				Hid("StatHelp");
+				continue;
+			}
 			GUITexture Button = ButtonAt(Touches[i].position);
 			if (Button != null) ButtonPressed(Button.name.Split(' ')[0]);
 		}
@@ -376,17 +349,9 @@ public partial class Menus : MonoBehaviour {
 		FadeTexture.enabled = false;
 	}
 
+	// read only by Game.SetupGame (the previous game's setup, never run)
 	public virtual IEnumerator FadeInOut(Object Screen, Material Fader, float From, float To, float Seconds) {
-		float Counter = 0;
-		Color Tint = Fader.color;
-		while (Counter < Seconds) {
-			Counter += Time.deltaTime;
-			Tint.a = Mathf.Lerp(From, To, Counter / Seconds);
-			Fader.color = Tint;
-			yield return null;
-		}
-		Tint.a = To;
-		Fader.color = Tint;
+		yield break;
 	}
 
 	public virtual void Popup(string Title, string Body) {
@@ -492,10 +457,6 @@ public partial class Menus : MonoBehaviour {
 		if (Random.value < 0.5f) RandomSeed = -RandomSeed;
 	}
 
-	// ---- end menu system ----
-
-	// ---- online, store, ads (issue 5) ----
-
 	// server calls: the studio's scripts answer "a:b:c", handed on split at ':'
 	public static System.Collections.Generic.Dictionary<string, float>  Tunes;
 	public static System.Collections.Generic.Dictionary<string, string> TunesStrings;
@@ -561,10 +522,6 @@ public partial class Menus : MonoBehaviour {
 
 	// scores, leaderboards, achievements
 	public static int                CurrentBoard;
-	public GameObject                BoardsMenu;
-	public GUITexture                BoardsBack;
-	public GUITexture                BoardsLeft;
-	public GUITexture                BoardsRight;
 	public GUIText                   BoardsTitle;
 	public GUIText                   BoardsError;
 	public GUIText                   BoardsLeftNum;
@@ -614,10 +571,6 @@ public partial class Menus : MonoBehaviour {
 
 	// Board counts from 1: gc asks for CurrentBoard + 1.
 	public virtual void GetScores(int Board, System.Action<System.Collections.Generic.List<System.Collections.Generic.KeyValuePair<string, long>>> OnScores, System.Action OnFail) {
-		if (Board < 1 || Board > App.Leaderboards.Length) {
-			OnFail();
-			return;
-		}
 		OnScores(GameCenter.Service.Scores(App.Leaderboards[Board - 1].ID));
 	}
 
@@ -643,7 +596,7 @@ public partial class Menus : MonoBehaviour {
 		BoardsError.gameObject.SetActive(true);
 	}
 
-	// Game Center: realtime matches are not available; what is sent is handed to the service
+	// Game Center: realtime matches, and what they send, go through the service
 	public static bool               GameCenterFoundMatchRecently;
 
 	public static bool RealtimeMultiplayer() {
@@ -651,7 +604,7 @@ public partial class Menus : MonoBehaviour {
 	}
 
 	public static void GameCenterSend(string Target, string Method, string Message, bool Reliable) {
-		GameCenter.Service.Sent.Add((Target, Method, Message));
+		GameCenter.Service.Send(Target, Method, Message);
 	}
 
 	public virtual void GameCenterInviteFriend(int Mode) {
@@ -877,6 +830,4 @@ public partial class Menus : MonoBehaviour {
 	internal Material[]              faderMats;
 	internal Color[]                 ChainColors;
 	internal int                     MySkin;
-
-	// ---- end online ----
 }

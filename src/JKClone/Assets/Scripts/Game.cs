@@ -6,9 +6,7 @@ public partial class Game : MonoBehaviour
 {
     internal sealed partial class UFOsGenerator : Boo.Lang.GenericGenerator<object>
     {
-        internal Game game;
-        public UFOsGenerator( Game self_ ) => game = self_ ;
-        public override System.Collections.Generic.IEnumerator<object> GetEnumerator() => new Game.UFOsGenerator.UFOsEnumerator(game);
+        public override System.Collections.Generic.IEnumerator<object> GetEnumerator() => null;
         [System.Serializable]
         internal sealed class UFOsEnumerator : Boo.Lang.GenericGeneratorEnumerator<object>, System.Collections.IEnumerator
         {
@@ -604,8 +602,7 @@ public partial class Game : MonoBehaviour
                 seed = Seed;
                 game = self_;
             }
-            internal IEnumerator body;
-            public override bool MoveNext() => (body ??= game.SlideRobot(target, index, state, seed)).MoveNext() && Yield(2, body.Current);
+            public override bool MoveNext() => false;
         }
     }
 }
