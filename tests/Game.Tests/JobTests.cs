@@ -532,13 +532,19 @@ public class JobTests : GameTest
 		Assert.StartsWith("Open URL: http://twitter.com/intent/tweet?text=I%20scored%207%20on%20Ceramic%20", EngineHost.Log.Last());
 	}
 
-	// a target worth a point, that many degrees right of straight ahead
-	static void FishToTheRight(float degrees)
+	// a target worth a point, 10 degrees right of straight ahead: a shot misses it, and after the turn one hits it
+	static void TurnOntoATargetOffTheCentre(string turn)
 	{
 		GameObject fish = GameObject.CreatePrimitive(PrimitiveType.Cube);
 		fish.layer = 25;
 		fish.transform.localScale = new Vector3(2, 2, 2);
-		fish.transform.position = Game.transform.position + Quaternion.Euler(0, degrees, 0) * Vector3.forward * 20;
+		fish.transform.position = Game.transform.position + Quaternion.Euler(0, 10, 0) * Vector3.forward * 20;
+		Do("touch 480 320");
+		Assert.Equal("11", Shown("GunsAmmo"));
+		Assert.Equal("0", Shown("ScoreValueYou"));
+		Do(turn);
+		Do("touch 480 320");
+		Assert.Equal("1", Shown("ScoreValueYou"));
 	}
 
 	[Fact]
@@ -546,13 +552,7 @@ public class JobTests : GameTest
 	{
 		Player();
 		StartPractice();
-		FishToTheRight(10);
-		Do("touch 480 320");
-		Assert.Equal("11", Shown("GunsAmmo"));
-		Assert.Equal("0", Shown("ScoreValueYou"));
-		Do("swipe 100 0");
-		Do("touch 480 320");
-		Assert.Equal("1", Shown("ScoreValueYou"));
+		TurnOntoATargetOffTheCentre("swipe 100 0");
 	}
 
 	[Fact]
@@ -573,12 +573,7 @@ public class JobTests : GameTest
 
 		Do("tilt 30 0");
 		StartPractice();
-		FishToTheRight(10);
-		Do("touch 480 320");
-		Assert.Equal("0", Shown("ScoreValueYou"));
-		Do("tilt 10 0");
-		Do("touch 480 320");
-		Assert.Equal("1", Shown("ScoreValueYou"));
+		TurnOntoATargetOffTheCentre("tilt 10 0");
 	}
 
 	[Fact]
