@@ -11,7 +11,7 @@ public static class Program
 
 	public static void Main()
 	{
-		Start();
+		Start(Environment.TickCount & 0xFFFFFF);
 		Print();
 		string line;
 		while ((line = Console.ReadLine()) != null)
@@ -27,10 +27,12 @@ public static class Program
 		PlayerPrefs.Save();
 	}
 
-	// what the Unity player does at launch: the scene, then the frames up to the main menu
-	public static void Start()
+	// what the Unity player does at launch: Random from a seed (a launch's own, from the clock; the tests' 0),
+	// the scene, then the frames up to the main menu
+	public static void Start(int seed = 0)
 	{
 		EngineHost.Reset();
+		UnityEngine.Random.seed = seed;
 		Scene.Load();
 		EngineHost.RunSeconds(2f);
 	}

@@ -1,4 +1,5 @@
-// Stand-in for Unity's Random (the engine can't run here): a seeded xorshift128 generator;
+// Stand-in for Unity's Random (the engine can't run here): a seeded xorshift128 generator, which the
+// console player seeds from the clock at each launch and EngineHost.Reset (the tests' start) with 0;
 // Range(int, int) excludes the maximum, Range(float, float) and value include both ends.
 // `seed` is a float property here because the scripts assign float expressions to it.
 
