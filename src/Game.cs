@@ -20,6 +20,7 @@ public partial class Game : UnityEngine.MonoBehaviour
             else if (ChosenSet == 2) ChosenMole = 2;
             else if (ChosenSet == 3) ChosenMole = 3;
             else ChosenMole = 5;
+            if (MolesAllRaised()) continue;
             while (InstantiatedTargets[ChosenMole].transform.position.y > MoleStartingHeights[ChosenMole]) {
                 Iterations++;
                 ChosenSet = (int)UnityEngine.Mathf.Floor(UnityEngine.Mathf.Abs(UnityEngine.Mathf.Sin((float)(Iterations + UnityEngine.Mathf.Abs(Menus.RandomSeed))))*4.99f);
@@ -42,6 +43,14 @@ public partial class Game : UnityEngine.MonoBehaviour
                 StartCoroutine(RaiseMole(6, RaiseTime));
             }
         }
+    }
+    
+    // Whether every mole that MoveMoles chooses from (0, 1, 2, 3 and 5) is up.
+    public virtual bool MolesAllRaised()
+    {
+        foreach (int Mole in new int[] { 0, 1, 2, 3, 5 })
+            if (!(InstantiatedTargets[Mole].transform.position.y > MoleStartingHeights[Mole])) return false;
+        return true;
     }
     
     public virtual System.Collections.IEnumerator RaiseMole(int ChosenMole, float RaiseTime) => new RaiseMoleGenerator(ChosenMole, RaiseTime, this).GetEnumerator();
@@ -177,7 +186,7 @@ public partial class Game : UnityEngine.MonoBehaviour
                     ShookCamera = true;
                     StopCoroutine("ShakeyCam");
                     StartCoroutine("ShakeyCam");
-                } else Score(false, -5);
+                } else { Score(false, -5); ShookCamera = true; }
             Target.position = new UnityEngine.Vector3(Target.position.x, -5.3f, Target.position.z);
             yield return null;
         }

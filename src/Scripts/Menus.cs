@@ -212,7 +212,7 @@ public partial class Menus : MonoBehaviour
 			int spaceIndex = text.LastIndexOf(" ", i);
 			if (spaceIndex >= 0)
 			{
-				text = RuntimeServices.op_Addition(RuntimeServices.op_Addition(text.Substring(0, spaceIndex), "\n"), text.Substring(spaceIndex, text.Length - spaceIndex));
+				text = RuntimeServices.op_Addition(RuntimeServices.op_Addition(text.Substring(0, spaceIndex), "\n"), text.Substring(spaceIndex + 1, text.Length - spaceIndex - 1));
 				i = spaceIndex;
 			}
 		}
@@ -295,7 +295,7 @@ public partial class Menus : MonoBehaviour
 	{
 		if (Menus.IsVR)
 		{
-			this.GUITextureParents = new GameObject[this.Parents.Length];
+			this.GUITextureParents = new GameObject[this.GUITexturesArray.length];
 			this.GUITextures = new GUITexture[this.GUITexturesArray.length];
 			this.GUITextures3D = new GameObject[this.GUITexturesArray.length];
 			int index = 0;
@@ -348,7 +348,7 @@ public partial class Menus : MonoBehaviour
 				}
 				index++;
 			}
-			this.GUITextParents = new GameObject[this.Parents.Length];
+			this.GUITextParents = new GameObject[this.GUITextsArray.length];
 			this.GUITexts = new GUIText[this.GUITextsArray.length];
 			this.GUITexts3D = new GameObject[this.GUITextsArray.length];
 			this.GUITextsMeshes3D = new TextMesh[this.GUITextsArray.length];

@@ -304,7 +304,7 @@ public partial class Game : MonoBehaviour
 	
 		for(var i=1;i<Guns.AllGuns.Length;i++)
 		{
-			if(Saver.GetBoolean("UnlockedGun"+i.ToString())) Count++;
+			if(Saver.GetBoolean("UnlockedGun"+i.ToString()) || Saver.GetBoolean("ProPack")) Count++;
 		}
 		
 		return Count;

@@ -15,6 +15,7 @@ using Random = UnityEngine.Random;
 public abstract class GameTest : IDisposable
 {
 	readonly string dir = Directory.CreateTempSubdirectory("ss2-tests-").FullName;
+	readonly System.Globalization.CultureInfo culture = System.Globalization.CultureInfo.CurrentCulture;
 
 	protected GameTest()
 	{
@@ -27,6 +28,7 @@ public abstract class GameTest : IDisposable
 	public void Dispose()
 	{
 		IAP.AnswerPaidForTest(false);
+		System.Globalization.CultureInfo.CurrentCulture = culture;
 		Directory.Delete(dir, true);
 	}
 

@@ -176,6 +176,8 @@ public class JobTests : GameTest
 	[Fact]
 	public void Job06_AMatchAgainstARecordedOpponentReplaysItsShots()
 	{
+		// phones whose numbers have a decimal comma
+		System.Globalization.CultureInfo.CurrentCulture = new System.Globalization.CultureInfo("de-DE");
 		Device("device-2", "LaunchedBefore=1", "PlayerName=Dana", "EarlyBonus=1");
 		Launch();
 		Compete();

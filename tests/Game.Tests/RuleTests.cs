@@ -104,6 +104,62 @@ public class RuleTests : GameTest
 		Assert.Equal("5", Get<GUIText>(Game, "ScoreValueOpp").text);
 	}
 
+	// a robot that walks past the line costs the side it is on five points, once
+	[Fact]
+	public void ARobotPastTheLineCostsItsSideFivePointsOnce()
+	{
+		Player();
+		Menus.GameMode = 7;
+		Menus.IsSim = true;
+		Menus.RandomSeed = -1;
+		Game.SuiteCenter = 0;
+		Set(Game, "RobotHealth", new float[] { 1, 1 });
+		Game.Score(true, 20);
+		Game.Score(false, 20);
+		foreach (int side in new[] { 0, 1 })
+		{
+			var robot = new GameObject("Robot" + side);
+			robot.AddComponent<Animator>();
+			robot.transform.position = new Vector3(side * 4 - 2, -12, 2);
+			Game.StartCoroutine(Game.SlideRobot(robot.transform, side, 0, 0));
+		}
+		Wait(3);
+		Assert.Equal(15, ScoreYou);
+		Assert.Equal(15, ScoreOpp);
+	}
+
+	// each turn a lowered mole comes up; while every mole is up, the turn passes
+	[Fact]
+	public void MolesComeUpOnlyWhereOneIsDown()
+	{
+		Player();
+		Game.InstantiatedTargets = Enumerable.Range(0, 7).Select(i => new GameObject("Mole" + i)).ToArray();
+		Set(Game, "MoleStartingHeights", Enumerable.Repeat(-1f, 7).ToArray());
+		Game.StartCoroutine(Game.MoveMoles());
+		Assert.True(System.Threading.Tasks.Task.Run(() => Wait(8)).Wait(30000), "the moles' turn never ends");
+		Assert.All(Game.InstantiatedTargets, m => Assert.Equal(0, m.transform.position.y));
+
+		Set(Game, "MoleStartingHeights", new float[7]);
+		Wait(5);
+		Assert.Contains(Game.InstantiatedTargets, m => m.transform.position.y > 0);
+	}
+
+	// the scene's GUI names carry their anchors ("PopupOK 0.5,0.3"): a button that the last popup hid is found again
+	[Fact]
+	public void PopupsShowTheButtonsThatTheLastOneHid()
+	{
+		Player();
+		foreach (string name in new[] { "PopupOK", "PopupTwo1", "PopupTwo2", "EXIT" })
+			Menu.MenuObject(name).name = name + " 0.5,0.3";
+		Menu.Popup2("Quit?", "", "Quit");
+		Menu.Popup("Bonus", "");
+		Assert.True(Menu.MenuObject("PopupOK").activeSelf);
+		Assert.False(Menu.MenuObject("PopupTwo1").activeSelf);
+		Menu.Loading("Connecting");
+		Menu.LoadingExit("Finding match");
+		Assert.True(Menu.MenuObject("EXIT").activeSelf);
+	}
+
 	[Fact]
 	public void LevelsFollowTheExperienceCurve()
 	{

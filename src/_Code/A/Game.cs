@@ -562,8 +562,8 @@ public partial class Game : MonoBehaviour {
 			else
 			{
 				Vector3            NewPosition                      = Target.position;
-				NewPosition.x                               = Mathf.MoveTowards(A.position.x, Target.position.x, Speed * Time.deltaTime * 2);
-				NewPosition.z                               = Mathf.MoveTowards(A.position.z, Target.position.z, SpeedV * Time.deltaTime * 2);
+				NewPosition.x                               = Mathf.MoveTowards(Target.position.x, A.position.x, Speed * Time.deltaTime * 2);
+				NewPosition.z                               = Mathf.MoveTowards(Target.position.z, A.position.z, SpeedV * Time.deltaTime * 2);
 				Target.position                             = NewPosition;
 			}
 		yield return null; }
@@ -669,6 +669,7 @@ public partial class Game : MonoBehaviour {
 
 
 		while (true) {
+			MoveSpeed                                   = (Time.time - StartTime)/40;
 			if (CarProgress > CarTotalProgress) CarProgress                                -= CarTotalProgress * 2;
 			CarProgress                                 += Time.deltaTime * MoveSpeed * 5;
 			(CarObj.transform).position                 = CarPosition(CarProgress, FlipCar);

@@ -251,7 +251,7 @@ public class Guns : MonoBehaviour
 		if (!AllowOpponentFire) yield break;
 
 		string[] Parts = Destination.Split(',');
-		Vector3 Point = new Vector3(float.Parse(Parts[0]), float.Parse(Parts[1]), float.Parse(Parts[2]));
+		Vector3 Point = new Vector3(float.Parse(Parts[0], System.Globalization.CultureInfo.InvariantCulture), float.Parse(Parts[1], System.Globalization.CultureInfo.InvariantCulture), float.Parse(Parts[2], System.Globalization.CultureInfo.InvariantCulture));
 
 		OppGunSource.Play();
 

@@ -172,7 +172,7 @@ public partial class Menus : MonoBehaviour {
 	}
 
 	public virtual GameObject FindUnderGUI(string Name) {
-		foreach (Transform Target in GUI.GetComponentsInChildren(typeof(Transform))) {
+		foreach (Transform Target in GUI.GetComponentsInChildren(typeof(Transform), true)) {
 			if (Target.gameObject != GUI && NameIs(Target.name, Name)) return Target.gameObject;
 		}
 		return null;

@@ -221,6 +221,7 @@ public partial class Game : MonoBehaviour
                     else if (choice == 2) moleIndex = 2;
                     else if (choice == 3) moleIndex = 3;
                     else moleIndex = 5;
+                    if (game.MolesAllRaised()) return Yield(2, new WaitForSeconds((0.5f + Mathf.Abs(Mathf.Sin(step + Mathf.Abs(Menus.RandomSeed))) * 2f) * (58 - (Time.time - startTime)) / 40f));
                     while (game.InstantiatedTargets[moleIndex].transform.position.y > game.MoleStartingHeights[moleIndex])
                     {
                         step++;

@@ -62,7 +62,7 @@ public partial class Game : MonoBehaviour
                     .ToString()
                     .Split(new[] { ',' });
 
-                yield return new WaitForSeconds(float.Parse((string)parts[0]));
+                yield return new WaitForSeconds(float.Parse((string)parts[0], System.Globalization.CultureInfo.InvariantCulture));
 
                 game.StartCoroutine_Auto(game.GetComponent<Guns>()
                     .OpponentFire(parts[1].ToString() + ","
@@ -78,7 +78,7 @@ public partial class Game : MonoBehaviour
                         .ToString()
                         .Split(new[] { ',' });
 
-                    yield return new WaitForSeconds(float.Parse((string)parts[0]));
+                    yield return new WaitForSeconds(float.Parse((string)parts[0], System.Globalization.CultureInfo.InvariantCulture));
 
                     game.StartCoroutine_Auto(game.GetComponent<Guns>().OpponentFire(parts[1].ToString() + "," + parts[2].ToString() +
                                                                                     "," + parts[3].ToString()));

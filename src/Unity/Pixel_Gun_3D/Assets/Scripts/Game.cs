@@ -561,9 +561,9 @@ public partial class Game : MonoBehaviour
 		
 		if(Menus.MatchAction != string.Empty) Menus.AppendMatchAction(",,");
 		
-		var xString = (Mathf.Round(Destination.x*10)/10f).ToString("F1");
-		var yString = (Mathf.Round(Destination.y*10)/10f).ToString("F1");
-		var zString = (Mathf.Round(Destination.z*10)/10f).ToString("F1");
+		var xString = (Mathf.Round(Destination.x*10)/10f).ToString("F1", System.Globalization.CultureInfo.InvariantCulture);
+		var yString = (Mathf.Round(Destination.y*10)/10f).ToString("F1", System.Globalization.CultureInfo.InvariantCulture);
+		var zString = (Mathf.Round(Destination.z*10)/10f).ToString("F1", System.Globalization.CultureInfo.InvariantCulture);
 		
 		if(Mathf.Round(Destination.x*10)/10f == Mathf.Round(Destination.x)) xString = Mathf.Round(Destination.x).ToString("F0");
 		if(Mathf.Round(Destination.y*10)/10f == Mathf.Round(Destination.y)) yString = Mathf.Round(Destination.y).ToString("F0");
@@ -571,9 +571,9 @@ public partial class Game : MonoBehaviour
 
 		var DestString = xString + "," + yString + "," + zString;
 		
-		var diffString = (Time.time - LastFire).ToString("F2");
+		var diffString = (Time.time - LastFire).ToString("F2", System.Globalization.CultureInfo.InvariantCulture);
 		
-		if(Mathf.Round((Time.time - LastFire)*10)/10f == Mathf.Round((Time.time - LastFire)*100)/100f) diffString = (Time.time - LastFire).ToString("F1");
+		if(Mathf.Round((Time.time - LastFire)*10)/10f == Mathf.Round((Time.time - LastFire)*100)/100f) diffString = (Time.time - LastFire).ToString("F1", System.Globalization.CultureInfo.InvariantCulture);
 		if(diffString.Substring(0, 1) == "0") diffString = diffString.Substring(1, diffString.Length-1);
 		
 		Menus.AppendMatchAction(diffString + "," + DestString);

@@ -368,7 +368,7 @@ public partial class Menus : MonoBehaviour
 		WWWForm Form= new UnityEngine.WWWForm();
 		Form.AddField ("SystemName", App.SystemName);
 		WWW Call= new UnityEngine.WWW(RuntimeServices.op_Addition(RuntimeServices.op_Addition("http://gameserver.example/System/", App.SystemName), "/gametime.php"), Form);
-		float time= UnityEngine.Time.time;
+		float time= 20;
 		while (time > 0) 
 		{
 			if (Call.isDone)
@@ -393,6 +393,7 @@ public partial class Menus : MonoBehaviour
 				StoreServerTime (num);
 			}
 		}
+		Call.Dispose ();
 	}
 
 	public virtual  void  StoreServerTime ( int TheSeconds  ) 
@@ -628,6 +629,7 @@ public partial class Menus : MonoBehaviour
 		{
 			yield return new UnityEngine.WaitForSeconds((Random.Range(0f, kSongConstant) + kMultiplayerActionFrequency) / (App.AIPieceSpeed * App.AIMissPieceSpeedFactor) * PiecesRemaining);
 			App.RegulateOpponentWPM ();
+			Call.Dispose ();
 			Call = new UnityEngine.WWW(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition("http://gameserver.example/System/", App.SystemName), "/GameReport.php?Action="), App.IawAction), "&ActionPerPiece="), App.IawActionPerPiece), "&OpponentActions="), PlayedActions), "&OpponentLayersCleared="), PlayedLayersCleared), "&Checksum="), (App.AIWpm * 11).ToString()));
 		}
 		Call.Dispose ();
@@ -798,6 +800,7 @@ public partial class Menus : MonoBehaviour
 			}
 			if (WillRematch < 0.2f)
 			{
+				if (Call != null) Call.Dispose ();
 				SendMessage ("RematchDeniedByOpponent", null, SendMessageOptions.DontRequireReceiver);
 				yield break;
 			}
@@ -822,6 +825,7 @@ public partial class Menus : MonoBehaviour
 						StartCoroutine_Auto (RematchRequestedByOpponent(CurrentData));
 					}
 				} else SendMessage ("RematchDeniedByOpponent", null, SendMessageOptions.DontRequireReceiver);
+				Call.Dispose ();
 			}
 			Counter = 0;
 			while (Counter < RandomQuitWait) 
