@@ -43,7 +43,7 @@ public class App {
 		new Leaderboard("oyster", "Oyster")
 	};
 
-	// Read by Menus.ReportYourSimData, the report of a falling-pieces game's match (this game reports through Menus.gm).
+	// Read by Menus.ReportYourSimData, the report of a falling-pieces game's match (this game reports through Menus.ReportMatchGenerator).
 	public static string IawAction = "0";
 	public static string IawActionPerPiece = "0";
 	public static bool IsSurvival = false;

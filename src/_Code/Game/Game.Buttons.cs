@@ -146,7 +146,7 @@ public partial class Game : MonoBehaviour {
 		else if (Menu.Begins("Store")) {
 			if (Name == "StoreBack") Menu.Hid("Store");
 			else if (Name == "StorePrize") {
-				if(!(Menu.TimeBetweenPrizes - Menus.TimeSinceLastPrize > 0)) StartCoroutine_Auto(new Menus.ge(Menu).GetEnumerator());
+				if(!(Menu.TimeBetweenPrizes - Menus.TimeSinceLastPrize > 0)) StartCoroutine_Auto(new Menus.ClaimPrizeGenerator(Menu).GetEnumerator());
 			}
 			else if (Name == "StoreGold0") if (Menus.AndroidStorefront() == AndroidStorefronts.Google) Menu.Purchase("gold0managed");
 				else Menu.Purchase("gold0");
@@ -242,21 +242,21 @@ public partial class Game : MonoBehaviour {
 		yield break;
 	}
 	[Serializable]
-	internal sealed class d : GenericGenerator<WaitForSeconds> {
+	internal sealed class ObjectiveCompletedGenerator : GenericGenerator<WaitForSeconds> {
 		internal int delay;
 		internal Game owner;
-		public d(int Delay, Game self_) {
+		public ObjectiveCompletedGenerator(int Delay, Game self_) {
 			delay = Delay;
 			owner = self_;
 		}
 		public override IEnumerator<WaitForSeconds> GetEnumerator() {
-			return new e(delay, owner);
+			return new ObjectiveCompletedEnumerator(delay, owner);
 		}
 		[Serializable]
-		internal sealed class e : GenericGeneratorEnumerator<WaitForSeconds>, IEnumerator {
+		internal sealed class ObjectiveCompletedEnumerator : GenericGeneratorEnumerator<WaitForSeconds>, IEnumerator {
 			internal int delay;
 			internal Game owner;
-			public e(int Delay, Game self_) {
+			public ObjectiveCompletedEnumerator(int Delay, Game self_) {
 				delay = Delay;
 				owner = self_;
 			}
@@ -277,13 +277,13 @@ public partial class Game : MonoBehaviour {
 		}
 	}
 	[Serializable]
-	internal sealed class j : GenericGenerator<object> {
-		public j() { }
+	internal sealed class FakeFindMatchGenerator : GenericGenerator<object> {
+		public FakeFindMatchGenerator() { }
 		public override IEnumerator<object> GetEnumerator() {
-			return new k();
+			return new FakeFindMatchEnumerator();
 		}
 		[Serializable]
-		internal sealed class k : GenericGeneratorEnumerator<object>, IEnumerator {
+		internal sealed class FakeFindMatchEnumerator : GenericGeneratorEnumerator<object>, IEnumerator {
 			internal float elapsed;
 			internal float searchTime;
 			internal bool searching;
@@ -296,7 +296,7 @@ public partial class Game : MonoBehaviour {
 			internal int playersNeeded;
 			internal float nextPlayerAt;
 			internal float nextRateAt;
-			public k() { }
+			public FakeFindMatchEnumerator() { }
 			public override bool MoveNext() {
 				if (_state == 1) return false;
 				if (_state != 2) {
@@ -337,21 +337,21 @@ public partial class Game : MonoBehaviour {
 		}
 	}
 	[Serializable]
-	internal sealed class l : GenericGenerator<WaitForSeconds> {
+	internal sealed class BeginGameGenerator : GenericGenerator<WaitForSeconds> {
 		internal int mode;
 		internal Game owner;
-		public l(int Mode, Game self_) {
+		public BeginGameGenerator(int Mode, Game self_) {
 			mode = Mode;
 			owner = self_;
 		}
 		public override IEnumerator<WaitForSeconds> GetEnumerator() {
-			return new m(mode, owner);
+			return new BeginGameEnumerator(mode, owner);
 		}
 		[Serializable]
-		internal sealed class m : GenericGeneratorEnumerator<WaitForSeconds>, IEnumerator {
+		internal sealed class BeginGameEnumerator : GenericGeneratorEnumerator<WaitForSeconds>, IEnumerator {
 			internal int mode;
 			internal Game owner;
-			public m(int Mode, Game self_) {
+			public BeginGameEnumerator(int Mode, Game self_) {
 				mode = Mode;
 				owner = self_;
 			}
@@ -379,18 +379,18 @@ public partial class Game : MonoBehaviour {
 		}
 	}
 	[Serializable]
-	internal sealed partial class n : GenericGenerator<object> {
+	internal sealed partial class RunMatchGenerator : GenericGenerator<object> {
 		internal int mode;
 		internal Game owner;
-		public n(int Mode, Game self_) {
+		public RunMatchGenerator(int Mode, Game self_) {
 			mode = Mode;
 			owner = self_;
 		}
 		public override IEnumerator<object> GetEnumerator() {
-			return new o(mode, owner);
+			return new RunMatchEnumerator(mode, owner);
 		}
 		[Serializable]
-		internal sealed partial class o : GenericGeneratorEnumerator<object>, IEnumerator {
+		internal sealed partial class RunMatchEnumerator : GenericGeneratorEnumerator<object>, IEnumerator {
 			internal int jl;
 			internal Transform jm;
 			internal GameObject jn;
@@ -437,11 +437,11 @@ public partial class Game : MonoBehaviour {
 			internal Color lc;
 			internal float ld;
 			internal Color le;
-			internal int lf;
-			internal Game lg;
-			public o(int Mode, Game self_) {
-				lf = Mode;
-				lg = self_;
+			internal int mode;
+			internal Game owner;
+			public RunMatchEnumerator(int Mode, Game self_) {
+				mode = Mode;
+				owner = self_;
 			}
 			public override bool MoveNext() => false;
 		}

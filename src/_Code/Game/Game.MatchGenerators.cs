@@ -105,7 +105,7 @@ public partial class Game : MonoBehaviour
             game.GameOverMenu     .SetActive(true);
             game.TickerMenu       .SetActive(true);
             Menus.GameEnded       = true;
-            game.StartCoroutine_Auto(new Menus.gm(Menu).GetEnumerator());
+            game.StartCoroutine_Auto(new Menus.ReportMatchGenerator(Menu).GetEnumerator());
             game.GameOverRematch.color = new Color(0.5f, 0.5f, 0.5f, 0.5f);
             game.GameOverRematchText.material.color = Menu.Colors[7].Col;
             game.GameOverSpeech.text        = "...";
@@ -546,11 +546,11 @@ public partial class Game : MonoBehaviour
 
         public ObjectivesRoutine(Game self_) => game = self_;
 
-        public override IEnumerator<object> GetEnumerator() => new at(game);
+        public override IEnumerator<object> GetEnumerator() => new ObjectivesEnumerator(game);
 
-        internal sealed class at : Boo.Lang.GenericGeneratorEnumerator<object>
+        internal sealed class ObjectivesEnumerator : Boo.Lang.GenericGeneratorEnumerator<object>
         {
-            public at(Game self_) { }
+            public ObjectivesEnumerator(Game self_) { }
 
             public override bool MoveNext() => false;
         }

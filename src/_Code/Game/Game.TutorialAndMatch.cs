@@ -245,7 +245,7 @@ public partial class Game : MonoBehaviour {
 		GameOverMenu.SetActive(true);
 		TickerMenu.SetActive(true);
 		Menus.GameEnded                                = true;
-		StartCoroutine(new Menus.gm(Menu).GetEnumerator()); // coroutine
+		StartCoroutine(new Menus.ReportMatchGenerator(Menu).GetEnumerator()); // coroutine
 
 
 		GameOverRematch.color                          = new Color(0.5f,0.5f,0.5f,0.5f);

@@ -6,9 +6,9 @@ using System.Text.RegularExpressions;
 
 public partial class Menus : MonoBehaviour
 {
-   internal sealed partial class em
+   internal sealed partial class ControllerGenerator
    {
-      internal sealed partial class en : Boo.Lang.GenericGeneratorEnumerator<object>, IEnumerator
+      internal sealed partial class ControllerEnumerator : Boo.Lang.GenericGeneratorEnumerator<object>, IEnumerator
       {
          public override bool MoveNext()
          {
@@ -29,204 +29,204 @@ public partial class Menus : MonoBehaviour
 
             if (Menus.ControllerAxis(5) < 0.1f)
             {
-               this.afs.TriggerLeftReleased = true;
+               this.self_.TriggerLeftReleased = true;
             }
 
             if (Menus.ControllerAxis(4) < 0.1f)
             {
-               this.afs.TriggerRightReleased = true;
+               this.self_.TriggerRightReleased = true;
             }
 
             if (!Menus.IsVR)
             {
-               if (Mathf.Abs(Menus.ControllerAxis(1)) > 0.5f && !this.afs.ShiftedY || Mathf.Abs(Menus.ControllerAxis(0)) > 0.5f && !this.afs.ShiftedX)
+               if (Mathf.Abs(Menus.ControllerAxis(1)) > 0.5f && !this.self_.ShiftedY || Mathf.Abs(Menus.ControllerAxis(0)) > 0.5f && !this.self_.ShiftedX)
                {
-                  this.afl = 0;
-                  this.afm = 0;
+                  this.directionX = 0;
+                  this.directionY = 0;
                   if (Menus.ControllerAxis(1) > 0.5f)
                   {
-                     this.afm = -1;
+                     this.directionY = -1;
                   }
                   else if (Menus.ControllerAxis(1) < -0.5f)
                   {
-                     this.afm = 1;
+                     this.directionY = 1;
                   }
 
                   if (Menus.ControllerAxis(0) > 0.5f)
                   {
-                     this.afl = 1;
+                     this.directionX = 1;
                   }
                   else if (Menus.ControllerAxis(0) < -0.5f)
                   {
-                     this.afl = -1;
+                     this.directionX = -1;
                   }
 
-                  if (this.afm != 0)
+                  if (this.directionY != 0)
                   {
-                     this.afs.ShiftedY = true;
+                     this.self_.ShiftedY = true;
                   }
 
-                  if (this.afl != 0)
+                  if (this.directionX != 0)
                   {
-                     this.afs.ShiftedX = true;
+                     this.self_.ShiftedX = true;
                   }
 
-                  if (this.afs.ChosenButton == null)
+                  if (this.self_.ChosenButton == null)
                   {
-                     if (this.afm == -1)
+                     if (this.directionY == -1)
                      {
-                        this.afs.CurrentY = 999999;
+                        this.self_.CurrentY = 999999;
                      }
-                     else if (this.afm == 1)
+                     else if (this.directionY == 1)
                      {
-                        this.afs.CurrentY = -999999;
+                        this.self_.CurrentY = -999999;
                      }
 
-                     if (this.afl == -1)
+                     if (this.directionX == -1)
                      {
-                        this.afs.CurrentX = 999999;
+                        this.self_.CurrentX = 999999;
                      }
-                     else if (this.afl == 1)
+                     else if (this.directionX == 1)
                      {
-                        this.afs.CurrentX = -999999;
+                        this.self_.CurrentX = -999999;
                      }
                   }
 
-                  if (this.afm == -1 || this.afm == 1)
+                  if (this.directionY == -1 || this.directionY == 1)
                   {
-                     this.afn = new List<GameObject>();
-                     this.afo = 0;
-                     while (this.afo < this.afs.Buttons.Length)
+                     this.candidates = new List<GameObject>();
+                     this.i = 0;
+                     while (this.i < this.self_.Buttons.Length)
                      {
-                        if (this.afs.Buttons[this.afo].activeInHierarchy && this.afs.Buttons[this.afo].guiTexture.enabled && this.afs.Buttons[this.afo] != this.afs.ChosenButton)
+                        if (this.self_.Buttons[this.i].activeInHierarchy && this.self_.Buttons[this.i].guiTexture.enabled && this.self_.Buttons[this.i] != this.self_.ChosenButton)
                         {
-                           if (this.afm == -1 && this.afs.Buttons[this.afo].guiTexture.pixelInset.y < this.afs.CurrentY || this.afm == 1 && this.afs.Buttons[this.afo].guiTexture.pixelInset.y > this.afs.CurrentY)
+                           if (this.directionY == -1 && this.self_.Buttons[this.i].guiTexture.pixelInset.y < this.self_.CurrentY || this.directionY == 1 && this.self_.Buttons[this.i].guiTexture.pixelInset.y > this.self_.CurrentY)
                            {
-                              this.afn.Add(this.afs.Buttons[this.afo]);
+                              this.candidates.Add(this.self_.Buttons[this.i]);
                            }
                         }
 
-                        this.afo++;
+                        this.i++;
                      }
 
-                     this.afp = null;
-                     if (this.afm == -1)
+                     this.next = null;
+                     if (this.directionY == -1)
                      {
-                        this.afq = -99999f;
+                        this.nextPosition = -99999f;
                      }
                      else
                      {
-                        this.afq = 99999f;
+                        this.nextPosition = 99999f;
                      }
 
-                     this.afr = 99999f;
-                     if (this.afs.ChosenButton != null)
+                     this.nearestOffset = 99999f;
+                     if (this.self_.ChosenButton != null)
                      {
-                        this.afo = 0;
-                        while (this.afo < this.afn.Count)
+                        this.i = 0;
+                        while (this.i < this.candidates.Count)
                         {
-                           if (Mathf.Abs(this.afn[this.afo].guiTexture.pixelInset.x - this.afs.ChosenButton.guiTexture.pixelInset.x) < this.afr)
+                           if (Mathf.Abs(this.candidates[this.i].guiTexture.pixelInset.x - this.self_.ChosenButton.guiTexture.pixelInset.x) < this.nearestOffset)
                            {
-                              this.afr = Mathf.Abs(this.afn[this.afo].guiTexture.pixelInset.x - this.afs.ChosenButton.guiTexture.pixelInset.x);
+                              this.nearestOffset = Mathf.Abs(this.candidates[this.i].guiTexture.pixelInset.x - this.self_.ChosenButton.guiTexture.pixelInset.x);
                            }
-                           this.afo++;
+                           this.i++;
                         }
                      }
 
-                     this.afo = 0;
-                     while (this.afo < this.afn.Count)
+                     this.i = 0;
+                     while (this.i < this.candidates.Count)
                      {
-                        if (this.afs.ChosenButton == null || Mathf.Abs(this.afn[this.afo].guiTexture.pixelInset.x - this.afs.ChosenButton.guiTexture.pixelInset.x) < this.afr + 5 * Settings.Scale)
+                        if (this.self_.ChosenButton == null || Mathf.Abs(this.candidates[this.i].guiTexture.pixelInset.x - this.self_.ChosenButton.guiTexture.pixelInset.x) < this.nearestOffset + 5 * Settings.Scale)
                         {
-                           if (this.afm == -1 && this.afn[this.afo].guiTexture.pixelInset.y > this.afq || this.afm == 1 && this.afn[this.afo].guiTexture.pixelInset.y < this.afq)
+                           if (this.directionY == -1 && this.candidates[this.i].guiTexture.pixelInset.y > this.nextPosition || this.directionY == 1 && this.candidates[this.i].guiTexture.pixelInset.y < this.nextPosition)
                            {
-                              this.afq = this.afn[this.afo].guiTexture.pixelInset.y;
-                              this.afp = this.afn[this.afo];
+                              this.nextPosition = this.candidates[this.i].guiTexture.pixelInset.y;
+                              this.next = this.candidates[this.i];
                            }
                         }
 
-                        this.afo++;
+                        this.i++;
                      }
 
-                     if (this.afp != null)
+                     if (this.next != null)
                      {
-                        this.afs.HighlightButton(this.afp);
+                        this.self_.HighlightButton(this.next);
                      }
                   }
 
-                  if (this.afl == -1 || this.afl == 1)
+                  if (this.directionX == -1 || this.directionX == 1)
                   {
-                     this.afn = new List<GameObject>();
-                     this.afo = 0;
-                     while (this.afo < this.afs.Buttons.Length)
+                     this.candidates = new List<GameObject>();
+                     this.i = 0;
+                     while (this.i < this.self_.Buttons.Length)
                      {
-                        if (this.afs.Buttons[this.afo].activeInHierarchy && this.afs.Buttons[this.afo].guiTexture.enabled && this.afs.Buttons[this.afo] != this.afs.ChosenButton)
+                        if (this.self_.Buttons[this.i].activeInHierarchy && this.self_.Buttons[this.i].guiTexture.enabled && this.self_.Buttons[this.i] != this.self_.ChosenButton)
                         {
-                           if (this.afl == -1 && this.afs.Buttons[this.afo].guiTexture.pixelInset.x < this.afs.CurrentX || this.afl == 1 && this.afs.Buttons[this.afo].guiTexture.pixelInset.x > this.afs.CurrentX)
+                           if (this.directionX == -1 && this.self_.Buttons[this.i].guiTexture.pixelInset.x < this.self_.CurrentX || this.directionX == 1 && this.self_.Buttons[this.i].guiTexture.pixelInset.x > this.self_.CurrentX)
                            {
-                              this.afn.Add(this.afs.Buttons[this.afo]);
+                              this.candidates.Add(this.self_.Buttons[this.i]);
                            }
                         }
 
-                        this.afo++;
+                        this.i++;
                      }
 
-                     this.afp = null;
-                     if (this.afl == -1)
+                     this.next = null;
+                     if (this.directionX == -1)
                      {
-                        this.afq = -99999f;
+                        this.nextPosition = -99999f;
                      }
                      else
                      {
-                        this.afq = 99999f;
+                        this.nextPosition = 99999f;
                      }
 
-                     this.afr = 99999f;
-                     if (this.afs.ChosenButton != null)
+                     this.nearestOffset = 99999f;
+                     if (this.self_.ChosenButton != null)
                      {
-                        this.afo = 0;
-                        while (this.afo < this.afn.Count)
+                        this.i = 0;
+                        while (this.i < this.candidates.Count)
                         {
-                           if (Mathf.Abs(this.afn[this.afo].guiTexture.pixelInset.y - this.afs.ChosenButton.guiTexture.pixelInset.y) < this.afr)
+                           if (Mathf.Abs(this.candidates[this.i].guiTexture.pixelInset.y - this.self_.ChosenButton.guiTexture.pixelInset.y) < this.nearestOffset)
                            {
-                              this.afr = Mathf.Abs(this.afn[this.afo].guiTexture.pixelInset.y - this.afs.ChosenButton.guiTexture.pixelInset.y);
+                              this.nearestOffset = Mathf.Abs(this.candidates[this.i].guiTexture.pixelInset.y - this.self_.ChosenButton.guiTexture.pixelInset.y);
                            }
-                           this.afo++;
+                           this.i++;
                         }
                      }
 
-                     this.afo = 0;
-                     while (this.afo < this.afn.Count)
+                     this.i = 0;
+                     while (this.i < this.candidates.Count)
                      {
-                        if (this.afs.ChosenButton == null || Mathf.Abs(this.afn[this.afo].guiTexture.pixelInset.y - this.afs.ChosenButton.guiTexture.pixelInset.y) < this.afr + 5 * Settings.Scale)
+                        if (this.self_.ChosenButton == null || Mathf.Abs(this.candidates[this.i].guiTexture.pixelInset.y - this.self_.ChosenButton.guiTexture.pixelInset.y) < this.nearestOffset + 5 * Settings.Scale)
                         {
-                           if (this.afl == -1 && this.afn[this.afo].guiTexture.pixelInset.x > this.afq || this.afl == 1 && this.afn[this.afo].guiTexture.pixelInset.x < this.afq)
+                           if (this.directionX == -1 && this.candidates[this.i].guiTexture.pixelInset.x > this.nextPosition || this.directionX == 1 && this.candidates[this.i].guiTexture.pixelInset.x < this.nextPosition)
                            {
-                              this.afq = this.afn[this.afo].guiTexture.pixelInset.x;
-                              this.afp = this.afn[this.afo];
+                              this.nextPosition = this.candidates[this.i].guiTexture.pixelInset.x;
+                              this.next = this.candidates[this.i];
                            }
                         }
 
-                        this.afo++;
+                        this.i++;
                      }
 
-                     if (this.afp != null)
+                     if (this.next != null)
                      {
-                        this.afs.HighlightButton(this.afp);
+                        this.self_.HighlightButton(this.next);
                      }
 
-                     this.afs.HighlightButton(this.afs.ControllerHighestButton());
+                     this.self_.HighlightButton(this.self_.ControllerHighestButton());
                   }
                }
 
-               if (this.afs.ShiftedY && Mathf.Abs(Menus.ControllerAxis(1)) < 0.4f)
+               if (this.self_.ShiftedY && Mathf.Abs(Menus.ControllerAxis(1)) < 0.4f)
                {
-                  this.afs.ShiftedY = false;
+                  this.self_.ShiftedY = false;
                }
 
-               if (this.afs.ShiftedX && Mathf.Abs(Menus.ControllerAxis(0)) < 0.4f)
+               if (this.self_.ShiftedX && Mathf.Abs(Menus.ControllerAxis(0)) < 0.4f)
                {
-                  this.afs.ShiftedX = false;
+                  this.self_.ShiftedX = false;
                }
             }
 
@@ -284,26 +284,26 @@ public partial class Menus : MonoBehaviour
    }
 
    [Serializable]
-   internal sealed class fu : Boo.Lang.GenericGenerator<WaitForSeconds>
+   internal sealed class CacheVideoAdsGenerator : Boo.Lang.GenericGenerator<WaitForSeconds>
    {
       internal Menus self_;
 
-      public fu(Menus self_)
+      public CacheVideoAdsGenerator(Menus self_)
       {
          this.self_ = self_;
       }
 
       public override IEnumerator<WaitForSeconds> GetEnumerator()
       {
-         return new Menus.fu.fv(this.self_);
+         return new Menus.CacheVideoAdsGenerator.CacheVideoAdsEnumerator(this.self_);
       }
 
       [Serializable]
-      internal sealed class fv : Boo.Lang.GenericGeneratorEnumerator<WaitForSeconds>, IEnumerator
+      internal sealed class CacheVideoAdsEnumerator : Boo.Lang.GenericGeneratorEnumerator<WaitForSeconds>, IEnumerator
       {
          internal Menus self_;
 
-         public fv(Menus self_)
+         public CacheVideoAdsEnumerator(Menus self_)
          {
             this.self_ = self_;
          }
@@ -341,26 +341,26 @@ public partial class Menus : MonoBehaviour
    }
 
    [Serializable]
-   internal sealed class gc : Boo.Lang.GenericGenerator<WaitForSeconds>
+   internal sealed class ShowBoardGenerator : Boo.Lang.GenericGenerator<WaitForSeconds>
    {
       internal Menus self_;
 
-      public gc(Menus self_)
+      public ShowBoardGenerator(Menus self_)
       {
          this.self_ = self_;
       }
 
       public override IEnumerator<WaitForSeconds> GetEnumerator()
       {
-         return new Menus.gc.gd(this.self_);
+         return new Menus.ShowBoardGenerator.ShowBoardEnumerator(this.self_);
       }
 
       [Serializable]
-      internal sealed class gd : Boo.Lang.GenericGeneratorEnumerator<WaitForSeconds>, IEnumerator
+      internal sealed class ShowBoardEnumerator : Boo.Lang.GenericGeneratorEnumerator<WaitForSeconds>, IEnumerator
       {
          internal Menus self_;
 
-         public gd(Menus self_)
+         public ShowBoardEnumerator(Menus self_)
          {
             this.self_ = self_;
          }
@@ -392,28 +392,28 @@ public partial class Menus : MonoBehaviour
    }
 
    [Serializable]
-   internal sealed class ge : Boo.Lang.GenericGenerator<WaitForSeconds>
+   internal sealed class ClaimPrizeGenerator : Boo.Lang.GenericGenerator<WaitForSeconds>
    {
       internal Menus self_;
 
-      public ge(Menus self_)
+      public ClaimPrizeGenerator(Menus self_)
       {
          this.self_ = self_;
       }
 
       public override IEnumerator<WaitForSeconds> GetEnumerator()
       {
-         return new Menus.ge.gf(this.self_);
+         return new Menus.ClaimPrizeGenerator.ClaimPrizeEnumerator(this.self_);
       }
 
       [Serializable]
-      internal sealed class gf : Boo.Lang.GenericGeneratorEnumerator<WaitForSeconds>, IEnumerator
+      internal sealed class ClaimPrizeEnumerator : Boo.Lang.GenericGeneratorEnumerator<WaitForSeconds>, IEnumerator
       {
          internal string deviceIDEscaped;
          internal int unlockCode;
          internal Menus self_;
 
-         public gf(Menus self_)
+         public ClaimPrizeEnumerator(Menus self_)
          {
             this.self_ = self_;
          }
@@ -455,12 +455,12 @@ public partial class Menus : MonoBehaviour
    }
 
    [Serializable]
-   internal sealed class gg : Boo.Lang.GenericGenerator<WWW>
+   internal sealed class SyncTimeGenerator : Boo.Lang.GenericGenerator<WWW>
    {
       internal bool Paused;
       internal Menus self_;
 
-      public gg(bool Paused, Menus self_)
+      public SyncTimeGenerator(bool Paused, Menus self_)
       {
          this.Paused = Paused;
          this.self_ = self_;
@@ -468,19 +468,19 @@ public partial class Menus : MonoBehaviour
 
       public override IEnumerator<WWW> GetEnumerator()
       {
-         return new Menus.gg.gh(this.Paused, this.self_);
+         return new Menus.SyncTimeGenerator.SyncTimeEnumerator(this.Paused, this.self_);
       }
 
       [Serializable]
-      internal sealed class gh : Boo.Lang.GenericGeneratorEnumerator<WWW>, IEnumerator
+      internal sealed class SyncTimeEnumerator : Boo.Lang.GenericGeneratorEnumerator<WWW>, IEnumerator
       {
          internal WWW w;
-         internal string[] data2;
+         internal string[] data;
          internal int result;
          internal bool Paused;
          internal Menus self_;
 
-         public gh(bool Paused, Menus self_)
+         public SyncTimeEnumerator(bool Paused, Menus self_)
          {
             this.Paused = Paused;
             this.self_ = self_;
@@ -495,9 +495,9 @@ public partial class Menus : MonoBehaviour
                case 2:
                   if (string.IsNullOrEmpty(this.w.error))
                   {
-                     this.data2 = Regex.Split(this.w.text, ":");
+                     this.data = Regex.Split(this.w.text, ":");
                      this.result = 0;
-                     if (this.data2.Length == 2 && this.data2[0] == "1" && int.TryParse(this.data2[1], out this.result))
+                     if (this.data.Length == 2 && this.data[0] == "1" && int.TryParse(this.data[1], out this.result))
                      {
                         this.self_.StoreServerTime(this.result);
                      }
@@ -545,12 +545,12 @@ public partial class Menus : MonoBehaviour
    }
 
    [Serializable]
-   internal sealed class gk : Boo.Lang.GenericGenerator<object>
+   internal sealed class FindMatchGenerator : Boo.Lang.GenericGenerator<object>
    {
       internal int Mode;
       internal Menus self_;
 
-      public gk(int Mode, Menus self_)
+      public FindMatchGenerator(int Mode, Menus self_)
       {
          this.Mode = Mode;
          this.self_ = self_;
@@ -558,11 +558,11 @@ public partial class Menus : MonoBehaviour
 
       public override IEnumerator<object> GetEnumerator()
       {
-         return new Menus.gk.gl(this.Mode, this.self_);
+         return new Menus.FindMatchGenerator.FindMatchEnumerator(this.Mode, this.self_);
       }
 
       [Serializable]
-      internal sealed class gl : Boo.Lang.GenericGeneratorEnumerator<object>, IEnumerator
+      internal sealed class FindMatchEnumerator : Boo.Lang.GenericGeneratorEnumerator<object>, IEnumerator
       {
          internal WWWForm form;
          internal WWW w;
@@ -572,7 +572,7 @@ public partial class Menus : MonoBehaviour
          internal int Mode;
          internal Menus self_;
 
-         public gl(int Mode, Menus self_)
+         public FindMatchEnumerator(int Mode, Menus self_)
          {
             this.Mode = Mode;
             this.self_ = self_;
@@ -643,28 +643,28 @@ public partial class Menus : MonoBehaviour
    }
 
    [Serializable]
-   internal sealed class gm : Boo.Lang.GenericGenerator<WWW>
+   internal sealed class ReportMatchGenerator : Boo.Lang.GenericGenerator<WWW>
    {
       internal Menus self_;
 
-      public gm(Menus self_)
+      public ReportMatchGenerator(Menus self_)
       {
          this.self_ = self_;
       }
 
       public override IEnumerator<WWW> GetEnumerator()
       {
-         return new Menus.gm.gn(this.self_);
+         return new Menus.ReportMatchGenerator.ReportMatchEnumerator(this.self_);
       }
 
       [Serializable]
-      internal sealed class gn : Boo.Lang.GenericGeneratorEnumerator<WWW>, IEnumerator
+      internal sealed class ReportMatchEnumerator : Boo.Lang.GenericGeneratorEnumerator<WWW>, IEnumerator
       {
          internal WWWForm form;
          internal WWW w;
          internal Menus self_;
 
-         public gn(Menus self_)
+         public ReportMatchEnumerator(Menus self_)
          {
             this.self_ = self_;
          }
@@ -705,33 +705,33 @@ public partial class Menus : MonoBehaviour
    }
 
    [Serializable]
-   internal sealed class gq : Boo.Lang.GenericGenerator<object>
+   internal sealed class RematchProcessBeganGenerator : Boo.Lang.GenericGenerator<object>
    {
       internal Menus self_;
 
-      public gq(Menus self_)
+      public RematchProcessBeganGenerator(Menus self_)
       {
          this.self_ = self_;
       }
 
       public override IEnumerator<object> GetEnumerator()
       {
-         return new Menus.gq.gr(this.self_);
+         return new Menus.RematchProcessBeganGenerator.RematchProcessBeganEnumerator(this.self_);
       }
 
       [Serializable]
-      internal sealed class gr : Boo.Lang.GenericGeneratorEnumerator<object>, IEnumerator
+      internal sealed class RematchProcessBeganEnumerator : Boo.Lang.GenericGeneratorEnumerator<object>, IEnumerator
       {
-         internal WWWForm form3;
-         internal WWW w3;
-         internal float delay_3;
-         internal float time3;
+         internal WWWForm form;
+         internal WWW w;
+         internal float delay;
+         internal float time;
          internal float ReportRematchTimeout;
          internal float ReportDenyTimeout;
          internal string RematchName;
          internal Menus self_;
 
-         public gr(Menus self_)
+         public RematchProcessBeganEnumerator(Menus self_)
          {
             this.self_ = self_;
          }
@@ -751,20 +751,20 @@ public partial class Menus : MonoBehaviour
                   Menus.WaitingForRematch = false;
                   if (Menus.IsSim && Menus.RematchData.length == 0)
                   {
-                     this.form3 = new WWWForm();
-                     this.form3.AddField("SystemName", App.MultiplayerName);
-                     this.form3.AddField("DeviceID", Settings.DeviceID);
-                     this.form3.AddField("GameMode", Menus.NextMode.ToString());
-                     this.form3.AddField("OpponentDatabaseID", Menus.OpponentDatabaseID);
-                     this.form3.AddField("Advantage", Menus.Advantage);
-                     this.form3.AddField("Level", this.self_.Level().ToString());
-                     this.form3.AddField("Wins", Saver.GetInt("totalWins"));
-                     this.form3.AddField("Losses", Saver.GetInt("totalLosses"));
-                     this.w3 = new WWW("http://games.example/System/" + App.SystemName + "/GameRetrieve.php", this.form3);
+                     this.form = new WWWForm();
+                     this.form.AddField("SystemName", App.MultiplayerName);
+                     this.form.AddField("DeviceID", Settings.DeviceID);
+                     this.form.AddField("GameMode", Menus.NextMode.ToString());
+                     this.form.AddField("OpponentDatabaseID", Menus.OpponentDatabaseID);
+                     this.form.AddField("Advantage", Menus.Advantage);
+                     this.form.AddField("Level", this.self_.Level().ToString());
+                     this.form.AddField("Wins", Saver.GetInt("totalWins"));
+                     this.form.AddField("Losses", Saver.GetInt("totalLosses"));
+                     this.w = new WWW("http://games.example/System/" + App.SystemName + "/GameRetrieve.php", this.form);
                   }
 
-                  this.time3 = 0f;
-                  this.delay_3 = UnityEngine.Random.Range(0.5f, 10f);
+                  this.time = 0f;
+                  this.delay = UnityEngine.Random.Range(0.5f, 10f);
                   this.ReportRematchTimeout = UnityEngine.Random.Range(6f, 25f);
                   this.ReportDenyTimeout = UnityEngine.Random.Range(0f, 1f);
                   if (!Menus.IsSim)
@@ -779,9 +779,9 @@ public partial class Menus : MonoBehaviour
 
             if (this._state == 2)
             {
-               if (this.time3 < this.delay_3)
+               if (this.time < this.delay)
                {
-                  this.time3 = this.time3 + Time.deltaTime;
+                  this.time = this.time + Time.deltaTime;
                   return this.YieldDefault(2);
                }
 
@@ -796,7 +796,7 @@ public partial class Menus : MonoBehaviour
                   this.RematchName = Menus.RematchData[0].ToString();
                   Menus.RematchData.RemoveAt(0);
                   this.self_.StartCoroutine_Auto(this.self_.RematchRequestedByOpponent(this.RematchName));
-                  this.time3 = 0f;
+                  this.time = 0f;
                   this._state = 4;
                }
                else
@@ -807,21 +807,21 @@ public partial class Menus : MonoBehaviour
 
             if (this._state == 3)
             {
-               if (!this.w3.isDone)
+               if (!this.w.isDone)
                {
                   return this.YieldDefault(3);
                }
 
-               if (string.IsNullOrEmpty(this.w3.error))
+               if (string.IsNullOrEmpty(this.w.error))
                {
-                  if (this.w3.text == string.Empty)
+                  if (this.w.text == string.Empty)
                   {
                      this.self_.SendMessage("RematchDeniedByOpponent", SendMessageOptions.DontRequireReceiver);
                   }
                   else
                   {
                      Menus.RematchData = new UnityScript.Lang.Array();
-                     Menus.RematchData = Regex.Split(this.w3.text, ",,,,,,,,");
+                     Menus.RematchData = Regex.Split(this.w.text, ",,,,,,,,");
                      this.RematchName = Menus.RematchData[0].ToString();
                      Menus.RematchData.RemoveAt(0);
                      this.self_.StartCoroutine_Auto(this.self_.RematchRequestedByOpponent(this.RematchName));
@@ -832,13 +832,13 @@ public partial class Menus : MonoBehaviour
                   this.self_.SendMessage("RematchDeniedByOpponent", SendMessageOptions.DontRequireReceiver);
                }
 
-               this.time3 = 0f;
+               this.time = 0f;
                this._state = 4;
             }
 
-            if (this.time3 < this.ReportRematchTimeout)
+            if (this.time < this.ReportRematchTimeout)
             {
-               this.time3 = this.time3 + Time.deltaTime;
+               this.time = this.time + Time.deltaTime;
                return this.YieldDefault(4);
             }
 
@@ -854,12 +854,12 @@ public partial class Menus : MonoBehaviour
    }
 
    [Serializable]
-   internal sealed class gs : Boo.Lang.GenericGenerator<object>
+   internal sealed class RematchRequestedByOpponentGenerator : Boo.Lang.GenericGenerator<object>
    {
       internal string Message;
       internal Menus self_;
 
-      public gs(string Message, Menus self_)
+      public RematchRequestedByOpponentGenerator(string Message, Menus self_)
       {
          this.Message = Message;
          this.self_ = self_;
@@ -867,16 +867,16 @@ public partial class Menus : MonoBehaviour
 
       public override IEnumerator<object> GetEnumerator()
       {
-         return new Menus.gs.gt(this.Message, this.self_);
+         return new Menus.RematchRequestedByOpponentGenerator.RematchRequestedByOpponentEnumerator(this.Message, this.self_);
       }
 
       [Serializable]
-      internal sealed class gt : Boo.Lang.GenericGeneratorEnumerator<object>, IEnumerator
+      internal sealed class RematchRequestedByOpponentEnumerator : Boo.Lang.GenericGeneratorEnumerator<object>, IEnumerator
       {
          internal string Message;
          internal Menus self_;
 
-         public gt(string Message, Menus self_)
+         public RematchRequestedByOpponentEnumerator(string Message, Menus self_)
          {
             this.Message = Message;
             this.self_ = self_;
@@ -921,26 +921,26 @@ public partial class Menus : MonoBehaviour
    }
 
    [Serializable]
-   internal sealed class gu : Boo.Lang.GenericGenerator<object>
+   internal sealed class RematchHideButtonGenerator : Boo.Lang.GenericGenerator<object>
    {
       internal Menus self_;
 
-      public gu(Menus self_)
+      public RematchHideButtonGenerator(Menus self_)
       {
          this.self_ = self_;
       }
 
       public override IEnumerator<object> GetEnumerator()
       {
-         return new Menus.gu.gv(this.self_);
+         return new Menus.RematchHideButtonGenerator.RematchHideButtonEnumerator(this.self_);
       }
 
       [Serializable]
-      internal sealed class gv : Boo.Lang.GenericGeneratorEnumerator<object>, IEnumerator
+      internal sealed class RematchHideButtonEnumerator : Boo.Lang.GenericGeneratorEnumerator<object>, IEnumerator
       {
          internal Menus self_;
 
-         public gv(Menus self_)
+         public RematchHideButtonEnumerator(Menus self_)
          {
             this.self_ = self_;
          }
@@ -975,26 +975,26 @@ public partial class Menus : MonoBehaviour
    }
 
    [Serializable]
-   internal sealed class gy : Boo.Lang.GenericGenerator<WaitForSeconds>
+   internal sealed class GameCenterMatchmakerFoundMatchGenerator : Boo.Lang.GenericGenerator<WaitForSeconds>
    {
       internal Menus self_;
 
-      public gy(Menus self_)
+      public GameCenterMatchmakerFoundMatchGenerator(Menus self_)
       {
          this.self_ = self_;
       }
 
       public override IEnumerator<WaitForSeconds> GetEnumerator()
       {
-         return new Menus.gy.gz(this.self_);
+         return new Menus.GameCenterMatchmakerFoundMatchGenerator.GameCenterMatchmakerFoundMatchEnumerator(this.self_);
       }
 
       [Serializable]
-      internal sealed class gz : Boo.Lang.GenericGeneratorEnumerator<WaitForSeconds>, IEnumerator
+      internal sealed class GameCenterMatchmakerFoundMatchEnumerator : Boo.Lang.GenericGeneratorEnumerator<WaitForSeconds>, IEnumerator
       {
          internal Menus self_;
 
-         public gz(Menus self_)
+         public GameCenterMatchmakerFoundMatchEnumerator(Menus self_)
          {
             this.self_ = self_;
          }

@@ -148,7 +148,7 @@ public partial class Menus : MonoBehaviour {
 
 		PlayerName = Saver.Get("PlayerName");
 		InitializePrizes();
-		StartCoroutine_Auto(new em(this).GetEnumerator());	// gamepad navigation (ends at once with no joystick)
+		StartCoroutine_Auto(new ControllerGenerator(this).GetEnumerator());	// gamepad navigation (ends at once with no joystick)
 	}
 
 	// ResizeText reads the screen anchor ("Name h,v") from the text's name or a parent's; a text without one keeps its place.
@@ -555,7 +555,7 @@ public partial class Menus : MonoBehaviour {
 	public virtual void ShowLeaderboards() {
 		Hid("Profile");
 		Sho("Boards");
-		StartCoroutine_Auto(new gc(this).GetEnumerator());
+		StartCoroutine_Auto(new ShowBoardGenerator(this).GetEnumerator());
 	}
 
 	public virtual void ButtonWasPressed(string Name) {
@@ -565,11 +565,11 @@ public partial class Menus : MonoBehaviour {
 		}
 		else if (Name == "BoardsLeft" || Name == "BoardsRight") {
 			CurrentBoard = (CurrentBoard + (Name == "BoardsLeft" ? App.Leaderboards.Length - 1 : 1)) % App.Leaderboards.Length;
-			StartCoroutine_Auto(new gc(this).GetEnumerator());
+			StartCoroutine_Auto(new ShowBoardGenerator(this).GetEnumerator());
 		}
 	}
 
-	// Board counts from 1: gc asks for CurrentBoard + 1.
+	// Board counts from 1: ShowBoardGenerator asks for CurrentBoard + 1.
 	public virtual void GetScores(int Board, System.Action<System.Collections.Generic.List<System.Collections.Generic.KeyValuePair<string, long>>> OnScores, System.Action OnFail) {
 		OnScores(GameCenter.Service.Scores(App.Leaderboards[Board - 1].ID));
 	}
@@ -616,7 +616,7 @@ public partial class Menus : MonoBehaviour {
 	}
 
 	public virtual IEnumerator GameCenterMatchmakerFoundMatch(string Message) {
-		return new gy(this).GetEnumerator();
+		return new GameCenterMatchmakerFoundMatchGenerator(this).GetEnumerator();
 	}
 
 	// The message StartMatch reads: "mode,id,name,seed,,,,MatchPrefix".
@@ -658,7 +658,7 @@ public partial class Menus : MonoBehaviour {
 		return iap;
 	}
 
-	// ads: rewarded videos only; the first main menu starts their caching (fu)
+	// ads: rewarded videos only; the first main menu starts their caching (CacheVideoAdsGenerator)
 	public bool                      HasRewardedVideos;
 	public float                     VideoAdCacheDelay = 5f;
 	private bool                     AdsStarted;
@@ -668,7 +668,7 @@ public partial class Menus : MonoBehaviour {
 	public virtual void FirstAd() {
 		if (AdsStarted) return;
 		AdsStarted = true;
-		StartCoroutine_Auto(new fu(this).GetEnumerator());
+		StartCoroutine_Auto(new CacheVideoAdsGenerator(this).GetEnumerator());
 	}
 
 	public virtual void MenuReturnAd() {
@@ -718,7 +718,7 @@ public partial class Menus : MonoBehaviour {
 		Application.OpenURL("mailto:?subject=" + System.Uri.EscapeDataString(Subject) + "&body=" + System.Uri.EscapeDataString(Body));
 	}
 
-	// gamepad: em moves the highlight over the buttons (it ends at once with no joystick)
+	// gamepad: ControllerGenerator moves the highlight over the buttons (it ends at once with no joystick)
 	public static bool               IsController;
 	internal GameObject[]            Buttons          = new GameObject[0];
 	internal GameObject              ChosenButton;
@@ -754,32 +754,32 @@ public partial class Menus : MonoBehaviour {
 		return Highest;
 	}
 
-	internal sealed partial class em : Boo.Lang.GenericGenerator<object> {
+	internal sealed partial class ControllerGenerator : Boo.Lang.GenericGenerator<object> {
 		internal Menus self_;
 
 		// The buttons to move over: the GUI's textures, which the menus' start has gathered.
-		public em(Menus self_) {
+		public ControllerGenerator(Menus self_) {
 			this.self_ = self_;
 			self_.Buttons = new GameObject[self_.GUITextures.Length];
 			for (int i = 0; i < self_.Buttons.Length; i++) self_.Buttons[i] = self_.GUITextures[i].gameObject;
 		}
 
 		public override System.Collections.Generic.IEnumerator<object> GetEnumerator() {
-			return new Menus.em.en(this.self_);
+			return new Menus.ControllerGenerator.ControllerEnumerator(this.self_);
 		}
 
-		internal sealed partial class en {
-			internal int afl;
-			internal int afm;
-			internal System.Collections.Generic.List<GameObject> afn;
-			internal int afo;
-			internal GameObject afp;
-			internal float afq;
-			internal float afr;
-			internal Menus afs;
+		internal sealed partial class ControllerEnumerator {
+			internal int directionX;
+			internal int directionY;
+			internal System.Collections.Generic.List<GameObject> candidates;
+			internal int i;
+			internal GameObject next;
+			internal float nextPosition;
+			internal float nearestOffset;
+			internal Menus self_;
 
-			public en(Menus self_) {
-				this.afs = self_;
+			public ControllerEnumerator(Menus self_) {
+				this.self_ = self_;
 			}
 		}
 	}
