@@ -45,15 +45,15 @@ public partial class Menus : MonoBehaviour
 
 	public virtual  int  AddExperience ( int amount  ) 
 	{
-		int value= Level();
-		int value2= Experience();
-		value2 += amount;
-		SetExperience (value2);
-		if (Level() > value)
+		int previousLevel= Level();
+		int experience= Experience();
+		experience += amount;
+		SetExperience (experience);
+		if (Level() > previousLevel)
 		{
 			Menu.SendMessage("GainedLevel", Level(), SendMessageOptions.DontRequireReceiver);
 		}
-		return value2;
+		return experience;
 	}
 
 	public virtual  void  SetExperience ( int exp  ) 
@@ -78,8 +78,8 @@ public partial class Menus : MonoBehaviour
 				}
 				else
 				{
-					float num= (float)(level) * 1f / (float)(Menu.kMaxLevel) * 10.0f;
-					result = (int)((150.0f * num * num - 9.0f * num * num * num) * (float)(Menu.kFactor));
+					float scaledLevel= (float)(level) * 1f / (float)(Menu.kMaxLevel) * 10.0f;
+					result = (int)((150.0f * scaledLevel * scaledLevel - 9.0f * scaledLevel * scaledLevel * scaledLevel) * (float)(Menu.kFactor));
 				}
 			}
 		}
@@ -99,38 +99,38 @@ public partial class Menus : MonoBehaviour
 
 	public virtual  int  TotalExperienceAtLevel ( int level  ) 
 	{
-		int num= 0;
+		int total= 0;
 		for (int i= 1; i < level; i ++)
 		{
-			num += ExperienceForCompletingLevel (i);
+			total += ExperienceForCompletingLevel (i);
 		}
-		return num;
+		return total;
 	}
 
 	public virtual  float  Progress (  ) 
 	{
-		int num= Level();
+		int level= Level();
 		float result;
-		if (num == Menu.kMaxLevel)
+		if (level == Menu.kMaxLevel)
 		{
 			result = 1;
 		}
 		else
 		{
-			int num2= ExperienceForCompletingLevel (num);
-			result = 1f * (float)(Experience() - TotalExperienceAtLevel(num)) / (float)(num2);
+			int levelExperience= ExperienceForCompletingLevel (level);
+			result = 1f * (float)(Experience() - TotalExperienceAtLevel(level)) / (float)(levelExperience);
 		}
 		return result;
 	}
 
 	public virtual  int  Level (  ) 
 	{
-		int num= Experience();
-		int num2= 0;
+		int experience= Experience();
+		int total= 0;
 		for (int i= 1; i <= Menu.kMaxLevel; i ++)
 		{
-			num2 += ExperienceForCompletingLevel (i);
-			if (num2 > num)
+			total += ExperienceForCompletingLevel (i);
+			if (total > experience)
 			{
 				return i;
 			}
@@ -177,8 +177,8 @@ public partial class Menus : MonoBehaviour
 	public virtual  void  DataLoaded ( string[] data  ) 
 	{
 		Menu.Hid ("Loading");
-		int num= int.Parse(data[0].ToString());
-		if (num == 1)
+		int status= int.Parse(data[0].ToString());
+		if (status == 1)
 		{
 			SendMessage ("PrizeClaimed", FirstPrize);
 			Saver.Set ("NextPrize", System.DateTime.Now.AddSeconds((double)(TimeBetweenPrizes)).ToString());
@@ -262,72 +262,72 @@ public partial class Menus : MonoBehaviour
 	{
 		int length= data.Length;
 		if (length < 2) return;
-		int num;
+		int status;
 		try
 		{
-			num = UnityScript.Lang.UnityBuiltins.parseInt(data[0]);
+			status = UnityScript.Lang.UnityBuiltins.parseInt(data[0]);
 		}
 		catch ( System.Exception )
 		{
 			return ;
 		}
-		if (Mathf.Abs(num) == 1 || Mathf.Abs(num) == 2 || Mathf.Abs(num) == 3)
+		if (Mathf.Abs(status) == 1 || Mathf.Abs(status) == 2 || Mathf.Abs(status) == 3)
 		{
 			if ((length < 3 || UnityScript.Lang.Extensions.get_length(data[1]) != 6)) return;
 			Saver.Set ("code", data[1]);
 			Saver.Set ("Secret", data[2]);
-			int num2= 0;
-			if (Mathf.Abs(num) == 2 || Mathf.Abs(num) == 3)
+			int extraFields= 0;
+			if (Mathf.Abs(status) == 2 || Mathf.Abs(status) == 3)
 			{
 				if (length >= 4)
 				{
-					num2 = 1;
-					if (Mathf.Abs(num) == 2)
+					extraFields = 1;
+					if (Mathf.Abs(status) == 2)
 					{
-						int num3= UnityScript.Lang.UnityBuiltins.parseInt(data[3]);
-						int value= (int)(Mathf.Clamp(Mathf.Round((float)(num3) / 13f * 100.0f), 0f, 100.0f));
-						Saver.Set ("Popularity", value);
-						Saver.Set ("NumberOfFriendsWhoEnteredYourCode", num3);
+						int friends= UnityScript.Lang.UnityBuiltins.parseInt(data[3]);
+						int popularity= (int)(Mathf.Clamp(Mathf.Round((float)(friends) / 13f * 100.0f), 0f, 100.0f));
+						Saver.Set ("Popularity", popularity);
+						Saver.Set ("NumberOfFriendsWhoEnteredYourCode", friends);
 						Menu.SendMessage ("PopularityRetrieved", null, SendMessageOptions.DontRequireReceiver);
 					}
 					else
 					{
-						int num4 = 0;
-						if (int.TryParse(data[3], out num4)) Menu.StoreServerTime (num4);
+						int seconds = 0;
+						if (int.TryParse(data[3], out seconds)) Menu.StoreServerTime (seconds);
 					}
 				}
 			}
-			if (length >= 4 + num2)
+			if (length >= 4 + extraFields)
 			{
-				int num5 = 0;
-				if (length - 3 - num2 == TunesList.Count)
+				int tune = 0;
+				if (length - 3 - extraFields == TunesList.Count)
 				{
-					for (int i= 3 + num2; i < length; i ++)
+					for (int i= 3 + extraFields; i < length; i ++)
 					{
-						if (!(bool)(TuningVariableIsString[num5]))
+						if (!(bool)(TuningVariableIsString[tune]))
 						{
-							float num6= 0;
-							if (float.TryParse(data[i], out num6))
+							float tuneValue= 0;
+							if (float.TryParse(data[i], out tuneValue))
 							{
-								Tunes[TunesList[num5]] = num6;
-								Saver.SetFloat (TunesList[num5], num6);
+								Tunes[TunesList[tune]] = tuneValue;
+								Saver.SetFloat (TunesList[tune], tuneValue);
 							}
 							else
 							{
-								UnityEngine.Debug.LogError (RuntimeServices.op_Addition(RuntimeServices.op_Addition("Tuning variable named ", TunesList[num5]), " is a number according to Game.InitializeTune(), but the server variable couldn't be parsed"));
+								UnityEngine.Debug.LogError (RuntimeServices.op_Addition(RuntimeServices.op_Addition("Tuning variable named ", TunesList[tune]), " is a number according to Game.InitializeTune(), but the server variable couldn't be parsed"));
 							}
 						}
 						else
 						{
-							TunesStrings[TunesList[num5]] = data[i];
-							Saver.Set (TunesList[num5], data[i]);
+							TunesStrings[TunesList[tune]] = data[i];
+							Saver.Set (TunesList[tune], data[i]);
 						}
-						num5 ++;
+						tune ++;
 					}
 				}
 				else if (ReceivedTuneVariable)
 				{
-					UnityEngine.Debug.LogError (RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition("Game.InitializeTune() defined ", TunesList.Count.ToString()), " tunes, but only only received "), (length - 3 - num2).ToString()), " from server"));
+					UnityEngine.Debug.LogError (RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition("Game.InitializeTune() defined ", TunesList.Count.ToString()), " tunes, but only only received "), (length - 3 - extraFields).ToString()), " from server"));
 				}
 			}
 			else if (ReceivedTuneVariable)
@@ -337,18 +337,18 @@ public partial class Menus : MonoBehaviour
 		}
 		else
 		{
-			if (num >= 6 && num <= 8 && length > 1)
+			if (status >= 6 && status <= 8 && length > 1)
 			{
 				int amount = UnityScript.Lang.UnityBuiltins.parseInt(data[1]);
-				if (num == 6)
+				if (status == 6)
 				{
 					Menu.SendMessage("AddCurrency", amount);
 				}
-				else if (num == 7)
+				else if (status == 7)
 				{
 					Menu.SendMessage("AddGems", amount);
 				}
-				else if (num == 8 && amount == 1)
+				else if (status == 8 && amount == 1)
 				{
 					Saver.Set ("MadePurchase", true);
 					Saver.Save ();
@@ -380,17 +380,17 @@ public partial class Menus : MonoBehaviour
 		}
 		if (Call.isDone && string.IsNullOrEmpty(Call.error) && Call.text != "")
 		{
-			int num = 0;
-			int.TryParse(Call.text, out num);
+			int seconds = 0;
+			int.TryParse(Call.text, out seconds);
 			if ( Paused )
 			{
-				StoreServerTime (num);
+				StoreServerTime (seconds);
 			}
 			else
 			{
-				int num2 = (int)(App.AppFPS * App.AdnannFactor);
-				num = (int)((float)(num)- Mathf.Round((int)(Time.time) / num2) + 1.0f);
-				StoreServerTime (num);
+				int divisor = (int)(App.AppFPS * App.AdnannFactor);
+				seconds = (int)((float)(seconds)- Mathf.Round((int)(Time.time) / divisor) + 1.0f);
+				StoreServerTime (seconds);
 			}
 		}
 		Call.Dispose ();
@@ -415,9 +415,9 @@ public partial class Menus : MonoBehaviour
 			{
 				if (TimeSinceLastPrize <= TimeBetweenPrizes)
 				{
-					Color color2= StorePrizeText.material.color;
-					color2.a = 0.5f;
-					StorePrizeText.material.color = color2;
+					Color color= StorePrizeText.material.color;
+					color.a = 0.5f;
+					StorePrizeText.material.color = color;
 					TimeUntilNextPrize = TimeBetweenPrizes - TimeSinceLastPrize;
 					int Hours= (int)(Mathf.Floor(TimeUntilNextPrize / 60 / 60));
 					int Minutes= (int)(Mathf.Floor(TimeUntilNextPrize / 60 % 60));
@@ -443,9 +443,9 @@ public partial class Menus : MonoBehaviour
 				}
 				else
 				{
-					Color color4= StorePrizeText.material.color;
-					color4.a = 1f;
-					StorePrizeText.material.color = color4;
+					Color color= StorePrizeText.material.color;
+					color.a = 1f;
+					StorePrizeText.material.color = color;
 					StorePrizeText.text = Loc.L("CLAIM");
 				}
 			}
@@ -468,14 +468,13 @@ public partial class Menus : MonoBehaviour
 		}
 		guiText.text = RuntimeServices.op_Addition(Loc.L("Adding"), "...");
 		Get("FriendAdd").gameObject.SetActive (false);
-		int num = 0;
+		int sum = 0;
 		for(int i = 0; i < 6; i++)
 		{
-			int num2 = text[i];
-			num += num2;
+			sum += text[i];
 		}
-		int num3 = (Settings.DeviceID.Length + 2) * 3 + (num + 3) * (num + 5) + 1;
-		StartCoroutine_Auto (CallScript (RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(App.SystemName, "/friends.php?tag="), WWW.EscapeURL(Settings.DeviceID)), "&code="), text), "&vcode="), num3), FriendCompleted, FriendError));
+		int vcode = (Settings.DeviceID.Length + 2) * 3 + (sum + 3) * (sum + 5) + 1;
+		StartCoroutine_Auto (CallScript (RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(App.SystemName, "/friends.php?tag="), WWW.EscapeURL(Settings.DeviceID)), "&code="), text), "&vcode="), vcode), FriendCompleted, FriendError));
 	}
 
 	public virtual  void  FriendCompleted ( string[] Message  ) 
@@ -637,39 +636,24 @@ public partial class Menus : MonoBehaviour
 
 	public virtual  void  StartMatch ( string Message  ) 
 	{
-		UnityScript.Lang.Array array= (UnityScript.Lang.Array)(System.Text.RegularExpressions.Regex.Split(Message, ",,,,"));
-		UnityScript.Lang.Array array2= (UnityScript.Lang.Array)(((object)array[0]).ToString()).Split(new char[]
+		UnityScript.Lang.Array parts= (UnityScript.Lang.Array)(System.Text.RegularExpressions.Regex.Split(Message, ",,,,"));
+		UnityScript.Lang.Array fields= (UnityScript.Lang.Array)(((object)parts[0]).ToString()).Split(new char[]
 		{
 			","[0]
 		});
-		object obj = array2[0];
-		if ((!(obj is string)))
-		{
-			obj = Boo.Lang.Runtime.RuntimeServices.Coerce(obj, typeof(string));
-		}
-		int mode= int.Parse((string)(obj));
-		object obj2 = array2[1];
-		if ((!(obj2 is string)))
-		{
-			obj2 = Boo.Lang.Runtime.RuntimeServices.Coerce(obj2, typeof(string));
-		}
-		OpponentDatabaseID = int.Parse((string)(obj2));
+		int mode= int.Parse(fields[0].ToString());
+		OpponentDatabaseID = int.Parse(fields[1].ToString());
 		if (GameMode == 0)
 		{
-			OpponentName = WWW.UnEscapeURL(((object)array2[2]).ToString());
+			OpponentName = WWW.UnEscapeURL(((object)fields[2]).ToString());
 		}
-		object obj3 = array2[3];
-		if ((!(obj3 is string)))
-		{
-			obj3 = Boo.Lang.Runtime.RuntimeServices.Coerce(obj3, typeof(string));
-		}
-		int num= int.Parse((string)(obj3));
-		if (array.length > 2)
+		int seed= int.Parse(fields[3].ToString());
+		if (parts.length > 2)
 		{
 			IsSim = true;
-			MatchActionOpp = ((object)array[2]).ToString();
+			MatchActionOpp = ((object)parts[2]).ToString();
 			NextMode = mode;
-			RandomSeed = num * -1;
+			RandomSeed = seed * -1;
 		}
 		else
 		{
@@ -679,15 +663,15 @@ public partial class Menus : MonoBehaviour
 			{
 				NextMode = (int)(Mathf.Clamp(mode, MinimumModeForMultiplayerSync, 999f));
 			}
-			if (Mathf.Abs(num) > Mathf.Abs(RandomSeed))
+			if (Mathf.Abs(seed) > Mathf.Abs(RandomSeed))
 			{
-				RandomSeed = num * -1;
+				RandomSeed = seed * -1;
 			}
 			StopCoroutine ("RetainRandomSeed");
 			StartCoroutine ("RetainRandomSeed");
 		}
-		UnityScript.Lang.Array array3= (UnityScript.Lang.Array)(System.Text.RegularExpressions.Regex.Split(((object)array[1]).ToString(), ",,,"));
-		SendMessage ("MatchPrefixOpponent", array3);
+		UnityScript.Lang.Array prefix= (UnityScript.Lang.Array)(System.Text.RegularExpressions.Regex.Split(((object)parts[1]).ToString(), ",,,"));
+		SendMessage ("MatchPrefixOpponent", prefix);
 		SendMessage ("BeginGame", NextMode);
 		FoundOpponent = true;
 	}
@@ -736,12 +720,12 @@ public partial class Menus : MonoBehaviour
 
 	public virtual  string  MultiplayerTrimValue ( float Variable , int SpotsAfterDecimal  ) 
 	{
-		float num = Mathf.Pow(10, (float)SpotsAfterDecimal);
-		float num2 = Mathf.Pow(100, (float)SpotsAfterDecimal);
-		string text = (Mathf.Round(Variable * num) / num).ToString(RuntimeServices.op_Addition("F", SpotsAfterDecimal.ToString()));
+		float factor = Mathf.Pow(10, (float)SpotsAfterDecimal);
+		float finerFactor = Mathf.Pow(100, (float)SpotsAfterDecimal);
+		string text = (Mathf.Round(Variable * factor) / factor).ToString(RuntimeServices.op_Addition("F", SpotsAfterDecimal.ToString()));
 		if (SpotsAfterDecimal != 0)
 		{
-			if (Mathf.Round(Variable * num) / num == Mathf.Round(Variable * num2) / num2) text = (Variable.ToString(RuntimeServices.op_Addition("F", (SpotsAfterDecimal - 1).ToString()))); 
+			if (Mathf.Round(Variable * factor) / factor == Mathf.Round(Variable * finerFactor) / finerFactor) text = (Variable.ToString(RuntimeServices.op_Addition("F", (SpotsAfterDecimal - 1).ToString()))); 
 			if (text.Substring(0, 1) == "0") text = text.Substring(1, text.Length - 1); 
 		}
 		return text;
@@ -771,10 +755,9 @@ public partial class Menus : MonoBehaviour
 	public virtual  IEnumerator  RematchProcessBegan (  ) 
 	{
 		UnityEngine.WWW Call = default(UnityEngine.WWW);
-		bool value = true;
 		RematchResponse = 0;
 		WaitingForRematch = false;
-		if (IsSim == value && RematchData.length == 0)
+		if (IsSim && RematchData.length == 0)
 		{
 			WWWForm Form= new UnityEngine.WWWForm();
 			Form.AddField ("SystemName", App.MultiplayerName);
@@ -791,7 +774,7 @@ public partial class Menus : MonoBehaviour
 		float RandomWait= Random.Range(0.5f, 10f);
 		float RandomQuitWait= Random.Range(6f, 25f);
 		float WillRematch= Random.Range(0f, 1f);
-		if (IsSim == value)
+		if (IsSim)
 		{
 			while ( Counter < RandomWait )
 			{
@@ -833,7 +816,7 @@ public partial class Menus : MonoBehaviour
 				Counter += Time.deltaTime;
 				yield return null;
 			}
-			if (IsSim == value) SendMessage ("RematchDeniedByOpponent", null, SendMessageOptions.DontRequireReceiver);
+			if (IsSim) SendMessage ("RematchDeniedByOpponent", null, SendMessageOptions.DontRequireReceiver);
 		}
 	}
 
@@ -868,10 +851,9 @@ public partial class Menus : MonoBehaviour
 
 	public virtual  void  RematchStart ( string Message  ) 
 	{
-		bool value = true;
 		HidRec ("GameOver");
 		IsRematch = true;
-		if (IsSim == value && Message != "") StartMatch ( Message ); else StartCoroutine_Auto (GameCenterMatchmakerFoundMatch(""));
+		if (IsSim && Message != "") StartMatch ( Message ); else StartCoroutine_Auto (GameCenterMatchmakerFoundMatch(""));
 	}
 
 	public virtual  IEnumerator  RematchHideButton (  ) 

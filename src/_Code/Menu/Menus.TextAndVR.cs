@@ -24,12 +24,7 @@ public partial class Menus : MonoBehaviour
 			int index = 0;
 			while (index < nameParts.length)
 			{
-				object part = nameParts[index];
-				if (!(part is string))
-				{
-					part = RuntimeServices.Coerce(part, typeof(string));
-				}
-				if (!int.TryParse((string)part, out parsed))
+				if (!int.TryParse(nameParts[index].ToString(), out parsed))
 				{
 					int colorIndex = 0;
 					while (colorIndex < this.Colors.Length)
@@ -43,21 +38,11 @@ public partial class Menus : MonoBehaviour
 				}
 				else if (horizontal == -2)
 				{
-					object horizontalPart = nameParts[index];
-					if (!(horizontalPart is string))
-					{
-						horizontalPart = RuntimeServices.Coerce(horizontalPart, typeof(string));
-					}
-					horizontal = int.Parse((string)horizontalPart);
+					horizontal = int.Parse(nameParts[index].ToString());
 				}
 				else
 				{
-					object verticalPart = nameParts[index];
-					if (!(verticalPart is string))
-					{
-						verticalPart = RuntimeServices.Coerce(verticalPart, typeof(string));
-					}
-					vertical = int.Parse((string)verticalPart);
+					vertical = int.Parse(nameParts[index].ToString());
 				}
 				index++;
 			}
@@ -89,18 +74,8 @@ public partial class Menus : MonoBehaviour
 					}
 				}
 			}
-			object firstAnchor = nameParts[0];
-			if (!(firstAnchor is string))
-			{
-				firstAnchor = RuntimeServices.Coerce(firstAnchor, typeof(string));
-			}
-			horizontal = int.Parse((string)firstAnchor);
-			object secondAnchor = nameParts[1];
-			if (!(secondAnchor is string))
-			{
-				secondAnchor = RuntimeServices.Coerce(secondAnchor, typeof(string));
-			}
-			vertical = int.Parse((string)secondAnchor);
+			horizontal = int.Parse(nameParts[0].ToString());
+			vertical = int.Parse(nameParts[1].ToString());
 		}
 		UnityScript.Lang.Array quoted;
 		for (quoted = (UnityScript.Lang.Array)Target.text.Split(new char[]
