@@ -270,7 +270,7 @@ public partial class Game : MonoBehaviour {
 				if (!Menus.GameEnded) {
 					owner.StopCoroutine("RunGame");
 					Menus.GameEnded = true;
-					return Yield(2, new WaitForSeconds((float)delay));
+					return Yield(2, new WaitForSeconds(delay));
 				}
 				return false;
 			}

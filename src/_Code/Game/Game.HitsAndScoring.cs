@@ -955,8 +955,8 @@ public partial class Game : MonoBehaviour
 			VersusMenu.SetActive(true);
 			
 			//rank badges
-			VersusBadgeYou.texture = (Texture)GetRankBadge(Menu.Level());
-			VersusBadgeOpp.texture = (Texture)GetRankBadge(OpponentLevel);
+			VersusBadgeYou.texture = GetRankBadge(Menu.Level());
+			VersusBadgeOpp.texture = GetRankBadge(OpponentLevel);
 			
 			//names
 			VersusNameYou.text = Menus.PlayerName.ToUpper();
@@ -1195,7 +1195,7 @@ public partial class Game : MonoBehaviour
 			{
 				//extra audio player
 				
-				GameObject MyAudio = (GameObject)Guns.YouGun.SoundSystem();
+				GameObject MyAudio = Guns.YouGun.SoundSystem();
 				ExtraSource = MyAudio.audio;
 				
 				//replace

@@ -245,9 +245,9 @@ public partial class Game : MonoBehaviour
 
             game.GameOverRank.text = "(" + Menu.Level() + ")";
             game.GameOverRankTitlePrevious.text = game.GetRankName(Menu.Level());
-            game.GameOverBadgePrevious.texture = (Texture)game.GetRankBadge(Menu.Level());
+            game.GameOverBadgePrevious.texture = game.GetRankBadge(Menu.Level());
             game.GameOverRankTitleNext.text = game.GetRankName(Menu.Level() + 1);
-            game.GameOverBadgeNext.texture = (Texture)game.GetRankBadge(Menu.Level() + 1);
+            game.GameOverBadgeNext.texture = game.GetRankBadge(Menu.Level() + 1);
             game.GameOverRankProgress.text = Menu.Experience() -
                                              Menu.TotalExperienceAtLevel(
                                                  Menu.Level()) + " / " +

@@ -254,7 +254,7 @@ public partial class Game : UnityEngine.MonoBehaviour
         MoveSpeed = default(float);
         UnityEngine.Vector3 StartPos;
         StartPos = default(UnityEngine.Vector3);
-        while ((UnityEngine.Object)Loon != (UnityEngine.Object)null) {
+        while (Loon != null) {
             Counter += UnityEngine.Time.deltaTime;
             if (!(Counter <= WaitTime)) {
                 Counter = 0;
@@ -265,8 +265,8 @@ public partial class Game : UnityEngine.MonoBehaviour
                 MoveAmount.y = UnityEngine.Mathf.Sin((float)(Seed*12.6f*UnityEngine.Mathf.Abs(Menus.RandomSeed)*Iterations))*3.5f;
                 MoveAmount.z = UnityEngine.Mathf.Sin((float)(Seed*12.6f*UnityEngine.Mathf.Abs(Menus.RandomSeed+Iterations*11.8f)))*2.5f;
                 StartPos = Loon.position;
-                TargetPos.x = UnityEngine.Mathf.Clamp((float)(Loon.position.x+MoveAmount.x), (float)-128, (float)128);
-                TargetPos.z = UnityEngine.Mathf.Clamp((float)(Loon.position.z+MoveAmount.z), (float)20, (float)95);
+                TargetPos.x = UnityEngine.Mathf.Clamp((float)(Loon.position.x+MoveAmount.x), -128, 128);
+                TargetPos.z = UnityEngine.Mathf.Clamp((float)(Loon.position.z+MoveAmount.z), 20, 95);
                 TargetPos.y = UnityEngine.Mathf.Clamp((float)(Loon.position.y+MoveAmount.y), OutdoorGroundPosition(TargetPos.z)+7, OutdoorGroundPosition(TargetPos.z)+44);
                 MoveSpeed = UnityEngine.Mathf.Abs(UnityEngine.Mathf.Cos((float)(Seed*11.4f*UnityEngine.Mathf.Abs(Menus.RandomSeed+Iterations))))*1.2f;
                 Iterations++;

@@ -78,8 +78,8 @@ public partial class Menus : MonoBehaviour
 				}
 				else
 				{
-					float scaledLevel= (float)(level) * 1f / (float)(Menu.kMaxLevel) * 10.0f;
-					result = (int)((150.0f * scaledLevel * scaledLevel - 9.0f * scaledLevel * scaledLevel * scaledLevel) * (float)(Menu.kFactor));
+					float scaledLevel= level * 1f / Menu.kMaxLevel * 10.0f;
+					result = (int)((150.0f * scaledLevel * scaledLevel - 9.0f * scaledLevel * scaledLevel * scaledLevel) * Menu.kFactor);
 				}
 			}
 		}
@@ -87,7 +87,7 @@ public partial class Menus : MonoBehaviour
 		{
 			if (level > 0)
 			{
-				result = (int)(150.0f * UnityEngine.Mathf.Pow((float)(level), 1.55f));
+				result = (int)(150.0f * UnityEngine.Mathf.Pow(level, 1.55f));
 			}
 			else
 			{
@@ -118,7 +118,7 @@ public partial class Menus : MonoBehaviour
 		else
 		{
 			int levelExperience= ExperienceForCompletingLevel (level);
-			result = 1f * (float)(Experience() - TotalExperienceAtLevel(level)) / (float)(levelExperience);
+			result = 1f * (Experience() - TotalExperienceAtLevel(level)) / levelExperience;
 		}
 		return result;
 	}
@@ -181,7 +181,7 @@ public partial class Menus : MonoBehaviour
 		if (status == 1)
 		{
 			SendMessage ("PrizeClaimed", FirstPrize);
-			Saver.Set ("NextPrize", System.DateTime.Now.AddSeconds((double)(TimeBetweenPrizes)).ToString());
+			Saver.Set ("NextPrize", System.DateTime.Now.AddSeconds(TimeBetweenPrizes).ToString());
 			Saver.Set ("LastPrize", System.DateTime.Now.ToString());
 			if (NewUI == null) Popup (Loc.L("PR_Claimed"), Loc.L("PR_ComeBack"));
 			Saver.Save ();
@@ -285,7 +285,7 @@ public partial class Menus : MonoBehaviour
 					if (Mathf.Abs(status) == 2)
 					{
 						int friends= UnityScript.Lang.UnityBuiltins.parseInt(data[3]);
-						int popularity= (int)(Mathf.Clamp(Mathf.Round((float)(friends) / 13f * 100.0f), 0f, 100.0f));
+						int popularity= (int)(Mathf.Clamp(Mathf.Round(friends / 13f * 100.0f), 0f, 100.0f));
 						Saver.Set ("Popularity", popularity);
 						Saver.Set ("NumberOfFriendsWhoEnteredYourCode", friends);
 						Menu.SendMessage ("PopularityRetrieved", null, SendMessageOptions.DontRequireReceiver);
@@ -304,7 +304,7 @@ public partial class Menus : MonoBehaviour
 				{
 					for (int i= 3 + extraFields; i < length; i ++)
 					{
-						if (!(bool)(TuningVariableIsString[tune]))
+						if (!TuningVariableIsString[tune])
 						{
 							float tuneValue= 0;
 							if (float.TryParse(data[i], out tuneValue))
@@ -389,7 +389,7 @@ public partial class Menus : MonoBehaviour
 			else
 			{
 				int divisor = (int)(App.AppFPS * App.AdnannFactor);
-				seconds = (int)((float)(seconds)- Mathf.Round((int)(Time.time) / divisor) + 1.0f);
+				seconds = (int)(seconds - Mathf.Round((int)(Time.time) / divisor) + 1.0f);
 				StoreServerTime (seconds);
 			}
 		}
@@ -402,7 +402,7 @@ public partial class Menus : MonoBehaviour
 		ServerTimeSynced = true;
 		ServerTimeReverifySubtraction = (int)(Time.time);
 		SupplementalServerSeconds = 0;
-		LastServerTime = dateTime.AddSeconds((double)(TheSeconds));
+		LastServerTime = dateTime.AddSeconds(TheSeconds);
 	}
 
 	public virtual  IEnumerator  PrizeCounter (  ) 
@@ -637,7 +637,7 @@ public partial class Menus : MonoBehaviour
 	public virtual  void  StartMatch ( string Message  ) 
 	{
 		UnityScript.Lang.Array parts= (UnityScript.Lang.Array)(System.Text.RegularExpressions.Regex.Split(Message, ",,,,"));
-		UnityScript.Lang.Array fields= (UnityScript.Lang.Array)(((object)parts[0]).ToString()).Split(new char[]
+		UnityScript.Lang.Array fields= (UnityScript.Lang.Array)(parts[0].ToString()).Split(new char[]
 		{
 			","[0]
 		});
@@ -645,13 +645,13 @@ public partial class Menus : MonoBehaviour
 		OpponentDatabaseID = int.Parse(fields[1].ToString());
 		if (GameMode == 0)
 		{
-			OpponentName = WWW.UnEscapeURL(((object)fields[2]).ToString());
+			OpponentName = WWW.UnEscapeURL(fields[2].ToString());
 		}
 		int seed= int.Parse(fields[3].ToString());
 		if (parts.length > 2)
 		{
 			IsSim = true;
-			MatchActionOpp = ((object)parts[2]).ToString();
+			MatchActionOpp = parts[2].ToString();
 			NextMode = mode;
 			RandomSeed = seed * -1;
 		}
@@ -670,7 +670,7 @@ public partial class Menus : MonoBehaviour
 			StopCoroutine ("RetainRandomSeed");
 			StartCoroutine ("RetainRandomSeed");
 		}
-		UnityScript.Lang.Array prefix= (UnityScript.Lang.Array)(System.Text.RegularExpressions.Regex.Split(((object)parts[1]).ToString(), ",,,"));
+		UnityScript.Lang.Array prefix= (UnityScript.Lang.Array)(System.Text.RegularExpressions.Regex.Split(parts[1].ToString(), ",,,"));
 		SendMessage ("MatchPrefixOpponent", prefix);
 		SendMessage ("BeginGame", NextMode);
 		FoundOpponent = true;
@@ -720,8 +720,8 @@ public partial class Menus : MonoBehaviour
 
 	public virtual  string  MultiplayerTrimValue ( float Variable , int SpotsAfterDecimal  ) 
 	{
-		float factor = Mathf.Pow(10, (float)SpotsAfterDecimal);
-		float finerFactor = Mathf.Pow(100, (float)SpotsAfterDecimal);
+		float factor = Mathf.Pow(10, SpotsAfterDecimal);
+		float finerFactor = Mathf.Pow(100, SpotsAfterDecimal);
 		string text = (Mathf.Round(Variable * factor) / factor).ToString(RuntimeServices.op_Addition("F", SpotsAfterDecimal.ToString()));
 		if (SpotsAfterDecimal != 0)
 		{
@@ -790,7 +790,7 @@ public partial class Menus : MonoBehaviour
 			string CurrentData;
 			if (RematchData.length > 0)
 			{
-				CurrentData = ((object)RematchData[0]).ToString();
+				CurrentData = RematchData[0].ToString();
 				RematchData.RemoveAt (0);
 				StartCoroutine_Auto (RematchRequestedByOpponent(CurrentData));
 			}
@@ -803,7 +803,7 @@ public partial class Menus : MonoBehaviour
 					{
 						RematchData = new UnityScript.Lang.Array();
 						RematchData = (UnityScript.Lang.Array)(Regex.Split(Call.text, ",,,,,,,,"));
-						CurrentData = ((object)RematchData[0]).ToString();
+						CurrentData = RematchData[0].ToString();
 						RematchData.RemoveAt (0);
 						StartCoroutine_Auto (RematchRequestedByOpponent(CurrentData));
 					}

@@ -103,7 +103,7 @@ public partial class Menus : MonoBehaviour
 			Target.fontSize = RuntimeServices.UnboxInt32(this.OriginalTextSizes[this.OriginalTextIndex]);
 			this.OriginalTextIndex++;
 		}
-		Target.fontSize = (int)((float)Target.fontSize * scale / 2f);
+		Target.fontSize = (int)(Target.fontSize * scale / 2f);
 		int baseWidth = 480;
 		int baseHeight = 320;
 		if (App.IsPortrait)
@@ -120,7 +120,7 @@ public partial class Menus : MonoBehaviour
 		}
 		if (horizontal == -1)
 		{
-			float x = -screenWidth / 2 - ((float)(-baseWidth) - Target.pixelOffset.x) * scale / 2f;
+			float x = -screenWidth / 2 - (-baseWidth - Target.pixelOffset.x) * scale / 2f;
 			Vector2 pixelOffset = Target.pixelOffset;
 			pixelOffset.x = x;
 			Target.pixelOffset = pixelOffset;
@@ -134,14 +134,14 @@ public partial class Menus : MonoBehaviour
 		}
 		else if (horizontal == 1)
 		{
-			float x3 = screenWidth / 2 - ((float)baseWidth - Target.pixelOffset.x) * scale / 2f;
+			float x3 = screenWidth / 2 - (baseWidth - Target.pixelOffset.x) * scale / 2f;
 			Vector2 pixelOffset3 = Target.pixelOffset;
 			pixelOffset3.x = x3;
 			Target.pixelOffset = pixelOffset3;
 		}
 		if (vertical == -1)
 		{
-			float y = -screenHeight / 2 - ((float)(-baseHeight) - Target.pixelOffset.y) * scale / 2f;
+			float y = -screenHeight / 2 - (-baseHeight - Target.pixelOffset.y) * scale / 2f;
 			Vector2 pixelOffset4 = Target.pixelOffset;
 			pixelOffset4.y = y;
 			Target.pixelOffset = pixelOffset4;
@@ -155,7 +155,7 @@ public partial class Menus : MonoBehaviour
 		}
 		else if (vertical == 1)
 		{
-			float y3 = screenHeight / 2 - ((float)baseHeight - Target.pixelOffset.y) * scale / 2f;
+			float y3 = screenHeight / 2 - (baseHeight - Target.pixelOffset.y) * scale / 2f;
 			Vector2 pixelOffset6 = Target.pixelOffset;
 			pixelOffset6.y = y3;
 			Target.pixelOffset = pixelOffset6;
@@ -174,7 +174,7 @@ public partial class Menus : MonoBehaviour
 			{
 				text = RuntimeServices.op_Addition(text, "\n");
 			}
-			text = RuntimeServices.op_Addition(text, (object)TheText[i]);
+			text = RuntimeServices.op_Addition(text, TheText[i]);
 			i++;
 		}
 		return text;
