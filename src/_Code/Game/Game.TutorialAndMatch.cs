@@ -20,9 +20,9 @@ public partial class Game : MonoBehaviour {
 		Menus.IsTutorial                               = true;
 		Menus.TutorialAllow                            = "MainPlay";
 		
-		StartCoroutine("TutorialFlash", MainPlay); // coroutine
+		StartCoroutine("TutorialFlash", MainPlay);
 		while (Menus.TutorialState == 0) yield return null;
-		StopCoroutine("TutorialFlash"); // coroutine
+		StopCoroutine("TutorialFlash");
 
 
 		MainPlay.color                                 = new Color(0.5f,0.5f,0.5f,0.5f);
@@ -36,7 +36,7 @@ public partial class Game : MonoBehaviour {
 			Menus.TutorialAllow                         = "MainPlay";
 			StartCoroutine("TutorialFlash", MainPlay);
 			while (Menus.TutorialState == 1) yield         return null;
-			StopCoroutine("TutorialFlash"); // coroutine
+			StopCoroutine("TutorialFlash");
 
 			MainPlay.color                              = new Color(0.5f,0.5f,0.5f,0.5f);
 		}
@@ -46,7 +46,7 @@ public partial class Game : MonoBehaviour {
 		Menus.TutorialAllow                            = "SuiteIndoor";
 		StartCoroutine("TutorialFlash", SuiteIndoor);
 		while (Menus.TutorialState == 2) yield         return null;
-		StopCoroutine("TutorialFlash"); // coroutine
+		StopCoroutine("TutorialFlash");
 
 		SuiteIndoor.color                              = new Color(0.5f,0.5f,0.5f,0.5f);
 
@@ -54,7 +54,7 @@ public partial class Game : MonoBehaviour {
 		Menus.TutorialAllow                            = "PlayPractice";
 		StartCoroutine("TutorialFlash", PlayPractice);
 		while (Menus.TutorialState == 3) yield         return null;
-		StopCoroutine("TutorialFlash"); // coroutine
+		StopCoroutine("TutorialFlash");
 
 		PlayPractice.color                             = new Color(0.5f,0.5f,0.5f,0.5f);
 
@@ -62,7 +62,7 @@ public partial class Game : MonoBehaviour {
 		Menus.TutorialAllow                            = "ModesPractice";
 		StartCoroutine("TutorialFlash", ModesPractice);
 		while (Menus.TutorialState == 4) yield         return null;
-		StopCoroutine("TutorialFlash"); // coroutine
+		StopCoroutine("TutorialFlash");
 
 		ModesPractice.color                            = new Color(0.5f,0.5f,0.5f,0.5f);
 
@@ -80,7 +80,7 @@ public partial class Game : MonoBehaviour {
 		Menus.TutorialAllow                            = "GameOverQuit";
 		StartCoroutine("TutorialFlash", GameOverQuit);
 		while (Menus.TutorialState == 0) yield         return null;
-		StopCoroutine("TutorialFlash"); // coroutine
+		StopCoroutine("TutorialFlash");
 
 		GameOverQuit.color                             = new Color(0.5f,0.5f,0.5f,0.5f);
 
@@ -97,7 +97,7 @@ public partial class Game : MonoBehaviour {
 		Menus.TutorialAllow                            = "MainShop";
 		StartCoroutine("TutorialFlash", MainShop);
 		while (Menus.TutorialState == 0) yield         return null;
-		StopCoroutine("TutorialFlash"); // coroutine
+		StopCoroutine("TutorialFlash");
 
 		MainShop.color                                 = new Color(0.5f,0.5f,0.5f,0.5f);
 
@@ -106,7 +106,7 @@ public partial class Game : MonoBehaviour {
 		Menus.TutorialAllow                            = "StorePrize";
 		StartCoroutine("TutorialFlash", StorePrize);
 		while (Menus.TutorialState == 1) yield         return null;
-		StopCoroutine("TutorialFlash"); // coroutine
+		StopCoroutine("TutorialFlash");
 
 		StorePrize.color                               = new Color(0.5f,0.5f,0.5f,0.5f);
 		Menus.IsTutorial                               = false;
@@ -120,7 +120,7 @@ public partial class Game : MonoBehaviour {
 		Menus.TutorialAllow                            = "StoreBack";
 		StartCoroutine("TutorialFlash", StoreBack);
 		while (Menus.TutorialState == 3) yield         return null;
-		StopCoroutine("TutorialFlash"); // coroutine
+		StopCoroutine("TutorialFlash");
 
 		StoreBack.color                                = new Color(0.5f,0.5f,0.5f,0.5f);
 
@@ -245,7 +245,7 @@ public partial class Game : MonoBehaviour {
 		GameOverMenu.SetActive(true);
 		TickerMenu.SetActive(true);
 		Menus.GameEnded                                = true;
-		StartCoroutine(new Menus.ReportMatchGenerator(Menu).GetEnumerator()); // coroutine
+		StartCoroutine(new Menus.ReportMatchGenerator(Menu).GetEnumerator());
 
 
 		GameOverRematch.color                          = new Color(0.5f,0.5f,0.5f,0.5f);
@@ -259,8 +259,8 @@ public partial class Game : MonoBehaviour {
 		((GameOverScoreOpp).guiText).text              = ScoreOpp.ToString();
 
 	
-		StartCoroutine(Menu.Fade(0.25f)); // coroutine
-		StopCoroutine("SimMatch"); // coroutine
+		StartCoroutine(Menu.Fade(0.25f));
+		StopCoroutine("SimMatch");
 
 
 		CoinsEarned                                    = 0;
@@ -273,7 +273,7 @@ public partial class Game : MonoBehaviour {
 			(GameOverRetry).gameObject.SetActive(false);
 			(GameOverRematch).gameObject.SetActive(true);
 			(GameOverSpeechBubble).gameObject.SetActive(true);
-			StartCoroutine(Menu.RematchProcessBegan()); // coroutine
+			StartCoroutine(Menu.RematchProcessBegan());
 		}
 		else {
 			(GameOverRetry).gameObject.SetActive(true);
@@ -368,7 +368,7 @@ public partial class Game : MonoBehaviour {
 		float              PreviousProgress                 = Menu.Progress();
 		int                PreviousLevel                    = Menu.Level();
 		AddXP(XPEarned);
-		StartCoroutine(GameOverXPBar(PreviousProgress, Menu.Progress(), !(PreviousLevel == Menu.Level()))); // coroutine
+		StartCoroutine(GameOverXPBar(PreviousProgress, Menu.Progress(), !(PreviousLevel == Menu.Level())));
 
 
 		Rect               FillInset                        = GameOverFill.pixelInset;
@@ -538,8 +538,8 @@ public partial class Game : MonoBehaviour {
 		foreach (Transform fragment in Frag.transform) {
 				fragment.renderer.sharedMaterial.mainTexture = Type.mainTexture;
 				fragment.transform.position                 = Location;
-				fragment.rigidbody.angularVelocity             = new Vector3(Random.Range(-20, 20), Random.Range(-20, 20), Random.Range(8, 14)); // rigidbody
-				fragment.rigidbody.velocity                    = new Vector3(Random.Range(-15  + YourAddedFragmentX, YourAddedFragmentX + 15), Random.Range(0, 20), Random.Range(-10, 20)); // rigidbody
+				fragment.rigidbody.angularVelocity             = new Vector3(Random.Range(-20, 20), Random.Range(-20, 20), Random.Range(8, 14));
+				fragment.rigidbody.velocity                    = new Vector3(Random.Range(-15  + YourAddedFragmentX, YourAddedFragmentX + 15), Random.Range(0, 20), Random.Range(-10, 20));
 		}
 	}
 
@@ -587,7 +587,7 @@ public partial class Game : MonoBehaviour {
 
 		UFOAudio.volume                                = 0;
 		UFOAudio.Play();
-		StartCoroutine(Menu.FadeAudio(UFOAudio, 0.4f, 1)); // coroutine
+		StartCoroutine(Menu.FadeAudio(UFOAudio, 0.4f, 1));
 		while (true) {
 			Counter                                     += Time.deltaTime;
 			TimeElapsed                                 += Time.deltaTime;
@@ -673,7 +673,7 @@ public partial class Game : MonoBehaviour {
 			if (CarProgress > CarTotalProgress) CarProgress                                -= CarTotalProgress * 2;
 			CarProgress                                 += Time.deltaTime * MoveSpeed * 5;
 			(CarObj.transform).position                 = CarPosition(CarProgress, FlipCar);
-			NewAngle                                    = new Vector3((0 + Mathf.Cos(CarProgress * 0.017453292f) * 16f) *- FlipCar, 90, 0); 
+			NewAngle                                    = new Vector3((0 + Mathf.Cos(CarProgress * Mathf.Deg2Rad) * 16f) *- FlipCar, 90, 0); 
 			(CarObj.transform).eulerAngles              = NewAngle;
 			(CarObj.transform.FindChild("Origin")).localEulerAngles = NewAngle;
 			yield return null;
@@ -681,13 +681,13 @@ public partial class Game : MonoBehaviour {
 	}
 
 	public virtual Vector3 CarPosition(float Progress, int Flip) {
-		return (Flip == -1)                     ? new Vector3(Mathf.Sin(Mathf.Clamp(Progress, 81, 1000) * 0.017453292f) * 8, OutdoorGroundPosition(Progress * 0.017453292f * 7 + 15) + 0.54f, Progress * 0.017453292f * 7 + 19) : new Vector3(Mathf.Sin(Mathf.Clamp(Progress, 0, 1000)   * 0.017453292f) * 8, OutdoorGroundPosition(Progress * 0.017453292f * 7 + 15) + 0.54f, Progress * 0.017453292f * 7 + 19);
+		return (Flip == -1)                     ? new Vector3(Mathf.Sin(Mathf.Clamp(Progress, 81, 1000) * Mathf.Deg2Rad) * 8, OutdoorGroundPosition(Progress * Mathf.Deg2Rad * 7 + 15) + 0.54f, Progress * Mathf.Deg2Rad * 7 + 19) : new Vector3(Mathf.Sin(Mathf.Clamp(Progress, 0, 1000)   * Mathf.Deg2Rad) * 8, OutdoorGroundPosition(Progress * Mathf.Deg2Rad * 7 + 15) + 0.54f, Progress * Mathf.Deg2Rad * 7 + 19);
 	}
 
 	public virtual void GameCenterHitCar(string Message) {
 		FX.pitch = Random.Range(0.95f, 1.25f);
 		FX.PlayOneShot(CarRev, 0.6f);
-		StartCoroutine(HitCar(1)); // coroutine
+		StartCoroutine(HitCar(1));
 	}
 
 	public virtual IEnumerator HitCar(int Index) {
