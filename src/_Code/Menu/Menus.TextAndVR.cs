@@ -120,45 +120,39 @@ public partial class Menus : MonoBehaviour
 		}
 		if (horizontal == -1)
 		{
-			float x = -screenWidth / 2 - (-baseWidth - Target.pixelOffset.x) * scale / 2f;
 			Vector2 pixelOffset = Target.pixelOffset;
-			pixelOffset.x = x;
+			pixelOffset.x = -screenWidth / 2 - (-baseWidth - Target.pixelOffset.x) * scale / 2f;
 			Target.pixelOffset = pixelOffset;
 		}
 		else if (horizontal == 0)
 		{
-			float x2 = Target.pixelOffset.x * scale / 2f;
-			Vector2 pixelOffset2 = Target.pixelOffset;
-			pixelOffset2.x = x2;
-			Target.pixelOffset = pixelOffset2;
+			Vector2 pixelOffset = Target.pixelOffset;
+			pixelOffset.x = Target.pixelOffset.x * scale / 2f;
+			Target.pixelOffset = pixelOffset;
 		}
 		else if (horizontal == 1)
 		{
-			float x3 = screenWidth / 2 - (baseWidth - Target.pixelOffset.x) * scale / 2f;
-			Vector2 pixelOffset3 = Target.pixelOffset;
-			pixelOffset3.x = x3;
-			Target.pixelOffset = pixelOffset3;
+			Vector2 pixelOffset = Target.pixelOffset;
+			pixelOffset.x = screenWidth / 2 - (baseWidth - Target.pixelOffset.x) * scale / 2f;
+			Target.pixelOffset = pixelOffset;
 		}
 		if (vertical == -1)
 		{
-			float y = -screenHeight / 2 - (-baseHeight - Target.pixelOffset.y) * scale / 2f;
-			Vector2 pixelOffset4 = Target.pixelOffset;
-			pixelOffset4.y = y;
-			Target.pixelOffset = pixelOffset4;
+			Vector2 pixelOffset = Target.pixelOffset;
+			pixelOffset.y = -screenHeight / 2 - (-baseHeight - Target.pixelOffset.y) * scale / 2f;
+			Target.pixelOffset = pixelOffset;
 		}
 		else if (vertical == 0)
 		{
-			float y2 = Target.pixelOffset.y * scale / 2f;
-			Vector2 pixelOffset5 = Target.pixelOffset;
-			pixelOffset5.y = y2;
-			Target.pixelOffset = pixelOffset5;
+			Vector2 pixelOffset = Target.pixelOffset;
+			pixelOffset.y = Target.pixelOffset.y * scale / 2f;
+			Target.pixelOffset = pixelOffset;
 		}
 		else if (vertical == 1)
 		{
-			float y3 = screenHeight / 2 - (baseHeight - Target.pixelOffset.y) * scale / 2f;
-			Vector2 pixelOffset6 = Target.pixelOffset;
-			pixelOffset6.y = y3;
-			Target.pixelOffset = pixelOffset6;
+			Vector2 pixelOffset = Target.pixelOffset;
+			pixelOffset.y = screenHeight / 2 - (baseHeight - Target.pixelOffset.y) * scale / 2f;
+			Target.pixelOffset = pixelOffset;
 		}
 		this.GUITextsArray.Add(Target);
 		this.VRCreateGUI(Target.gameObject, false, false);
