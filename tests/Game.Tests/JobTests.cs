@@ -6,7 +6,7 @@ using Xunit;
 public class JobTests : GameTest
 {
 	[Fact]
-	public void Job01_StartShowsTheTickerAndTheTutorialOnFirstLaunch()
+	public void StartShowsTheTickerAndTheTutorialOnFirstLaunch()
 	{
 		Launch();
 		Assert.Equal("0", Shown("TickerCurrencyText"));
@@ -29,7 +29,7 @@ public class JobTests : GameTest
 	}
 
 	[Fact]
-	public void Job02_NameEntryAcceptsFourLettersOrMore()
+	public void NameEntryAcceptsFourLettersOrMore()
 	{
 		Launch();
 		Tap("MainPlay");
@@ -50,7 +50,7 @@ public class JobTests : GameTest
 	}
 
 	[Fact]
-	public void Job03_SuitesCountUnlockedModesAndLockedModesShowTheirRank()
+	public void SuitesCountUnlockedModesAndLockedModesShowTheirRank()
 	{
 		Player("Experience=175");
 		Assert.Equal("(4)", Shown("TickerRankValue"));
@@ -80,7 +80,7 @@ public class JobTests : GameTest
 	}
 
 	[Fact]
-	public void Job04_APracticeMatchCountsDownTimesFiresAndQuitsFromPause()
+	public void APracticeMatchCountsDownTimesFiresAndQuitsFromPause()
 	{
 		Player();
 		Tap("MainPlay");
@@ -119,7 +119,7 @@ public class JobTests : GameTest
 	}
 
 	[Fact]
-	public void Job05_GameOverPaysXpAndDoubledGoldSavesTheHighScoreAndRetriesOrQuits()
+	public void GameOverPaysXpAndDoubledGoldSavesTheHighScoreAndRetriesOrQuits()
 	{
 		Player("Currency=100", "Doubler=1");
 		StartPractice();
@@ -174,7 +174,7 @@ public class JobTests : GameTest
 	}
 
 	[Fact]
-	public void Job06_AMatchAgainstARecordedOpponentReplaysItsShots()
+	public void AMatchAgainstARecordedOpponentReplaysItsShots()
 	{
 		// phones whose numbers have a decimal comma
 		System.Globalization.CultureInfo.CurrentCulture = new System.Globalization.CultureInfo("de-DE");
@@ -251,7 +251,7 @@ public class JobTests : GameTest
 	}
 
 	[Fact]
-	public void Job07_WeaponsUnlockAndUpgradeWithGold()
+	public void WeaponsUnlockAndUpgradeWithGold()
 	{
 		Player("Currency=160");
 		Tap("MainGuns");
@@ -290,7 +290,7 @@ public class JobTests : GameTest
 	}
 
 	[Fact]
-	public void Job08_ProfileShowsTheRecordAndFriendCodeAndTheLeaderboards()
+	public void ProfileShowsTheRecordAndFriendCodeAndTheLeaderboards()
 	{
 		Player("totalWins=12", "totalLosses=4", "Makes=3", "ShotsFired=4", "friends=2", "UnlockedGun2=1", "IndoorGamesPlayed=3");
 		Tap("MainProfile");
@@ -317,7 +317,7 @@ public class JobTests : GameTest
 	}
 
 	[Fact]
-	public void Job09_StorePaysTheDailyPrizeAndOnlyPaidPurchases()
+	public void StorePaysTheDailyPrizeAndOnlyPaidPurchases()
 	{
 		Player("Currency=50");
 		Tap("MainShop");
@@ -348,7 +348,7 @@ public class JobTests : GameTest
 	}
 
 	[Fact]
-	public void Job10_SettingsToggleVibrationAndKeepTheSensitivity()
+	public void SettingsToggleVibrationAndKeepTheSensitivity()
 	{
 		Player(); // a device without a gyroscope: SS2_GYROSCOPE is not set
 		Tap("MainSettings");
@@ -375,7 +375,7 @@ public class JobTests : GameTest
 	}
 
 	[Fact]
-	public void Job11_TheTutorialLetsOnlyItsNextStepThrough()
+	public void TheTutorialLetsOnlyItsNextStepThrough()
 	{
 		Launch();
 		Tap("MainGuns");
@@ -415,7 +415,7 @@ public class JobTests : GameTest
 	}
 
 	[Fact]
-	public void Job12_FriendCodesAreAddedOnceAndUnknownOnesRefused()
+	public void FriendCodesAreAddedOnceAndUnknownOnesRefused()
 	{
 		Device("device-2", "LaunchedBefore=1", "PlayerName=Dana");
 		Launch();
@@ -439,7 +439,7 @@ public class JobTests : GameTest
 	}
 
 	[Fact]
-	public void Job13_BonusMatchesComeAfterThreeAndEightGames()
+	public void BonusMatchesComeAfterThreeAndEightGames()
 	{
 		Player("NonBonusGames=2");
 		Assert.False(IsButton("MainBonus"));
@@ -471,7 +471,7 @@ public class JobTests : GameTest
 	}
 
 	[Fact]
-	public void Job14_ARewardedVideoDoublesTheGoldOfAVictory()
+	public void ARewardedVideoDoublesTheGoldOfAVictory()
 	{
 		Recorded("device-9", "Zed", 1, ".5,1,2,200");
 		Player("Currency=100");
@@ -493,7 +493,7 @@ public class JobTests : GameTest
 	}
 
 	[Fact]
-	public void Job15_ALevelGainedShowsTheRankedUpScreenWithTheNewMap()
+	public void ALevelGainedShowsTheRankedUpScreenWithTheNewMap()
 	{
 		Player("Experience=4");
 		StartPractice();
@@ -511,7 +511,7 @@ public class JobTests : GameTest
 	}
 
 	[Fact]
-	public void Job16_TheFeatureScreenShowsThePlayerAndSharesTheScore()
+	public void TheFeatureScreenShowsThePlayerAndSharesTheScore()
 	{
 		Player("Experience=5", "totalWins=3", "totalLosses=1", "Makes=2", "ShotsFired=8");
 		Tap("MainFeature");
@@ -550,7 +550,7 @@ public class JobTests : GameTest
 	}
 
 	[Fact]
-	public void Job17_ASwipeTurnsTheAimOntoATargetOffTheCentre()
+	public void ASwipeTurnsTheAimOntoATargetOffTheCentre()
 	{
 		Player();
 		StartPractice();
@@ -558,7 +558,7 @@ public class JobTests : GameTest
 	}
 
 	[Fact]
-	public void Job18_WithAGyroscopeTheAimFollowsTheDevicesTurnFromTheMatchStart()
+	public void WithAGyroscopeTheAimFollowsTheDevicesTurnFromTheMatchStart()
 	{
 		System.Environment.SetEnvironmentVariable("SS2_GYROSCOPE", "1");
 		Player();
@@ -579,7 +579,7 @@ public class JobTests : GameTest
 	}
 
 	[Fact]
-	public void Job19_AGamepadsStickMovesTheHighlightOverTheMenu()
+	public void AGamepadsStickMovesTheHighlightOverTheMenu()
 	{
 		System.Environment.SetEnvironmentVariable("SS2_GAMEPAD", "1");
 		Player();
