@@ -10,7 +10,6 @@ using Random = UnityEngine.Random;
 
 public partial class Game : MonoBehaviour {
 	public virtual void ButtonWasPressed( String Name) {
-		int Gun;
 		if (Menu.Begins("Popup")) {
 			if (Name == "PopupTwo1") {
 				if (Menus.PopupInstance == "Paused") StartCoroutine_Auto(Menu.LoadGame(0));
@@ -128,10 +127,10 @@ public partial class Game : MonoBehaviour {
 			else if (Name == "WeaponsHelp1") ShowStatHelp(1);
 			else if (Name == "WeaponsHelp2") ShowStatHelp(2);
 			else if (Menu.Begins("WeaponsUpgrade")) {
-				Gun = Menu.Trim();
-				if (EnoughGold((int.Parse(WeaponsUpgradeCosts[Gun].text))))
+				int Category = Menu.Trim();
+				if (EnoughGold((int.Parse(WeaponsUpgradeCosts[Category].text))))
 					{
-					SetGunUpgradeLevel(VisibleGun, Gun, GetGunUpgradeLevel(VisibleGun, Gun) + 1);
+					SetGunUpgradeLevel(VisibleGun, Category, GetGunUpgradeLevel(VisibleGun, Category) + 1);
 					ShowWeapons();
 				}
 			}

@@ -328,7 +328,7 @@ public partial class Game : MonoBehaviour
 					{
 						if (MyFlare.gameObject.activeInHierarchy)
 						{
-							Score(Bullet.WasYou,int.Parse(HitObject.transform.parent.name)+1);
+							Score(Bullet.WasYou,BulbNumber+1);
 							StartCoroutine(HitBulb(MyFlare.gameObject));
 						}
 						break;
@@ -468,7 +468,7 @@ public partial class Game : MonoBehaviour
 				HitObject.SetActive(false);
 				
 				ShatteredTargets[ShatterIndex] = (GameObject)Instantiate( PlateShatter,HitObject.transform.position, Quaternion.identity );
-				ShatteredTargets[ShatterIndex].transform.localScale = new Vector3(1,1,1)*HitObject.transform.localScale.x/0.14f;
+				ShatteredTargets[ShatterIndex].transform.localScale = Vector3.one*HitObject.transform.localScale.x/0.14f;
 				
 				
 				foreach (Transform Shattercur in ShatteredTargets[ShatterIndex].transform)

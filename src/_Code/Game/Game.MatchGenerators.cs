@@ -6,8 +6,6 @@ using UnityEngine;
 
 public partial class Game : MonoBehaviour
 {
-    #region Nested types
-
     [Serializable]
     internal sealed class ScoreTimerRoutine : Boo.Lang.GenericGenerator<object>
     {
@@ -53,12 +51,12 @@ public partial class Game : MonoBehaviour
 
         public override IEnumerator<WaitForSeconds> GetEnumerator()
         {
-            UnityScript.Lang.Array actions = (UnityScript.Lang.Array)Regex.Split(Menus.MatchActionOpp, ",,");
+            UnityScript.Lang.Array actions = Regex.Split(Menus.MatchActionOpp, ",,");
             UnityScript.Lang.Array parts;
 
             for (int index = 0; index < actions.length; index++)
             {
-                parts = (UnityScript.Lang.Array)actions[index]
+                parts = actions[index]
                     .ToString()
                     .Split(new[] { ',' });
 
@@ -74,7 +72,7 @@ public partial class Game : MonoBehaviour
             {
                 for (int index = 1; index < actions.length; index++)
                 {
-                    parts = (UnityScript.Lang.Array)actions[index]
+                    parts = actions[index]
                         .ToString()
                         .Split(new[] { ',' });
 
@@ -174,8 +172,7 @@ public partial class Game : MonoBehaviour
                     performanceXP            = UnityEngine.Random.Range(1, 60);
                     game.GameOverHeaderText.text = Loc.L("Defeat").ToUpper();
                     game.GameOverHeaderText.material.color = Menu.Colors[13].Col;
-                    var totalLosses = Saver.GetInt("totalLosses") + 1;
-                    Saver.Set("totalLosses", totalLosses);
+                    Saver.Set("totalLosses", Saver.GetInt("totalLosses") + 1);
                     game.WonLastGame = false;
                 }
                 else
@@ -555,6 +552,4 @@ public partial class Game : MonoBehaviour
             public override bool MoveNext() => false;
         }
     }
-
-    #endregion
 }

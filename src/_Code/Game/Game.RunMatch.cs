@@ -431,8 +431,6 @@ public partial class Game : MonoBehaviour
             }
             else if(targetMode == 9) // Balloons
             {
-                var row = 0;
-                
                 InstantiatedTargets[0] = (GameObject)Object.Instantiate(Balloon, new Vector3(SuiteCenter, 0, 0), Quaternion.identity);
                 BalloonsRemaining = 0;
                 Balloons = new Transform[InstantiatedTargets[0].transform.childCount];
@@ -442,8 +440,8 @@ public partial class Game : MonoBehaviour
                     Balloons[int.Parse(t.name)] = t;
                 }
                 
-                for(i = 0; i < Balloons.Length; row++, i++)
-                    StartCoroutine( MoveBalloon(Balloons[i], row) );
+                for(i = 0; i < Balloons.Length; i++)
+                    StartCoroutine( MoveBalloon(Balloons[i], i) );
             }
             else if(targetMode == 10) // Race Cars
             {

@@ -513,7 +513,7 @@ public partial class Game : MonoBehaviour
                         if (child.name == "Robot2")
                         {
                             child.gameObject.renderer.material = (game.RobotMat[robotIndex + side]);
-                            game.RobotMat[robotIndex + side].color = (new Color(1, 1, 1));
+                            game.RobotMat[robotIndex + side].color = Color.white;
                         }
                     }
 

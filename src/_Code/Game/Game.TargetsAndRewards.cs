@@ -9,10 +9,10 @@ public partial class Game : UnityEngine.MonoBehaviour
         float StartingTime = UnityEngine.Time.time;
         int Iterations = 1;
         while (true) {
-            yield return new UnityEngine.WaitForSeconds((0.5f + UnityEngine.Mathf.Abs(UnityEngine.Mathf.Sin((float)(Iterations + UnityEngine.Mathf.Abs(Menus.RandomSeed))))*2)*(58 - (UnityEngine.Time.time - StartingTime))/40f);
+            yield return new UnityEngine.WaitForSeconds((0.5f + UnityEngine.Mathf.Abs(UnityEngine.Mathf.Sin(Iterations + UnityEngine.Mathf.Abs(Menus.RandomSeed)))*2)*(58 - (UnityEngine.Time.time - StartingTime))/40f);
             if (!(UnityEngine.Time.time - StartingTime <= 38)) break;
             Iterations++;
-            int ChosenSet = (int)UnityEngine.Mathf.Floor(UnityEngine.Mathf.Abs(UnityEngine.Mathf.Sin((float)(Iterations + UnityEngine.Mathf.Abs(Menus.RandomSeed))))*4.99f);
+            int ChosenSet = (int)UnityEngine.Mathf.Floor(UnityEngine.Mathf.Abs(UnityEngine.Mathf.Sin(Iterations + UnityEngine.Mathf.Abs(Menus.RandomSeed)))*4.99f);
             int ChosenMole;
             ChosenMole = default(int);
             if (ChosenSet == 0) ChosenMole = 0;
@@ -23,7 +23,7 @@ public partial class Game : UnityEngine.MonoBehaviour
             if (MolesAllRaised()) continue;
             while (InstantiatedTargets[ChosenMole].transform.position.y > MoleStartingHeights[ChosenMole]) {
                 Iterations++;
-                ChosenSet = (int)UnityEngine.Mathf.Floor(UnityEngine.Mathf.Abs(UnityEngine.Mathf.Sin((float)(Iterations + UnityEngine.Mathf.Abs(Menus.RandomSeed))))*4.99f);
+                ChosenSet = (int)UnityEngine.Mathf.Floor(UnityEngine.Mathf.Abs(UnityEngine.Mathf.Sin(Iterations + UnityEngine.Mathf.Abs(Menus.RandomSeed)))*4.99f);
                 if (ChosenSet == 0) ChosenMole = 0;
                 else if (ChosenSet == 1) ChosenMole = 1;
                 else if (ChosenSet == 2) ChosenMole = 2;
@@ -31,7 +31,7 @@ public partial class Game : UnityEngine.MonoBehaviour
                 else ChosenMole = 5;
             }
             PlayMoleSound = true;
-            float RaiseTime = UnityEngine.Mathf.Abs(UnityEngine.Mathf.Cos((float)(Iterations*3.7f+UnityEngine.Mathf.Abs(Menus.RandomSeed)*1.9f)))*2 * (58 - (UnityEngine.Time.time - StartingTime)) / 40f;
+            float RaiseTime = UnityEngine.Mathf.Abs(UnityEngine.Mathf.Cos(Iterations*3.7f+UnityEngine.Mathf.Abs(Menus.RandomSeed)*1.9f))*2 * (58 - (UnityEngine.Time.time - StartingTime)) / 40f;
             if (ChosenSet == 0) StartCoroutine(RaiseMole(0, RaiseTime));
             else if (ChosenSet == 1) StartCoroutine(RaiseMole(1, RaiseTime));
             else if (ChosenSet == 2) StartCoroutine(RaiseMole(2, RaiseTime));
@@ -137,7 +137,7 @@ public partial class Game : UnityEngine.MonoBehaviour
         float RotateTimer;
         RotateTimer = default(float);
         float RotateWait = Seed*4;
-        float TargetRot = (UnityEngine.Mathf.Abs(UnityEngine.Mathf.Sin((float)Seed))+0.5f)*15f*UnityEngine.Mathf.Sign(UnityEngine.Mathf.Sin((float)Seed));
+        float TargetRot = (UnityEngine.Mathf.Abs(UnityEngine.Mathf.Sin(Seed))+0.5f)*15f*UnityEngine.Mathf.Sign(UnityEngine.Mathf.Sin(Seed));
         bool Flipped;
         Flipped = default(bool);
         float FlipTimer;
@@ -158,7 +158,7 @@ public partial class Game : UnityEngine.MonoBehaviour
                 {
                     Iterations++;
                     Flipped = true;
-                    TargetRot = -1* UnityEngine.Mathf.Sign(TargetRot) * (UnityEngine.Mathf.Abs(UnityEngine.Mathf.Sin((float)(Seed + Iterations * 13.4f))) + 0.5f) * 22;
+                    TargetRot = -1* UnityEngine.Mathf.Sign(TargetRot) * (UnityEngine.Mathf.Abs(UnityEngine.Mathf.Sin(Seed + Iterations * 13.4f)) + 0.5f) * 22;
                 }
                 Target.eulerAngles = new UnityEngine.Vector3(0, UnityEngine.Mathf.Lerp(Target.eulerAngles.y, DefaultRot + TargetRot, UnityEngine.Time.deltaTime * 20), 0);
             }
@@ -258,17 +258,17 @@ public partial class Game : UnityEngine.MonoBehaviour
             Counter += UnityEngine.Time.deltaTime;
             if (!(Counter <= WaitTime)) {
                 Counter = 0;
-                WaitTime = 4f+12*UnityEngine.Mathf.Abs(UnityEngine.Mathf.Cos((float)(Seed*4.5f*UnityEngine.Mathf.Abs(Menus.RandomSeed)+Iterations*47.59f)));
+                WaitTime = 4f+12*UnityEngine.Mathf.Abs(UnityEngine.Mathf.Cos(Seed*4.5f*UnityEngine.Mathf.Abs(Menus.RandomSeed)+Iterations*47.59f));
                 Iterations++;
-                MoveAmount.x = UnityEngine.Mathf.Cos((float)(Seed*28.9f*UnityEngine.Mathf.Abs(Menus.RandomSeed+Iterations)*Iterations))*2.5f;
+                MoveAmount.x = UnityEngine.Mathf.Cos(Seed*28.9f*UnityEngine.Mathf.Abs(Menus.RandomSeed+Iterations)*Iterations)*2.5f;
                 Iterations++;
-                MoveAmount.y = UnityEngine.Mathf.Sin((float)(Seed*12.6f*UnityEngine.Mathf.Abs(Menus.RandomSeed)*Iterations))*3.5f;
-                MoveAmount.z = UnityEngine.Mathf.Sin((float)(Seed*12.6f*UnityEngine.Mathf.Abs(Menus.RandomSeed+Iterations*11.8f)))*2.5f;
+                MoveAmount.y = UnityEngine.Mathf.Sin(Seed*12.6f*UnityEngine.Mathf.Abs(Menus.RandomSeed)*Iterations)*3.5f;
+                MoveAmount.z = UnityEngine.Mathf.Sin(Seed*12.6f*UnityEngine.Mathf.Abs(Menus.RandomSeed+Iterations*11.8f))*2.5f;
                 StartPos = Loon.position;
-                TargetPos.x = UnityEngine.Mathf.Clamp((float)(Loon.position.x+MoveAmount.x), -128, 128);
-                TargetPos.z = UnityEngine.Mathf.Clamp((float)(Loon.position.z+MoveAmount.z), 20, 95);
-                TargetPos.y = UnityEngine.Mathf.Clamp((float)(Loon.position.y+MoveAmount.y), OutdoorGroundPosition(TargetPos.z)+7, OutdoorGroundPosition(TargetPos.z)+44);
-                MoveSpeed = UnityEngine.Mathf.Abs(UnityEngine.Mathf.Cos((float)(Seed*11.4f*UnityEngine.Mathf.Abs(Menus.RandomSeed+Iterations))))*1.2f;
+                TargetPos.x = UnityEngine.Mathf.Clamp(Loon.position.x+MoveAmount.x, -128, 128);
+                TargetPos.z = UnityEngine.Mathf.Clamp(Loon.position.z+MoveAmount.z, 20, 95);
+                TargetPos.y = UnityEngine.Mathf.Clamp(Loon.position.y+MoveAmount.y, OutdoorGroundPosition(TargetPos.z)+7, OutdoorGroundPosition(TargetPos.z)+44);
+                MoveSpeed = UnityEngine.Mathf.Abs(UnityEngine.Mathf.Cos(Seed*11.4f*UnityEngine.Mathf.Abs(Menus.RandomSeed+Iterations)))*1.2f;
                 Iterations++;
             }
             Loon.position = UnityEngine.Vector3.Lerp(StartPos, TargetPos, UnityEngine.Mathf.SmoothStep(0, 1, Counter / WaitTime));
@@ -286,13 +286,13 @@ public partial class Game : UnityEngine.MonoBehaviour
         float VolumeModifier;
         if (WasYou) VolumeModifier = 1f ;
         else VolumeModifier = 0.6f;
-        float Distance = 22f/UnityEngine.Vector3.Distance(transform.position, HitObject.transform.position);
+        float DistanceFactor = 22f/UnityEngine.Vector3.Distance(transform.position, HitObject.transform.position);
         FX.pitch = UnityEngine.Random.Range(1.3f, 1.4f);
-        FX.PlayOneShot(BalloonPop, VolumeModifier * UnityEngine.Mathf.Sqrt(Distance) * 1f);
+        FX.PlayOneShot(BalloonPop, VolumeModifier * UnityEngine.Mathf.Sqrt(DistanceFactor) * 1f);
         Score(WasYou, 1 + int.Parse(HitObject.tag));
         HitObject.SetActive(false);
         ShatteredTargets[ShatterIndex] = (UnityEngine.GameObject)UnityEngine.Object.Instantiate(PoppedBalloon, HitObject.transform.position, UnityEngine.Quaternion.identity);
-        ShatteredTargets[ShatterIndex].transform.localScale = new UnityEngine.Vector3(1, 1, 1) * HitObject.transform.localScale.x * 0.5f;
+        ShatteredTargets[ShatterIndex].transform.localScale = UnityEngine.Vector3.one * HitObject.transform.localScale.x * 0.5f;
         ShatteredTargets[ShatterIndex].renderer.material = HitObject.renderer.material;
         StartCoroutine(FlatBall(ShatteredTargets[ShatterIndex].transform));
         ShatterIndex++;
@@ -301,16 +301,12 @@ public partial class Game : UnityEngine.MonoBehaviour
     public virtual System.Collections.IEnumerator MoveReflexTarget()
     {
         int Iterations = 1;
-        bool ShowWhite;
-        ShowWhite = default(bool);
-        int State;
-        State = default(int);
         int LastState;
         LastState = default(int);
         float Seed;
         Seed = default(float);
         ReflexWalkTargetState = 0;
-        if (!(UnityEngine.Mathf.Sin((float)UnityEngine.Mathf.Abs(Menus.RandomSeed)) >= 0)) ReflexTargetState = 1;
+        if (!(UnityEngine.Mathf.Sin(UnityEngine.Mathf.Abs(Menus.RandomSeed)) >= 0)) ReflexTargetState = 1;
         else ReflexTargetState = 2;
         ReflexFlares0[ReflexTargetState].SetActive(true);
         ReflexFlares1[ReflexTargetState].SetActive(true);
@@ -320,8 +316,8 @@ public partial class Game : UnityEngine.MonoBehaviour
                 FX.PlayOneShot(TrafficSwitch, 0.5f);
             }
             LastState = ReflexTargetState;
-            yield return new UnityEngine.WaitForSeconds(UnityEngine.Mathf.Clamp(2.3f - Iterations / 10 - (UnityEngine.Mathf.Cos((float)(UnityEngine.Mathf.Abs(Menus.RandomSeed) + Iterations)) + 1) / 2, 0.4f, 10));
-            Seed = UnityEngine.Mathf.Sin((float)(UnityEngine.Mathf.Abs(Menus.RandomSeed)+Iterations));
+            yield return new UnityEngine.WaitForSeconds(UnityEngine.Mathf.Clamp(2.3f - Iterations / 10 - (UnityEngine.Mathf.Cos(UnityEngine.Mathf.Abs(Menus.RandomSeed) + Iterations) + 1) / 2, 0.4f, 10));
+            Seed = UnityEngine.Mathf.Sin(UnityEngine.Mathf.Abs(Menus.RandomSeed)+Iterations);
             ReflexWalkTargetState = 0;
             ReflexFlares0[0].SetActive(false);
             ReflexFlares0[1].SetActive(false);
@@ -333,7 +329,7 @@ public partial class Game : UnityEngine.MonoBehaviour
             ReflexWalkFlare1.SetActive(false);
             if (!(Seed >= -0.1f)) {
                 ReflexTargetState = 1;
-                if (!(UnityEngine.Mathf.Cos((float)(UnityEngine.Mathf.Abs(Menus.RandomSeed*4.6f)+Iterations*16.4f)) <= 0.7f)) {
+                if (!(UnityEngine.Mathf.Cos(UnityEngine.Mathf.Abs(Menus.RandomSeed*4.6f)+Iterations*16.4f) <= 0.7f)) {
                     FX.pitch = UnityEngine.Random.Range(1f, 1.05f);
                     FX.PlayOneShot(TrafficDing, 0.8f);
                     ReflexWalkTargetState = 1;

@@ -154,10 +154,9 @@ public partial class Game : MonoBehaviour {
 	}
 
 	public virtual IEnumerator RunGame() {
-		bool               a                                = true;
 
 
-		if (Menus.IsSim == a) {
+		if (Menus.IsSim) {
 			StartCoroutine("SimMatch");
 		}
 		LastFire                                       = Time.time;
@@ -307,7 +306,6 @@ public partial class Game : MonoBehaviour {
 				PerformanceBonus                            = Random.Range(40, 99);
 				GameOverHeaderText.text                     = Loc.L("Victory").ToUpper();
 				GameOverHeaderText.material.color           = Menu.Colors[3].Col;
-				bool               Won                         = true;
 				Menus.          Score("totalWins");
 
 
@@ -434,13 +432,13 @@ public partial class Game : MonoBehaviour {
 		else StartingWidth = 234.5f * Settings.Scale * PreviousProgress;
 		
 		float              EndingWidth                      = 234.5f * Settings.Scale * NewProgress;
-		float              C                                = default(float);
+		float              Elapsed                          = default(float);
 		float              Duration                         = 1.5f;
 		
-		while (C < Duration) {
-			C                                           += Time.deltaTime;
+		while (Elapsed < Duration) {
+			Elapsed                                     += Time.deltaTime;
 			Rect               FillInset                        = GameOverFill.pixelInset;
-			FillInset.width                             = Mathf.Lerp(StartingWidth, EndingWidth, C/Duration);
+			FillInset.width                             = Mathf.Lerp(StartingWidth, EndingWidth, Elapsed/Duration);
 			GameOverFill.pixelInset                     = FillInset;
 			yield return null;
 		}
@@ -544,17 +542,17 @@ public partial class Game : MonoBehaviour {
 	}
 
 	public virtual IEnumerator MoveFirework(Transform Target) {
-		Transform          A                                = Guns.InstantiatedBullet.transform;
+		Transform          Bullet                           = Guns.InstantiatedBullet.transform;
 		float              Speed                            = Random.Range(2f, 5f);
 		float              SpeedV                           = Random.Range(3 * Speed, 6.5f * Speed);
-		float              TargetX                          = Target.position.x > A.position.x ? A.position.x + Speed
-																			 : A.position.x - Speed;
+		float              TargetX                          = Target.position.x > Bullet.position.x ? Bullet.position.x + Speed
+																			 : Bullet.position.x - Speed;
 		float              TargetZ                          = default(float);
 
 
 		while (true) {
-			TargetZ                                     = Target.position.z > A.position.z ? A.position.z + SpeedV : A.position.z - SpeedV;
-			if (Target.position.x <= A.position.x + 0.2f && Target.position.x >= A.position.x - 0.2f)
+			TargetZ                                     = Target.position.z > Bullet.position.z ? Bullet.position.z + SpeedV : Bullet.position.z - SpeedV;
+			if (Target.position.x <= Bullet.position.x + 0.2f && Target.position.x >= Bullet.position.x - 0.2f)
 			{
 				Destroy(Target.gameObject);
 				break;
@@ -562,8 +560,8 @@ public partial class Game : MonoBehaviour {
 			else
 			{
 				Vector3            NewPosition                      = Target.position;
-				NewPosition.x                               = Mathf.MoveTowards(Target.position.x, A.position.x, Speed * Time.deltaTime * 2);
-				NewPosition.z                               = Mathf.MoveTowards(Target.position.z, A.position.z, SpeedV * Time.deltaTime * 2);
+				NewPosition.x                               = Mathf.MoveTowards(Target.position.x, Bullet.position.x, Speed * Time.deltaTime * 2);
+				NewPosition.z                               = Mathf.MoveTowards(Target.position.z, Bullet.position.z, SpeedV * Time.deltaTime * 2);
 				Target.position                             = NewPosition;
 			}
 		yield return null; }
@@ -702,10 +700,10 @@ public partial class Game : MonoBehaviour {
 		}
 	}
 
-	public virtual IEnumerator DestroyShatterPieces(Transform asdf) {
+	public virtual IEnumerator DestroyShatterPieces(Transform Piece) {
 		yield return new WaitForSeconds(2);
-		(asdf).gameObject.rigidbody.isKinematic           = true;
-		(asdf).gameObject.collider.enabled             = false;
+		Piece.gameObject.rigidbody.isKinematic            = true;
+		Piece.gameObject.collider.enabled              = false;
 	}
 
 	public virtual IEnumerator FlatBall(Transform TheBall) {
