@@ -26,8 +26,8 @@ public partial class Menus : MonoBehaviour
 		{
 			if ( Name == "LoginSubmit" )
 			{
-				string list= Get("LoginName").guiText.text;
-				if ( UnityScript.Lang.Extensions.get_length(list) < 4 )
+				string typedName= Get("LoginName").guiText.text;
+				if ( UnityScript.Lang.Extensions.get_length(typedName) < 4 )
 				{
 					Get("LoginError").guiText.text = RuntimeServices.op_Addition(Loc.L("MinCharacters"), ": 4");
 					return ;
@@ -142,10 +142,10 @@ public partial class Menus : MonoBehaviour
 	{
 		CheckUnlocks ();
 		StartCoroutine_Auto (PrizeCounter ());
-		GameObject gameObject= GameObject.Find ("StorePrizeTimer");
-		if (gameObject != null)
+		GameObject prizeTimer= GameObject.Find ("StorePrizeTimer");
+		if (prizeTimer != null)
 		{
-			StorePrizeText = gameObject.guiText;
+			StorePrizeText = prizeTimer.guiText;
 		}
 		Tunes = new System.Collections.Generic.Dictionary<string, float>();
 		TunesStrings = new System.Collections.Generic.Dictionary<string, string>();
@@ -177,7 +177,7 @@ public partial class Menus : MonoBehaviour
 	public virtual  void  DataLoaded ( string[] data  ) 
 	{
 		Menu.Hid ("Loading");
-		int status= int.Parse(data[0].ToString());
+		int status= int.Parse(data[0]);
 		if (status == 1)
 		{
 			SendMessage ("PrizeClaimed", FirstPrize);
@@ -360,7 +360,7 @@ public partial class Menus : MonoBehaviour
 
 	public virtual  System.DateTime  ServerTime (  ) 
 	{
-		return (ServerTimeSynced ? LastServerTime.AddSeconds((double)(Time.time - ServerTimeReverifySubtraction + SupplementalServerSeconds)) : System.DateTime.Now);
+		return (ServerTimeSynced ? LastServerTime.AddSeconds(Time.time - ServerTimeReverifySubtraction + SupplementalServerSeconds) : System.DateTime.Now);
 	}
 
 	public virtual  IEnumerator  SyncTime ( bool Paused  ) 
@@ -398,11 +398,11 @@ public partial class Menus : MonoBehaviour
 
 	public virtual  void  StoreServerTime ( int TheSeconds  ) 
 	{
-		System.DateTime dateTime = new System.DateTime(1970, 1, 1, 0, 0, 0, 0);
+		System.DateTime epoch = new System.DateTime(1970, 1, 1, 0, 0, 0, 0);
 		ServerTimeSynced = true;
 		ServerTimeReverifySubtraction = (int)(Time.time);
 		SupplementalServerSeconds = 0;
-		LastServerTime = dateTime.AddSeconds(TheSeconds);
+		LastServerTime = epoch.AddSeconds(TheSeconds);
 	}
 
 	public virtual  IEnumerator  PrizeCounter (  ) 
@@ -459,14 +459,14 @@ public partial class Menus : MonoBehaviour
 
 	public virtual  void  AddFriend (  ) 
 	{
-		GUIText guiText= Get ("FriendEnterBoxBody").guiText;
+		GUIText friendBody= Get ("FriendEnterBoxBody").guiText;
 		string text= Get("FriendCodeText").guiText.text.ToUpper();
 		if ((text.Length != 6))
 		{
-			guiText.text = RuntimeServices.op_Addition(RuntimeServices.op_Addition(Loc.L("LengthWarning_1"), " 6 "), Loc.L("LengthWarning_2"));
+			friendBody.text = RuntimeServices.op_Addition(RuntimeServices.op_Addition(Loc.L("LengthWarning_1"), " 6 "), Loc.L("LengthWarning_2"));
 			return ;
 		}
-		guiText.text = RuntimeServices.op_Addition(Loc.L("Adding"), "...");
+		friendBody.text = RuntimeServices.op_Addition(Loc.L("Adding"), "...");
 		Get("FriendAdd").gameObject.SetActive (false);
 		int sum = 0;
 		for(int i = 0; i < 6; i++)
@@ -479,11 +479,11 @@ public partial class Menus : MonoBehaviour
 
 	public virtual  void  FriendCompleted ( string[] Message  ) 
 	{
-		GUIText guiText= Get ("FriendEnterBoxBody").guiText;
+		GUIText friendBody= Get ("FriendEnterBoxBody").guiText;
 		string text= Message[0];
 		if ( RuntimeServices.EqualityOperator(text, "1") )
 		{
-			guiText.text = Loc.L("Added");
+			friendBody.text = Loc.L("Added");
 			Score ("friends");
 			SendMessage ("AddFriends", Saver.GetInt("friends"), SendMessageOptions.DontRequireReceiver);
 			Saver.Save ();
@@ -492,19 +492,19 @@ public partial class Menus : MonoBehaviour
 		{
 			if ( RuntimeServices.EqualityOperator(text, "2") )
 			{
-				guiText.text = Loc.L("NoCode");
+				friendBody.text = Loc.L("NoCode");
 			}
 			else
 			{
 				if ( RuntimeServices.EqualityOperator(text, "3") )
 				{
-					guiText.text = Loc.L("AlreadyFriends");
+					friendBody.text = Loc.L("AlreadyFriends");
 				}
 				else
 				{
 					if ( RuntimeServices.EqualityOperator(text, "4") )
 					{
-						guiText.text = Loc.L("NoCode");
+						friendBody.text = Loc.L("NoCode");
 					}
 				}
 			}
@@ -514,8 +514,8 @@ public partial class Menus : MonoBehaviour
 
 	public virtual  void  FriendError (  ) 
 	{
-		GUIText guiText= Get ("FriendEnterBoxBody").guiText;
-		guiText.text = Loc.L("TryLater");
+		GUIText friendBody= Get ("FriendEnterBoxBody").guiText;
+		friendBody.text = Loc.L("TryLater");
 		Get("FriendAdd").gameObject.SetActive (true);
 	}
 
@@ -636,8 +636,8 @@ public partial class Menus : MonoBehaviour
 
 	public virtual  void  StartMatch ( string Message  ) 
 	{
-		UnityScript.Lang.Array parts= (UnityScript.Lang.Array)(System.Text.RegularExpressions.Regex.Split(Message, ",,,,"));
-		UnityScript.Lang.Array fields= (UnityScript.Lang.Array)(parts[0].ToString()).Split(new char[]
+		UnityScript.Lang.Array parts= System.Text.RegularExpressions.Regex.Split(Message, ",,,,");
+		UnityScript.Lang.Array fields= parts[0].ToString().Split(new char[]
 		{
 			","[0]
 		});
@@ -670,7 +670,7 @@ public partial class Menus : MonoBehaviour
 			StopCoroutine ("RetainRandomSeed");
 			StartCoroutine ("RetainRandomSeed");
 		}
-		UnityScript.Lang.Array prefix= (UnityScript.Lang.Array)(System.Text.RegularExpressions.Regex.Split(parts[1].ToString(), ",,,"));
+		UnityScript.Lang.Array prefix= System.Text.RegularExpressions.Regex.Split(parts[1].ToString(), ",,,");
 		SendMessage ("MatchPrefixOpponent", prefix);
 		SendMessage ("BeginGame", NextMode);
 		FoundOpponent = true;
@@ -802,7 +802,7 @@ public partial class Menus : MonoBehaviour
 					if (Call.text == "") SendMessage ("RematchDeniedByOpponent", null, SendMessageOptions.DontRequireReceiver); else
 					{
 						RematchData = new UnityScript.Lang.Array();
-						RematchData = (UnityScript.Lang.Array)(Regex.Split(Call.text, ",,,,,,,,"));
+						RematchData = Regex.Split(Call.text, ",,,,,,,,");
 						CurrentData = RematchData[0].ToString();
 						RematchData.RemoveAt (0);
 						StartCoroutine_Auto (RematchRequestedByOpponent(CurrentData));

@@ -7,8 +7,8 @@ public partial class Menus : MonoBehaviour
 {
 	public virtual void ResizeText(GUIText Target)
 	{
-		float scale = (float)Settings.Scale;
-		UnityScript.Lang.Array nameParts = (UnityScript.Lang.Array)Target.gameObject.name.Split(new char[]
+		float scale = Settings.Scale;
+		UnityScript.Lang.Array nameParts = Target.gameObject.name.Split(new char[]
 		{
 			' '
 		});
@@ -16,7 +16,7 @@ public partial class Menus : MonoBehaviour
 		int vertical = -2;
 		if (nameParts.length > 1)
 		{
-			nameParts = (UnityScript.Lang.Array)nameParts[1].ToString().Split(new char[]
+			nameParts = nameParts[1].ToString().Split(new char[]
 			{
 				','
 			});
@@ -51,7 +51,7 @@ public partial class Menus : MonoBehaviour
 		{
 			bool searching = true;
 			int parsedAnchor = 0;
-			Transform transform = Target.transform;
+			Transform ancestor = Target.transform;
 			while (searching)
 			{
 				if (nameParts.length != 1 && (nameParts.length <= 1 || int.TryParse(nameParts[1].ToString(), out parsedAnchor)))
@@ -60,14 +60,14 @@ public partial class Menus : MonoBehaviour
 				}
 				else
 				{
-					transform = transform.parent;
-					nameParts = (UnityScript.Lang.Array)transform.gameObject.name.Split(new char[]
+					ancestor = ancestor.parent;
+					nameParts = ancestor.gameObject.name.Split(new char[]
 					{
 						' '
 					});
 					if (nameParts.length > 1)
 					{
-						nameParts = (UnityScript.Lang.Array)nameParts[1].ToString().Split(new char[]
+						nameParts = nameParts[1].ToString().Split(new char[]
 						{
 							','
 						});
@@ -78,10 +78,10 @@ public partial class Menus : MonoBehaviour
 			vertical = int.Parse(nameParts[1].ToString());
 		}
 		UnityScript.Lang.Array quoted;
-		for (quoted = (UnityScript.Lang.Array)Target.text.Split(new char[]
+		for (quoted = Target.text.Split(new char[]
 		{
 			'"'
-		}); quoted.length > 1; quoted = (UnityScript.Lang.Array)Target.text.Split(new char[]
+		}); quoted.length > 1; quoted = Target.text.Split(new char[]
 		{
 			'"'
 		}))
@@ -402,7 +402,7 @@ public partial class Menus : MonoBehaviour
 					gameObject = (GameObject)UnityEngine.Object.Instantiate((GameObject)Resources.Load("VR/VRDarkCube", typeof(GameObject)));
 				}
 				UnityEngine.Object.Destroy(gameObject.collider);
-				UnityScript.Lang.Array array = (UnityScript.Lang.Array)Target.name.Split(new char[]
+				UnityScript.Lang.Array array = Target.name.Split(new char[]
 				{
 					' '
 				});
