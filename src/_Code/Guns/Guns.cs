@@ -73,14 +73,14 @@ public class Guns : MonoBehaviour
 
 	public AudioClip[] SmallMetalSounds;
 
-	static int PointText = 0;
+	static int PointFontNumber = 0;
 
 	int Ammo = 0;
 	float ReloadEnds = 0;
 	float RecoilKick = 0;
 	System.Collections.Generic.List<int> NoTaps = new System.Collections.Generic.List<int>();
 	bool PopupWasUp = false;
-	GUITexture ReloadMenu;
+	GUITexture ReloadButtonTexture;
 	GUIText AmmoText;
 
 	public virtual void Awake()
@@ -178,8 +178,8 @@ public class Guns : MonoBehaviour
 
 	public virtual GUITexture ReloadButton()
 	{
-		if (ReloadMenu == null) ReloadMenu = GameObject.Find("GunsReload").guiTexture;
-		return ReloadMenu;
+		if (ReloadButtonTexture == null) ReloadButtonTexture = GameObject.Find("GunsReload").guiTexture;
+		return ReloadButtonTexture;
 	}
 
 	//a tap fires, or on an empty gun a tap on the reload button reloads
@@ -265,9 +265,9 @@ public class Guns : MonoBehaviour
 	//the points of a hit, rising and fading under the crosshair
 	public static IEnumerator ShowPoints(int Points)
 	{
-		PointText = PointText % 2 + 1;
-		GUIText Font = GameObject.Find("GunsPointFont" + PointText).guiText;
-		GUIText Shadow = GameObject.Find("GunsPointFontShadow" + PointText).guiText;
+		PointFontNumber = PointFontNumber % 2 + 1;
+		GUIText Font = GameObject.Find("GunsPointFont" + PointFontNumber).guiText;
+		GUIText Shadow = GameObject.Find("GunsPointFontShadow" + PointFontNumber).guiText;
 
 		Font.text = Points < 0 ? Points.ToString() : "+" + Points;
 		Shadow.text = Font.text;
