@@ -1,5 +1,5 @@
-// Stands in for the UnityScript runtime (UnityScript.Lang.dll): its dynamic Array, the `length` extension,
-// the foreach helpers and parseInt, as the decompiled scripts call them.
+// Stands in for the UnityScript runtime (UnityScript.Lang.dll): its dynamic Array, the `length` extension
+// and parseInt, as the decompiled scripts call them.
 using System.Collections;
 using System.Collections.Generic;
 
@@ -64,21 +64,6 @@ namespace UnityScript.Lang
 		public static int get_length(string text)
 		{
 			return text.Length;
-		}
-	}
-
-	public static class UnityRuntimeServices
-	{
-		// A Transform enumerates its children (the engine's Transform is IEnumerable).
-		public static IEnumerator GetEnumerator(object value)
-		{
-			if (value is IEnumerator enumerator) return enumerator;
-			return ((IEnumerable)value).GetEnumerator();
-		}
-
-		// Writes a changed loop variable back into a collection of value types; nothing to do for references.
-		public static void Update(IEnumerator enumerator, object newValue)
-		{
 		}
 	}
 

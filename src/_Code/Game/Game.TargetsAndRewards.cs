@@ -1,6 +1,4 @@
 using System;
-using Boo.Lang.Runtime;
-using UnityScript.Lang;
 
 public partial class Game : UnityEngine.MonoBehaviour
 {
@@ -13,8 +11,7 @@ public partial class Game : UnityEngine.MonoBehaviour
             if (!(UnityEngine.Time.time - StartingTime <= 38)) break;
             Iterations++;
             int ChosenSet = (int)UnityEngine.Mathf.Floor(UnityEngine.Mathf.Abs(UnityEngine.Mathf.Sin(Iterations + UnityEngine.Mathf.Abs(Menus.RandomSeed)))*4.99f);
-            int ChosenMole;
-            ChosenMole = default(int);
+            int ChosenMole = default(int);
             if (ChosenSet == 0) ChosenMole = 0;
             else if (ChosenSet == 1) ChosenMole = 1;
             else if (ChosenSet == 2) ChosenMole = 2;
@@ -132,18 +129,13 @@ public partial class Game : UnityEngine.MonoBehaviour
         float DefaultRot;
         if (State != 3) DefaultRot = 180 ;
         else DefaultRot = 195;
-        int Iterations;
-        Iterations = default(int);
-        float RotateTimer;
-        RotateTimer = default(float);
+        int Iterations = default(int);
+        float RotateTimer = default(float);
         float RotateWait = Seed*4;
         float TargetRot = (UnityEngine.Mathf.Abs(UnityEngine.Mathf.Sin(Seed))+0.5f)*15f*UnityEngine.Mathf.Sign(UnityEngine.Mathf.Sin(Seed));
-        bool Flipped;
-        Flipped = default(bool);
-        float FlipTimer;
-        FlipTimer = default(float);
-        bool ShookCamera;
-        ShookCamera = default(bool);
+        bool Flipped = default(bool);
+        float FlipTimer = default(float);
+        bool ShookCamera = default(bool);
         while (!(RobotHealth[Ind] <= 0) && Target.position.z > -5) {
             RotateTimer += UnityEngine.Time.deltaTime;
             if (!(RotateTimer <= RotateWait)) {
@@ -169,11 +161,9 @@ public partial class Game : UnityEngine.MonoBehaviour
             if (!(Target.position.z > 0.3f) && !ShookCamera && !(RobotHealth[Ind] <= 0))
                 if (!(Target.position.x >= SuiteCenter) && Menus.RandomSeed < 0 || !(Target.position.x <= SuiteCenter) && Menus.RandomSeed > 0) {
                     Score(true, -5);
-                    int i;
-                    i = default(int);
+                    int i = default(int);
                     while (i < UnityEngine.Random.Range(4, 7)) {
-                        float Counter;
-                        Counter = default(float);
+                        float Counter = default(float);
                         float Rand1 = UnityEngine.Random.Range(-25f, 25f);
                         float Rand2 = UnityEngine.Random.Range(-25f, 25f);
                         while (Counter < 0.05f) {
@@ -203,8 +193,7 @@ public partial class Game : UnityEngine.MonoBehaviour
     
     public virtual System.Collections.IEnumerator KilledRobot(UnityEngine.GameObject Target)
     {
-        UnityEngine.Transform Parent = null;
-        Parent = Target.transform.root;
+        UnityEngine.Transform Parent = Target.transform.root;
         UnityEngine.Animator Anim = (UnityEngine.Animator)Parent.gameObject.GetComponent("Animator");
         float Speed = Anim.speed;
         Anim.SetBool("Idle", true);
@@ -224,7 +213,6 @@ public partial class Game : UnityEngine.MonoBehaviour
             TargetRot = 270;
             TargetPos = 12;
         }
-        float OriginalPos = Parent.position.x;
         while (UnityEngine.Mathf.Abs(TargetPos - Parent.position.x) > 0.05f) {
             Parent.eulerAngles = new UnityEngine.Vector3(0, UnityEngine.Mathf.Lerp(Parent.eulerAngles.y, TargetRot, UnityEngine.Time.deltaTime * 2), 0);
             Parent.position = new UnityEngine.Vector3(UnityEngine.Mathf.Lerp(Parent.position.x, TargetPos, UnityEngine.Time.deltaTime * 2), Parent.position.y, Parent.position.z);
@@ -240,20 +228,12 @@ public partial class Game : UnityEngine.MonoBehaviour
     
     public virtual System.Collections.IEnumerator MoveBalloon(UnityEngine.Transform Loon, int Seed)
     {
-        float Counter;
-        Counter = default(float);
-        int Iterations;
-        Iterations = default(int);
-        float WaitTime;
-        WaitTime = default(float);
-        UnityEngine.Vector3 TargetPos;
-        TargetPos = default(UnityEngine.Vector3);
-        UnityEngine.Vector3 MoveAmount;
-        MoveAmount = default(UnityEngine.Vector3);
-        float MoveSpeed;
-        MoveSpeed = default(float);
-        UnityEngine.Vector3 StartPos;
-        StartPos = default(UnityEngine.Vector3);
+        float Counter = default(float);
+        int Iterations = default(int);
+        float WaitTime = default(float);
+        UnityEngine.Vector3 TargetPos = default(UnityEngine.Vector3);
+        UnityEngine.Vector3 MoveAmount = default(UnityEngine.Vector3);
+        UnityEngine.Vector3 StartPos = default(UnityEngine.Vector3);
         while (Loon != null) {
             Counter += UnityEngine.Time.deltaTime;
             if (!(Counter <= WaitTime)) {
@@ -268,7 +248,6 @@ public partial class Game : UnityEngine.MonoBehaviour
                 TargetPos.x = UnityEngine.Mathf.Clamp(Loon.position.x+MoveAmount.x, -128, 128);
                 TargetPos.z = UnityEngine.Mathf.Clamp(Loon.position.z+MoveAmount.z, 20, 95);
                 TargetPos.y = UnityEngine.Mathf.Clamp(Loon.position.y+MoveAmount.y, OutdoorGroundPosition(TargetPos.z)+7, OutdoorGroundPosition(TargetPos.z)+44);
-                MoveSpeed = UnityEngine.Mathf.Abs(UnityEngine.Mathf.Cos(Seed*11.4f*UnityEngine.Mathf.Abs(Menus.RandomSeed+Iterations)))*1.2f;
                 Iterations++;
             }
             Loon.position = UnityEngine.Vector3.Lerp(StartPos, TargetPos, UnityEngine.Mathf.SmoothStep(0, 1, Counter / WaitTime));
@@ -301,10 +280,8 @@ public partial class Game : UnityEngine.MonoBehaviour
     public virtual System.Collections.IEnumerator MoveReflexTarget()
     {
         int Iterations = 1;
-        int LastState;
-        LastState = default(int);
-        float Seed;
-        Seed = default(float);
+        int LastState = default(int);
+        float Seed = default(float);
         ReflexWalkTargetState = 0;
         if (!(UnityEngine.Mathf.Sin(UnityEngine.Mathf.Abs(Menus.RandomSeed)) >= 0)) ReflexTargetState = 1;
         else ReflexTargetState = 2;
@@ -356,8 +333,7 @@ public partial class Game : UnityEngine.MonoBehaviour
     
     public virtual System.Collections.IEnumerator MoveShadowTarget()
     {
-        float TargetTracker;
-        TargetTracker = default(float);
+        float TargetTracker = default(float);
         float StartTime = UnityEngine.Time.time;
         while (true) {
             while (TargetTracker < 40) {
@@ -414,23 +390,17 @@ public partial class Game : UnityEngine.MonoBehaviour
     public virtual System.Collections.IEnumerator MoveOyster(UnityEngine.Transform Obj)
     {
         if (!(UnityEngine.Mathf.Sin(System.Math.Abs(Menus.GameMode)*13.8f+OysterIterations*19.5f) <= 0)) {
-            System.Collections.IEnumerator enumerator = UnityScript.Lang.UnityRuntimeServices.GetEnumerator(Obj.parent);
-            while (enumerator.MoveNext()) {
-                object iter = enumerator.Current;
-                var Child = (UnityEngine.Transform)(iter is UnityEngine.Transform ? iter : Boo.Lang.Runtime.RuntimeServices.Coerce(iter, typeof(UnityEngine.Transform)));
+            foreach (UnityEngine.Transform Child in Obj.parent) {
                 if (Child.name == "GoldBar")
                 {
                     Child.gameObject.collider.enabled = true;
-                    UnityScript.Lang.UnityRuntimeServices.Update(enumerator, Child);
                     Child.gameObject.SetActive(true);
-                    UnityScript.Lang.UnityRuntimeServices.Update(enumerator, Child);
                     break;
                 }
             }
         }
         OysterIterations++;
-        float Rot;
-        Rot = default(float);
+        float Rot = default(float);
         while (Rot < 80) {
             Rot = UnityEngine.Mathf.Lerp(Rot, 83, UnityEngine.Time.deltaTime*5);
             Obj.localEulerAngles = new UnityEngine.Vector3(Rot, 0, 0);
@@ -448,8 +418,7 @@ public partial class Game : UnityEngine.MonoBehaviour
     
     public virtual System.Collections.IEnumerator HitBulb(UnityEngine.GameObject Obj)
     {
-        float Volume;
-        Volume = default(float);
+        float Volume = default(float);
         string Name = Obj.transform.parent.name;
         if (Name == "0") Volume = 0.5f;
         else if (Name == "1") Volume = 0.4f;

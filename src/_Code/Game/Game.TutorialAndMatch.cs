@@ -545,13 +545,9 @@ public partial class Game : MonoBehaviour {
 		Transform          Bullet                           = Guns.InstantiatedBullet.transform;
 		float              Speed                            = Random.Range(2f, 5f);
 		float              SpeedV                           = Random.Range(3 * Speed, 6.5f * Speed);
-		float              TargetX                          = Target.position.x > Bullet.position.x ? Bullet.position.x + Speed
-																			 : Bullet.position.x - Speed;
-		float              TargetZ                          = default(float);
 
 
 		while (true) {
-			TargetZ                                     = Target.position.z > Bullet.position.z ? Bullet.position.z + SpeedV : Bullet.position.z - SpeedV;
 			if (Target.position.x <= Bullet.position.x + 0.2f && Target.position.x >= Bullet.position.x - 0.2f)
 			{
 				Destroy(Target.gameObject);
@@ -574,7 +570,6 @@ public partial class Game : MonoBehaviour {
 		Vector2            TargetPosition                   = default(Vector2);
 		float              TargetYLeft                      = InstantiatedTargets[0].transform.position.y;
 		float              TargetYRight                     = InstantiatedTargets[1].transform.position.y;
-		float              MoveSpeed                        = default(float);
 		float              StartTime                        = Time.time;
 		float              TimeElapsed                      = default(float);
 		Transform[]        UFOTs                            = new Transform[2];
@@ -592,7 +587,6 @@ public partial class Game : MonoBehaviour {
 
 
 			if (Counter > Wait) {
-				MoveSpeed                                   = (Time.time - StartTime)/40;
 				Wait                                        = 0.3f + Mathf.Abs(Mathf.Sin(Mathf.Abs(Menus.RandomSeed) * 12.4f + Iterations * 47.1f)) * 2 * (50 - (Time.time - StartTime)) /40;
 				Wait                                        = Mathf.Clamp(Wait, 0.5f, 8);
 				StartPositions[0]                           = new Vector2(UFOTs[0].position.x, UFOTs[0].position.z);
@@ -656,10 +650,6 @@ public partial class Game : MonoBehaviour {
 	}
 
 	public virtual IEnumerator MoveCar() {
-		float              Counter                          = default(float);
-		float              Wait                             = default(float);
-		float              TargetX                          = (transform).position.x + 10;
-		float              RotateX                          = 0;
 		float              MoveSpeed                        = default(float);
 		float              StartTime                        = Time.time;
 		Vector3            NewAngle                         = default(Vector3);

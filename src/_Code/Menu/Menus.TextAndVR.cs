@@ -203,22 +203,15 @@ public partial class Menus : MonoBehaviour
 		if (Menus.IsVR)
 		{
 			Screen.lockCursor = true;
-			IEnumerator enumerator = UnityScript.Lang.UnityRuntimeServices.GetEnumerator(Menus.OVRCameraController);
-			while (enumerator.MoveNext())
+			foreach (Transform eye in Menus.OVRCameraController)
 			{
-				object current = enumerator.Current;
-				if (!(current is Transform))
+				if (eye.name == "CameraLeft")
 				{
-					current = RuntimeServices.Coerce(current, typeof(Transform));
-				}
-				Transform transform = (Transform)current;
-				if (transform.name == "CameraLeft")
-				{
-					Menus.OVRCameraLeft = transform;
+					Menus.OVRCameraLeft = eye;
 				}
 				else
 				{
-					Menus.OVRCameraRight = transform;
+					Menus.OVRCameraRight = eye;
 				}
 			}
 			this.camera.enabled = false;
@@ -250,12 +243,12 @@ public partial class Menus : MonoBehaviour
 
 	public virtual GameObject VRFindMenuParent(GameObject Tex)
 	{
-		Transform transform = Tex.transform;
+		Transform current = Tex.transform;
 		Transform result = null;
-		while (transform.gameObject != this.GUI)
+		while (current.gameObject != this.GUI)
 		{
-			result = transform;
-			transform = transform.transform.parent;
+			result = current;
+			current = current.parent;
 		}
 		return result.gameObject;
 	}
