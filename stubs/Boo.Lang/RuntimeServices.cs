@@ -1,18 +1,11 @@
 // Stands in for the Boo runtime's late-bound helpers (Boo.Lang.Runtime.RuntimeServices) that the
-// decompiled scripts call for conversions, string concatenation and equality.
+// decompiled scripts call for string concatenation, equality and unboxing.
 using System;
 
 namespace Boo.Lang.Runtime
 {
 	public static class RuntimeServices
 	{
-		public static object Coerce(object value, Type toType)
-		{
-			if (value == null || toType.IsInstanceOfType(value)) return value;
-			if (toType == typeof(string)) return value.ToString();
-			return Convert.ChangeType(value, toType);
-		}
-
 		// Every call in src/ joins texts: "a" + b.
 		public static string op_Addition(object lhs, object rhs)
 		{

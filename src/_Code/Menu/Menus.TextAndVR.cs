@@ -263,18 +263,8 @@ public partial class Menus : MonoBehaviour
 			int index = 0;
 			while (index < this.GUITextures.Length)
 			{
-				object texture = this.GUITexturesArray[index];
-				if (!(texture is GUITexture))
-				{
-					texture = RuntimeServices.Coerce(texture, typeof(GUITexture));
-				}
-				this.GUITextures[index] = (GUITexture)texture;
-				object texture3D = this.GUITexturesArray3D[index];
-				if (!(texture3D is GameObject))
-				{
-					texture3D = RuntimeServices.Coerce(texture3D, typeof(GameObject));
-				}
-				this.GUITextures3D[index] = (GameObject)texture3D;
+				this.GUITextures[index] = (GUITexture)this.GUITexturesArray[index];
+				this.GUITextures3D[index] = (GameObject)this.GUITexturesArray3D[index];
 				this.GUITextureParents[index] = this.VRFindMenuParent(this.GUITextures[index].gameObject);
 				if (this.GunsModulePresent)
 				{
@@ -317,18 +307,8 @@ public partial class Menus : MonoBehaviour
 			index = 0;
 			while (index < this.GUITexts.Length)
 			{
-				object text = this.GUITextsArray[index];
-				if (!(text is GUIText))
-				{
-					text = RuntimeServices.Coerce(text, typeof(GUIText));
-				}
-				this.GUITexts[index] = (GUIText)text;
-				object text3D = this.GUITextsArray3D[index];
-				if (!(text3D is GameObject))
-				{
-					text3D = RuntimeServices.Coerce(text3D, typeof(GameObject));
-				}
-				this.GUITexts3D[index] = (GameObject)text3D;
+				this.GUITexts[index] = (GUIText)this.GUITextsArray[index];
+				this.GUITexts3D[index] = (GameObject)this.GUITextsArray3D[index];
 				this.GUITextsMeshes3D[index] = (TextMesh)this.GUITexts3D[index].GetComponent("TextMesh");
 				this.GUITextParents[index] = this.VRFindMenuParent(this.GUITexts[index].gameObject);
 				if (this.GunsModulePresent)
