@@ -201,6 +201,8 @@ public partial class Game : MonoBehaviour
             internal float raiseTime;
             internal Game game;
             public MolesEnumerator( Game self_ ) => game = self_ ;
+            // The wait before the next mole: shorter as the match goes on.
+            WaitForSeconds NextWait() => new WaitForSeconds((0.5f + Mathf.Abs(Mathf.Sin(step + Mathf.Abs(Menus.RandomSeed))) * 2f) * (58 - (Time.time - startTime)) / 40f);
             public override bool MoveNext()
             {
                 if (_state == 1)
@@ -221,7 +223,7 @@ public partial class Game : MonoBehaviour
                     else if (choice == 2) moleIndex = 2;
                     else if (choice == 3) moleIndex = 3;
                     else moleIndex = 5;
-                    if (game.MolesAllRaised()) return Yield(2, new WaitForSeconds((0.5f + Mathf.Abs(Mathf.Sin(step + Mathf.Abs(Menus.RandomSeed))) * 2f) * (58 - (Time.time - startTime)) / 40f));
+                    if (game.MolesAllRaised()) return Yield(2, NextWait());
                     while (game.InstantiatedTargets[moleIndex].transform.position.y > game.MoleStartingHeights[moleIndex])
                     {
                         step++;
@@ -253,7 +255,7 @@ public partial class Game : MonoBehaviour
                     startTime = Time.time;
                     step = 1;
                 }
-                return Yield(2, new WaitForSeconds((0.5f + Mathf.Abs(Mathf.Sin(step + Mathf.Abs(Menus.RandomSeed))) * 2f) * (58 - (Time.time - startTime)) / 40f));
+                return Yield(2, NextWait());
             }
         }
     }
